@@ -1,0 +1,9 @@
+namespace NorreRio.EventInterfaces
+{
+    public interface ISplashEvents
+    {
+        void OnFinished();
+        void OnLoad();
+        void OnUnload();
+    }
+}

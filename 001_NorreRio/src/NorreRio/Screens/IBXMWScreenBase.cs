@@ -1,0 +1,13 @@
+namespace NorreRio.Screens
+{
+    using System;
+    using AppLogicBaseCustomization;
+    using AppLogicBaseInterfaces;
+
+    public interface IBXMWScreenBase : IMScreenServices, IMScreenCustomizationServices
+    {
+        void OnTimeOut();
+        void Close();
+        Type GetType();
+    }
+}

@@ -1,0 +1,7 @@
+namespace NorreRio.Screens
+{
+    public interface IChooserParent
+    {
+        void OnItemReceivedFromChooser(string id, object item);
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorreRio.Screens
+{
+    using BradeRex;
+
+    public interface IMessageBoxParent
+    {
+        void SetMessageBoxAnswer(int button, string messageBoxId);
+    }
+}

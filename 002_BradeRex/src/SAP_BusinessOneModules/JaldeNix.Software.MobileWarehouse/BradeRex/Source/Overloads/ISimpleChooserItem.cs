@@ -1,0 +1,8 @@
+namespace BradeRex
+{
+	public interface ISimpleChooserItem
+	{
+		string UICode { get; }
+		string UIName { get; }
+	}
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace BXMobileClientFramework
+{
+    public interface ICustomControlEvent
+    {
+        List<string> ListCustomEvents();
+
+        void CustomClick();
+        
+        CustomEventHandlerDelegate CustomEventHandler { get; set; }
+    }
+}

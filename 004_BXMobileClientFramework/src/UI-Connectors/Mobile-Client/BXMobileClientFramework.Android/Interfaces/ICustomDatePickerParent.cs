@@ -1,0 +1,9 @@
+using System;
+
+namespace BXMobileClientFramework.Interfaces
+{
+    public interface ICustomDatePickerParent
+    {
+        void SetDateFromDatePicker(DateTime date);
+    }
+}
