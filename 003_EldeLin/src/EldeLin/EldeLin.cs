@@ -15,7 +15,7 @@ using BradeRex;
 
 namespace EldeLin
 {
-	public class MWClient : BxServiceClientLib.BxServiceClientBase, ZENNENOServices.IMWServices
+	public class MWClient : BxServiceClientLib.BxServiceClientBase, BXMWServices.IMWServices
 	{
 		#region Controller Names
 		/// <summary>

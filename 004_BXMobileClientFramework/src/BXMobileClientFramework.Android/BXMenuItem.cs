@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace BXMobileClientFramework
 {
-    public class BXMenuItem : BXMobileClientFramework.Interfaces.ICustomControlEvent
+    public class BXMenuItem : BXMobileClientFramework.ICustomControlEvent
     {
         public EventHandler OnMenuSelected;
 
@@ -21,7 +21,7 @@ namespace BXMobileClientFramework
             OnMenuSelected = onMenuSelected;
         }
 
-        public Interfaces.CustomEventHandlerDelegate CustomEventHandler { get; set; }
+        public CustomEventHandlerDelegate CustomEventHandler { get; set; }
 
         public List<string> ListCustomEvents()
         {

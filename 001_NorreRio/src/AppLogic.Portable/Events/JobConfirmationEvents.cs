@@ -4,7 +4,6 @@ using AppLogicEnums;
 
 using NorreRio.Screens;
 using BradeRex;
-using NorreRio.UIInterface;
 
 namespace NorreRio.Events
 {
@@ -127,7 +126,7 @@ namespace NorreRio.Events
 							break;
 						case BookingMode.Stop:
                             OnProcessCreatedJob();
-                            if (AL.CurrentJob.JobType == JobTypes.Setup)
+                            if (AL.CurrentJob.JobType == JobTypes.CompletedSetup)
                             {
                                 UI.NewMessageBoxScreen(Screen, MessageType.Info,
                                     UI.TranslateText("YouHaveJustFinnishedSetup"), "Yes", "No", null, null);
@@ -171,7 +170,7 @@ namespace NorreRio.Events
 					newPartialJob.Time = serverTime - serverTime.Date;
 					newPartialJob.EmployeeID = AL.Employee.EmpNumber;
 					newPartialJob.IsNew = true;
-					newPartialJob.JobType = JobTypes.Regular;
+					newPartialJob.JobType = JobTypes.StartJob;
 					newPartialJob.ResourceCode = job.ResourceCode;
                     newPartialJob.ResourceName = job.ResourceName;
                     newPartialJob.ProductCode = job.ProductCode;

@@ -330,7 +330,7 @@ namespace NorreRio.Events
                         return;
                     }
                     AL.CurrenJobBookingMode = BookingMode.Stop;
-                    AL.CurrentJobType = JobTypes.JobComplete;
+                    AL.CurrentJobType = JobTypes.CompletedJob;
                     AL.RunningJobsPostingDateTime = AL.ServerTime;
                     var useStartingActivity = ScannedResource.ActivityCode <= 0;
                     AL.CurrentJob = AL.CreateNewJob(ScannedResource, 0, 0, true, 0, 0, useStartingActivity, false);

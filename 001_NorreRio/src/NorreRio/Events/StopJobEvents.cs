@@ -37,15 +37,15 @@ namespace NorreRio.Events
                 {
                     case BookingMode.Partial:
                         AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
-                        if (AL.SelectedResource.LastJobType == JobTypes.SetupParticial || AL.SelectedResource.LastJobType == JobTypes.SetupStart)
+                        if (AL.SelectedResource.LastJobType == JobTypes.PartialSetup || AL.SelectedResource.LastJobType == JobTypes.StartSetup)
                         {
                             Screen.SetCaption("PartialSetup");
-                            AL.CurrentJobType = JobTypes.SetupParticial;
+                            AL.CurrentJobType = JobTypes.PartialSetup;
                         }
                         else
                         {
                             Screen.SetCaption("PartialJob");
-                            AL.CurrentJobType = JobTypes.JobParticial;
+                            AL.CurrentJobType = JobTypes.PartialJob;
                         }
                         if (AL.CurrentJob.ID > 0)
                         {
@@ -69,15 +69,15 @@ namespace NorreRio.Events
                         break;
                     case BookingMode.Stop:
                         AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
-                        if (AL.SelectedResource.LastJobType == JobTypes.SetupParticial || AL.SelectedResource.LastJobType == JobTypes.SetupStart)
+                        if (AL.SelectedResource.LastJobType == JobTypes.PartialSetup || AL.SelectedResource.LastJobType == JobTypes.StartSetup)
                         {
                             Screen.SetCaption("CompleteSetup");
-                            AL.CurrentJobType = JobTypes.SetupComplete;
+                            AL.CurrentJobType = JobTypes.CompletedSetup;
                         }
                         else
                         {
                             Screen.SetCaption("CompleteJob");
-                            AL.CurrentJobType = JobTypes.JobComplete;
+                            AL.CurrentJobType = JobTypes.CompletedJob;
                         }
                         if (AL.CurrentJob.ID > 0)
                         {

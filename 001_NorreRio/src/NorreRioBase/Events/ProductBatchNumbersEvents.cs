@@ -176,7 +176,7 @@ namespace NorreRio.Events {
                     if ((selectedBatchQuantity > 0) && (AL.SerialBatchPickerCurrentProductQuantity == 0)) {
                         UI.NewMessageBoxScreen(Screen, MessageType.Info,
                             UI.TranslateText("SerialBatchNumberQuantityDoesNotMatch",
-                                AL.CurrentJob.ProductName), "Yes", "No");
+                                AL.CurrentJob.ProductName), "Yes", "No", null, null);
                         return;
                     }
                     foreach (var item in AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers) {

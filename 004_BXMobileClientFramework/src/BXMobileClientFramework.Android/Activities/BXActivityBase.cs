@@ -613,7 +613,7 @@ namespace BXMobileClientFramework
         {
             get
             {
-                return new Dictionary<string, object>();
+                return myExternalScreenFields ?? new Dictionary<string, object>();
             }
             set
             {

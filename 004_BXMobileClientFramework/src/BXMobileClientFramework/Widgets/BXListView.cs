@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 using BxServiceCommon.Data;
-using UIConnector;
 using BXMobileClientFramework.Activities;
 
 namespace BXMobileClientFramework.Widgets {
@@ -30,9 +29,10 @@ namespace BXMobileClientFramework.Widgets {
 		public BXListViewHeader Header {
 			get { return myHeader; }
 			set {
-				if (value != null)
+				if (value != null) {
 					myHeader = value;
-				myHeader.ListView = this;
+					myHeader.ListView = this;
+				}
 			}
 		}
 

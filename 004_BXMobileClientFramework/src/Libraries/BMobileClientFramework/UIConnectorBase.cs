@@ -587,7 +587,7 @@ namespace BXMobileClientFramework
         {
             MessageBoxDialog frag = new MessageBoxDialog();
             frag.Show(TopMostActivity, TopMostActivity.FragmentManager, "", null, MessageType.Warning, message, TopMostActivity.Resources.GetString(Resource.String.Yes), TopMostActivity.Resources.GetString(Resource.String.No));
-            return true;
+            return false;
         }
 
         /// <summary>

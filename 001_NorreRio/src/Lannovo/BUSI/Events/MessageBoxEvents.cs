@@ -6,7 +6,7 @@ using BLRef.MWTE.Utils;
 
 namespace NorreRio.Events
 {
-	public partial class MessageBoxEvents : NorreRio.Events.EventsBase, NorreRio.EventInterfaces.IMessageBoxEvents
+	public partial class MessageBoxEvents : NorreRio.EventsBase, NorreRio.EventInterfaces.IMessageBoxEvents
 	{
 		#region FIELDS
 		protected IMessageBoxParent ParentScreen { get; set; }

@@ -99,7 +99,7 @@ namespace NorreRio.Events
 				{
 					AL.SelectedResource = null;
 
-					using (BLRef.MWTE.Services.MWService svc = new BLRef.MWTE.Services.MWService())
+					using (MWService svc = new MWService())
 					{
 						AL.RunningJobsResources = svc.Instance.QueryActivePendingJobs(BLRequestCtx, (AL.Employee.EmpNumber));
 					}

@@ -11,7 +11,7 @@ using AppLogicBaseInterfaces;
 
 namespace NorreRio.Events
 {
-	public partial class StartJobEvents : NorreRio.Events.EventsBase, NorreRio.EventInterfaces.IStartJobEvents
+	public partial class StartJobEvents : NorreRio.EventsBase, NorreRio.EventInterfaces.IStartJobEvents
 	{
 		#region FIELDS
 		protected NorreRio.Screens.IStartJobScreen Screen
@@ -179,7 +179,7 @@ namespace NorreRio.Events
 								}
 								break;
 							}
-							case ResourceTypes.FixedAsset:
+							case ResourceTypes.Machine:
 							{
 								int count = svc.Instance.GetFixedAssetsCount(BLRequestCtx, tmp).Value;
 								if (count > 0)
@@ -247,7 +247,7 @@ namespace NorreRio.Events
 					var isNewJob = (ScannedResource.ActivityCode <= 0);
 					var nJob = AL.CreateNewJob(ScannedResource, 0, 0, false, 0, 0, isNewJob, false);
 
-					nJob.JobType = JobTypes.SetupBooking;
+					nJob.JobType = JobTypes.StartSetup;
 					nJob.ProductionOrderResourceID = ScannedResource.ID;
 					nJob.Date = serverTime.Date;
 					nJob.Time = serverTime - serverTime.Date;
@@ -306,7 +306,7 @@ namespace NorreRio.Events
 					}
 
 					AL.CurrenJobBookingMode = BookingMode.Start;
-					AL.CurrentJobType = JobTypes.ProductionBooking;
+					AL.CurrentJobType = JobTypes.StartJob;
 					AL.RunningJobsPostingDateTime = AL.ServerTime;
 					var isNewJob = (ScannedResource.ActivityCode <= 0);
 					AL.CurrentJob = AL.CreateNewJob(ScannedResource, 0, 0, true, 0, 0, isNewJob, false);
@@ -348,7 +348,7 @@ namespace NorreRio.Events
 
 					switch (ScannedResource.ResourceType)
 					{
-						case ResourceTypes.FixedAsset:
+						case ResourceTypes.Machine:
 						{
 							int count = svc.Instance.GetFixedAssetsCount(BLRequestCtx, ScannedResource.ID).Value;
 							if (count <= 0)
@@ -419,7 +419,7 @@ namespace NorreRio.Events
 						bool found = false;
 						switch (ScannedResource.ResourceType)
 						{
-							case ResourceTypes.FixedAsset:
+							case ResourceTypes.Machine:
 							{
 								if (AvailableAssets == null)
 								{

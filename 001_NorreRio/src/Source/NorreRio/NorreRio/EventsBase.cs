@@ -123,7 +123,7 @@ namespace NorreRio
             get { return true; }
         }
 
-        public Dictionary<string, object> ProtectedFields { get { return new Dictionary<string, object>(); } set { myProtectedFields = value; } }
+        public Dictionary<string, object> ProtectedFields { get { return myProtectedFields ?? new Dictionary<string, object>(); } set { myProtectedFields = value; } }
 
         protected void SetupCustomizationForPage(string screenID, IMScreenCustomizationServices screen)
         {

@@ -23,7 +23,7 @@ namespace BXMobileClientFramework.Activities
     }
 
     [Activity(Label = "", Icon = "@drawable/icon", Theme = "@style/theme_default", WindowSoftInputMode = SoftInput.StateHidden | SoftInput.AdjustResize, UiOptions = UiOptions.SplitActionBarWhenNarrow)]
-    public class CustomizationAssistScreen : Activities.BXActivityBase
+    public class CustomizationAssistScreen : BXActivityBase
     {
         #region Protected Properties
 

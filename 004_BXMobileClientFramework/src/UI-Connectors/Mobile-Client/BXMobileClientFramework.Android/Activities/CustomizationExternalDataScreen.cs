@@ -9,7 +9,7 @@ using BxServiceCommon.Data;
 namespace BXMobileClientFramework.Activities
 {
     [Activity(Label = "", Icon = "@drawable/icon", Theme = "@style/theme_default", WindowSoftInputMode = Android.Views.SoftInput.StateVisible | Android.Views.SoftInput.AdjustPan, UiOptions = UiOptions.SplitActionBarWhenNarrow)]
-    public class CustomizationExternalDataScreen : Activities.BXActivityBase
+    public class CustomizationExternalDataScreen : BXActivityBase
     {
         private List<String> myTabPages;
         private List<CustomScreenField> myCustomFields;

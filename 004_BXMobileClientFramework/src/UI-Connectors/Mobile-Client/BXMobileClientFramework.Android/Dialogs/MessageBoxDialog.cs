@@ -79,6 +79,7 @@ namespace BXMobileClientFramework.Dialogs
       public void Show(Context context, FragmentManager manager, string tag, Action innerDelegate, MessageType messageType, string message, string button1)
       {
          this.context = context;
+         this.innerDelegate = innerDelegate;
          this.messagetype = messageType;
          this.message = message;
          this.button1text = button1;
@@ -88,6 +89,7 @@ namespace BXMobileClientFramework.Dialogs
       public void Show(Context context, FragmentManager manager, string tag, Action innerDelegate, MessageType messageType, string message, string button1, string button2)
       {
          this.context = context;
+         this.innerDelegate = innerDelegate;
          this.messagetype = messageType;
          this.message = message;
          this.button1text = button1;
@@ -98,6 +100,7 @@ namespace BXMobileClientFramework.Dialogs
       void Button1_Click(object sender, EventArgs e)
       {
          Dismiss();
+         innerDelegate?.Invoke();
       }
 
       void Button2_Click(object sender, EventArgs e)

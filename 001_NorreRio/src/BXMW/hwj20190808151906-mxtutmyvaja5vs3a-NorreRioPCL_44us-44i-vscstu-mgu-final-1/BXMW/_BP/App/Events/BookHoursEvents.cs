@@ -37,7 +37,7 @@ namespace NorreRio.Events
                 DateTime now = AL.ServerTime;
 		        using (MWService service = new MWService())
 		        {
-		            decimal minutes = service.Instance.GetJobMinutesForEmployeeOnDate(BLRequestCtx, AL.Employee.EmpNumber, now.Date).Value;
+		            int minutes = service.Instance.GetJobMinutesForEmployeeOnDate(BLRequestCtx, AL.Employee.EmpNumber, now.Date).Value;
 		            Screen.SetThisDayField(minutes);
 		        }
 
@@ -107,7 +107,7 @@ namespace NorreRio.Events
             {
                 using (MWService service = new MWService())
                 {
-                    decimal minutes = service.Instance.GetJobMinutesForEmployeeOnDate(
+                    int minutes = service.Instance.GetJobMinutesForEmployeeOnDate(
                         BLRequestCtx, 
                         AL.Employee.EmpNumber, 
                         date
