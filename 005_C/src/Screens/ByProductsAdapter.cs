@@ -22,11 +22,11 @@ namespace RalbeRix.Screens
             JobProduct item = Items[position]; 
 
             if (view == null) 
-                view = Context.LayoutInflater.Inflate(Resource.Layout.ByProductListItem, null);
+                view = Context.LayoutInflater.Inflate(Resource.Layout.Row_ByProducts, null);
             
             view.FindViewById<TextView>(Resource.Id.TextProductCode).Text = item.ProductCode;
             view.FindViewById<TextView>(Resource.Id.TextProductName).Text = item.ProductName;
-            view.FindViewById<TextView>(Resource.Id.TextProductQuantity).Text = item.UICompletedQuantity;
+            view.FindViewById<TextView>(Resource.Id.TextCompletedQuantity).Text = item.UICompletedQuantity;
 
             return view;
          }

@@ -16,6 +16,8 @@ namespace RalbeRix.Screens
 	using BradeRex;
 
 	using System;
+	using RalbeRix.Services;
+	using Resource = RalbeRix.Resource;
 	
 	public class ResourcePickerAdapter : BXListViewAdapter<ProductionOrderResource>
 	{
@@ -31,50 +33,50 @@ namespace RalbeRix.Screens
 			
 			if (view == null)
 			{
-				view = Context.LayoutInflater.Inflate (Resource.Layout.ResourceSelectorItem, null);
+				view = Context.LayoutInflater.Inflate (Resource.Layout.Row_ResourcePicker, null);
 			}
 			
-			ImageView picture = view.FindViewById<ImageView> (Resource.Id.ResourceSelectorIcon);
-			picture.SetImageResource(Resource.Drawable.machine);
+			ImageView picture = view.FindViewById<ImageView> (Resource.Id.ImageResource);
+			picture.SetImageResource(Resource.Drawable.picker_resource);
 			
-			TextView resourceText = view.FindViewById<TextView>(Resource.Id.ResourceText);
+			TextView resourceText = view.FindViewById<TextView>(Resource.Id.TextResourceInfo);
 			resourceText.Text = productionOrderResource.ID.AddDetailsToText(string.Format("{0} - {1}", productionOrderResource.Code, productionOrderResource.Name));
 			
-			TextView taskText = view.FindViewById<TextView>(Resource.Id.TaskText);
-			string taskTextStr = UIConnector.Me.TranslateText(Resource.String.TextTask, "-");
+			TextView taskText = view.FindViewById<TextView>(Resource.Id.TextActivityInfo);
+			string taskTextStr = UIConnector.Me.TranslateText(Resource.String.ActivityCode, "-");
 			if (productionOrderResource.ActivityCode > 0)
 			{
-				taskTextStr = UIConnector.Me.TranslateText(Resource.String.TextTask, productionOrderResource.ActivityCode);
+				taskTextStr = UIConnector.Me.TranslateText(Resource.String.ActivityCode, productionOrderResource.ActivityCode);
 			}
 			taskText.Text = taskTextStr;
 			
-			TextView orderText = view.FindViewById<TextView>(Resource.Id.OrderText);
+			TextView orderText = view.FindViewById<TextView>(Resource.Id.TextProductInfo);
 			orderText.Text = "#" + productionOrderResource.ProductionOrderDocNum.ToUIString() + " " + productionOrderResource.MainProductCode.AddDetailsToText(productionOrderResource.MainProductName);
 			
-			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.WithTaskText);
-			string planText = UIConnector.Me.TranslateText(Resource.String.TextPlan,
-			                                               productionOrderResource.OpenQuantity.ToUIString(Types._decimal, UoMAlignment.Right, productionOrderResource.UoM),
+			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
+			string planText = UIConnector.Me.TranslateText(Resource.String.QuantityOpenAndPlanned,
+			                                               productionOrderResource.OpenQuantity.ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM),
 			                                               productionOrderResource.JobPlannedQuantity.ToUIString(),
-			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types._decimal, UoMAlignment.Right, productionOrderResource.UoM)
+			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM)
 			                                              );
 			withTaskText.Text = planText;
 			
-			TextView notEmptyText = view.FindViewById<TextView>(Resource.Id.NotEmptyText);
-			string strNotEmpty = Context.Resources.GetString(Resource.String.LabelPlannedStart) + ": -";
+			TextView notEmptyText = view.FindViewById<TextView>(Resource.Id.TextStartTimeInfo);
+			string strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": -";
 			if (productionOrderResource.ActivityCode > 0)
 			{
-				strNotEmpty = Context.Resources.GetString(Resource.String.LabelPlannedStart) + ": -" +
+				strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": -" +
 					productionOrderResource.StartDate.ToUIString() + " " +
 						productionOrderResource.StartTime.ToUIString() + " " +
-						Convert.ToDecimal(productionOrderResource.Duration).ToUIString(Types._decimal, UoMAlignment.Right, Context.Resources.GetString(Resource.String.LabelMinutes));
+						Convert.ToDecimal(productionOrderResource.Duration).ToUIString(Types.Value, UoMAlignment.PostFixWithSpace, Context.Resources.GetString(Resource.String.MinuteAbbreviation));
 			}
 			notEmptyText.Text = strNotEmpty;
 			
-			TextView missingText = view.FindViewById<TextView>(Resource.Id.MissingText);
-			string missingStr = UIConnector.Me.TranslateText(Resource.String.TextMissingMaterial, "-");
+			TextView missingText = view.FindViewById<TextView>(Resource.Id.TextCommentInfo);
+			string missingStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, "-");
 			if(!string.IsNullOrEmpty(productionOrderResource.Notes))
 			{
-				missingStr = UIConnector.Me.TranslateText(Resource.String.TextMissingMaterial, productionOrderResource.Notes);
+				missingStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, productionOrderResource.Notes);
 			}
 			missingText.Text = missingStr;
 			

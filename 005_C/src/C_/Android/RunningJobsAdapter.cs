@@ -14,6 +14,8 @@ namespace RalbeRix.Screens
 	using EldeLin;
 
 	using BradeRex;
+	using RalbeRix.Services;
+	using Resource = RalbeRix.Resource;
 
 	public class RunningJobsAdapter : BXListViewAdapter<ProductionOrderResource>
 	{
@@ -29,76 +31,76 @@ namespace RalbeRix.Screens
 			
 			if (view == null)
 			{
-				view = Context.LayoutInflater.Inflate (Resource.Layout.RunningJobsItem, null);
+				view = Context.LayoutInflater.Inflate (Resource.Layout.Row_RunningJobs, null);
 			}
 			
-			ImageView picture = view.FindViewById<ImageView> (Resource.Id.RunningJobsIcon);
+			ImageView picture = view.FindViewById<ImageView> (Resource.Id.ImageBookingType);
 			switch (productionOrderResource.LastJobType)
 			{
-				case JobTypes.ProductionLabor:
-				case JobTypes.ProductionLaborFix:
-				case JobTypes.ProductionLaborSetup:
-					picture.SetImageResource(Resource.Drawable.personRunning);
+				case JobTypes.StartJob:
+				case JobTypes.PartialJob:
+				case JobTypes.CompletedJob:
+					picture.SetImageResource(Resource.Drawable.bookingtype_job);
 					break;
-				case JobTypes.ProductionMachine:
-				case JobTypes.ProductionMachineFix:
-				case JobTypes.ProductionMachineSetup:
-					picture.SetImageResource(Resource.Drawable.machineRunning);
+				case JobTypes.StartSetup:
+				case JobTypes.PartialSetup:
+				case JobTypes.CompletedSetup:
+					picture.SetImageResource(Resource.Drawable.bookingtype_setup);
 					break;
 			}
 			 
-			TextView resourceText = view.FindViewById<TextView>(Resource.Id.ResourceText);
+			TextView resourceText = view.FindViewById<TextView>(Resource.Id.TextResourceInfo);
 			resourceText.Text = productionOrderResource.ID.AddDetailsToText(string.Format("{0} - {1}", productionOrderResource.Code, productionOrderResource.Name));
 			
-			TextView startedFinishedText = view.FindViewById<TextView>(Resource.Id.StartedFinishedText);
+			TextView startedFinishedText = view.FindViewById<TextView>(Resource.Id.TextLastJobTime);
 			startedFinishedText.Text = productionOrderResource.LastJobTime.ToUIString();
 			
-			TextView orderText = view.FindViewById<TextView>(Resource.Id.OrderText);
+			TextView orderText = view.FindViewById<TextView>(Resource.Id.TextProductInfo);
 			orderText.Text = "#" + productionOrderResource.ProductionOrderDocNum.ToUIString() + " " + productionOrderResource.MainProductCode.AddDetailsToText(productionOrderResource.MainProductName);
 			
-			TextView date = view.FindViewById<TextView>(Resource.Id.Date);
+			TextView date = view.FindViewById<TextView>(Resource.Id.TextLastJobDate);
 			date.Text = productionOrderResource.LastJobDate.ToUIString();
 			
-			TextView laborMachine = view.FindViewById<TextView>(Resource.Id.LaborMachine);
-			string laborMachineText = UIConnector.Me.TranslateText(Resource.String.TextLaborMachine, "-");
+			TextView laborMachine = view.FindViewById<TextView>(Resource.Id.TextAssetInfo);
+			string laborMachineText = UIConnector.Me.TranslateText(Resource.String.AssetInfo, "-");
 			if (!string.IsNullOrEmpty(productionOrderResource.MachineCode))
 			{
-				laborMachineText = UIConnector.Me.TranslateText(Resource.String.TextMachine, productionOrderResource.MachineCode);
+				laborMachineText = UIConnector.Me.TranslateText(Resource.String.MachineInfo, productionOrderResource.MachineCode);
 			}
 			if (productionOrderResource.LaborEmpNum != 0)
 			{
-				laborMachineText = UIConnector.Me.TranslateText(Resource.String.TextLabor, productionOrderResource.LaborEmpNum.ToString());
+				laborMachineText = UIConnector.Me.TranslateText(Resource.String.LaborInfo, productionOrderResource.LaborEmpNum.ToString());
 			}
 			laborMachine.Text = laborMachineText;
 
-			TextView jobIconText = view.FindViewById<TextView>(Resource.Id.JobIconText);
+			TextView jobIconText = view.FindViewById<TextView>(Resource.Id.TextLastJobType);
 			switch (productionOrderResource.LastJobType)
 			{
-				case JobTypes.ProductionLabor:
-					jobIconText.Text = Context.GetText(Resource.String.LabelLabor);
+				case JobTypes.StartJob:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodeStartJob);
 					break;
-				case JobTypes.ProductionLaborFix:
-					jobIconText.Text = Context.GetText(Resource.String.LabelLaborFix);
+				case JobTypes.PartialJob:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodePartialJob);
 					break;
-				case JobTypes.ProductionMachine:
-					jobIconText.Text = Context.GetText(Resource.String.LabelMachine);
+				case JobTypes.CompletedJob:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodeCompletedJob);
 					break;
-				case JobTypes.ProductionMachineFix:
-					jobIconText.Text = Context.GetText(Resource.String.LabelMachineFix);
+				case JobTypes.StartSetup:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodeStartSetup);
 					break;
-				case JobTypes.ProductionLaborSetup:
-					jobIconText.Text = Context.GetText(Resource.String.LabelLaborSetup);
+				case JobTypes.PartialSetup:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodePartialSetup);
 					break;
-				case JobTypes.ProductionMachineSetup:
-					jobIconText.Text = Context.GetText(Resource.String.LabelMachineSetup);
+				case JobTypes.CompletedSetup:
+					jobIconText.Text = Context.GetText(Resource.String.BookingCodeCompletedSetup);
 					break;
 			}
 				
-			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.WithTaskText);
-			string planText = UIConnector.Me.TranslateText(Resource.String.TextPlan,
-			                                               productionOrderResource.OpenQuantity.ToUIString(Types._decimal, UoMAlignment.Right, productionOrderResource.UoM),
+			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
+			string planText = UIConnector.Me.TranslateText(Resource.String.QuantityOpenAndPlanned,
+			                                               productionOrderResource.OpenQuantity.ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM),
 			                                               productionOrderResource.JobPlannedQuantity.ToUIString(),
-			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types._decimal, UoMAlignment.Right, productionOrderResource.UoM)
+			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM)
 			                                              );
 			withTaskText.Text = planText;
 			

@@ -21,6 +21,7 @@ namespace RalbeRix.Screens
 	using BradeRex;
 
 	using JetBrains.Annotations;
+	using Resource = RalbeRix.Resource;
 
 	[Activity(Theme = "@style/theme_default", Label = "", WindowSoftInputMode = SoftInput.AdjustPan, Icon = "@drawable/icon")] 
 	public class RunningJobsScreen : MWActivityBase, IRunningJobsScreen
@@ -41,13 +42,13 @@ namespace RalbeRix.Screens
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			SetContentView(Resource.Layout.RunningJobs);
+			SetContentView(Resource.Layout.Screen_RunningJobs);
 
 			ScreenEvents = AL.GetRunningJobsEvents(this);
 
 			TextResource = FindViewById<BXEditText>(Resource.Id.TextResource);
 			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
-			ListRunningJobs = FindViewById<BXListView>(Resource.Id.ListRunningJobs);
+			ListRunningJobs = FindViewById<BXListView>(Resource.Id.ListResources);
 			ListRunningJobs.Header = ListHeader;
 			ButtonStart = FindViewById<BXButton>(Resource.Id.ButtonStart);
 			ButtonStop = FindViewById<BXButton>(Resource.Id.ButtonStop);
@@ -70,7 +71,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return GetString(Resource.String.TextRunningJobs);
+				return GetString(Resource.String.RunningJobs);
 			}
 		}
 

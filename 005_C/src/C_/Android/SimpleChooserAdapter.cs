@@ -29,42 +29,42 @@ namespace RalbeRix.Screens
 			
 			if (view == null)
 			{
-				view = Context.LayoutInflater.Inflate (Resource.Layout.SimpleChooserItem, null);
+				view = Context.LayoutInflater.Inflate (Resource.Layout.Row_SimpleChooser, null);
 			}
 			
 			int resourceId;
 			switch(Kind)
 			{
-			case    SimpleChooserKind.Branch:
-				resourceId = Resource.Drawable.building;
+			case    SimpleChooserKind.Company:
+				resourceId = Resource.Drawable.picker_company;
 				break;                          
-			case	SimpleChooserKind.Employee:
-				resourceId = Resource.Drawable.person;
+			case	SimpleChooserKind.Labor:
+				resourceId = Resource.Drawable.picker_employee;
 				break; 
-			case	SimpleChooserKind.Machine:
-				resourceId = Resource.Drawable.machine;
+			case	SimpleChooserKind.Resource:
+				resourceId = Resource.Drawable.picker_resource;
 				break;                      
-			case	SimpleChooserKind.Activity:
-				resourceId = Resource.Drawable.tac;
+			case	SimpleChooserKind.Asset:
+				resourceId = Resource.Drawable.picker_asset;
 				break;
 			case 	SimpleChooserKind.Warehouse:
-				resourceId = Resource.Drawable.warehouse;
+				resourceId = Resource.Drawable.picker_warehouse;
 				break;
-			case    SimpleChooserKind.Division:
-				resourceId = Resource.Drawable.division;
+			case    SimpleChooserKind.ServerInfo:
+				resourceId = Resource.Drawable.picker_server;
 				break;
 			default:
-				resourceId = Resource.Drawable.personCheckin;
+				resourceId = Resource.Drawable.picker_employee;
 				break;
 			}
 
-			ImageView picture = view.FindViewById<ImageView> (Resource.Id.SimpleChooserIcon);
+			ImageView picture = view.FindViewById<ImageView> (Resource.Id.ImageRowIcon);
 			picture.SetImageResource(resourceId);
 			
-			TextView code = view.FindViewById<TextView>(Resource.Id.Code);
+			TextView code = view.FindViewById<TextView>(Resource.Id.LabelCode);
 			code.Text = admin.UICode;
 			
-			TextView name = view.FindViewById<TextView>(Resource.Id.Name);
+			TextView name = view.FindViewById<TextView>(Resource.Id.LabelName);
 			name.Text = admin.UIName;
 			
 			return view;

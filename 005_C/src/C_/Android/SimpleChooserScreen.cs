@@ -22,6 +22,8 @@ namespace RalbeRix.Screens
 	using BradeRex;
 
 	using JetBrains.Annotations;
+	using RalbeRix.Services;
+	using Resource = RalbeRix.Resource;
 
 	[Activity(Theme = "@style/theme_default", Label = "", WindowSoftInputMode = SoftInput.AdjustPan, Icon = "@drawable/icon")] 
 	public class SimpleChooserScreen : MWActivityBase, ISimpleChooserScreen
@@ -35,7 +37,7 @@ namespace RalbeRix.Screens
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate(bundle);
-			SetContentView(Resource.Layout.SimpleChooser);
+			SetContentView(Resource.Layout.Screen_SimpleChooser);
 
 			ScreenEvents = AL.GetSimpleChooserEvents(this);
 
@@ -50,7 +52,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return GetText(Resource.String.TextSimpleChooser);
+				return GetText(Resource.String.Choose);
 			}
 		}
 

@@ -14,6 +14,8 @@ namespace RalbeRix.Screens
 
 	using EldeLin;
 	using AndroidUtil = BXMobileClientFramework.AndroidUtil;
+	using RalbeRix.Services;
+	using Resource = RalbeRix.Resource;
 
 	[Activity(Theme = "@style/theme_splash", MainLauncher = true, Icon = "@drawable/icon", NoHistory = true)]
 	public class SplashScreen : MWActivityBase, ISplashScreen
@@ -24,7 +26,7 @@ namespace RalbeRix.Screens
 		{
 			UI.Application = this.Application;
 			base.OnCreate(bundle);
-			SetContentView(Resource.Layout.Splash);
+			SetContentView(Resource.Layout.Screen_Splash);
 		}
 
 		protected override void OnStart()

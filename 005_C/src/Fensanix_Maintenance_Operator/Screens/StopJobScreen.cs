@@ -14,6 +14,7 @@ using NorreRio.Screens;
 using BXMobileClientFramework;
 using BXMobileClientFramework.Widgets;
 using EldeLin;
+using RalbeRix.Services;
 
 namespace RalbeRix.Screens
 {
@@ -45,7 +46,7 @@ namespace RalbeRix.Screens
         {
             base.OnCreate(bundle);
 
-            SetContentView(Resource.Layout.StopJobScreen);
+            SetContentView(Resource.Layout.Screen_StopJob);
 
             ScreenEvents = AL.GetStopJobSEvents(this);
 
@@ -65,7 +66,7 @@ namespace RalbeRix.Screens
             TextResourceQty.ValueType = Types.Quantity;
             TextBasePerPlannedQty = FindViewById<TextView>(Resource.Id.TextBasePerPlannedQty);
             TextCompletion = FindViewById<BXEditText>(Resource.Id.TextCompletion);
-            TextCompletion.ValueType = Types.Percentage;
+            TextCompletion.ValueType = Types.Percent;
             CheckFinished = FindViewById<BXSwitch>(Resource.Id.CheckFinished);
             TextComment = FindViewById<BXEditText>(Resource.Id.TextComment);
             ButtonCancel = FindViewById<BXButton>(Resource.Id.ButtonCancel);
@@ -78,7 +79,7 @@ namespace RalbeRix.Screens
             ScreenEvents.OnLoad();
         }
 
-        protected override string Caption { get { return GetString(Resource.String.RS_SCREEN_TITLE_STOPJOB); } }
+        protected override string Caption { get { return GetString(Resource.String.Stop); } }
         public override int FocusOnActivate { get { return Resource.Id.TextProductQty; } }                
         protected override bool AllowUpAction { get { return true; } }
 
@@ -130,25 +131,25 @@ namespace RalbeRix.Screens
             TextProductionOrder.Text = "#" + Utility.ToUIString(resource.ProductionOrderDocNum)
                 + " " + Utility.AddDetailsToText(resource.MainProductCode, resource.MainProductName);
             TextResource.Text = Utility.AddDetailsToText(resource.ID, resource.Code + " - " + resource.Name);
-            TextMinutes.Text = Utility.ToUIString(totalMinutes, Types.Integer, UoMAlignment.AfterValue, GetText(Resource.String.RS_MINUTES));
+            TextMinutes.Text = Utility.ToUIString(totalMinutes, Types.Integer, UoMAlignment.PostFixWithSpace, GetText(Resource.String.MinuteAbbreviation));
             TextStarted.Text = Utility.ToUIString(resource.LastJobDate) + " " + Utility.ToUIString(resource.LastJobTime);
             if (!string.IsNullOrEmpty(resource.UoM))
             {
                 TextResourceQty.UoM = resource.UoM;
-                TextResourceQty.UoMAlignment = UoMAlignment.AfterValue;
+                TextResourceQty.UoMAlignment = UoMAlignment.PostFixWithSpace;
             }
             if (job.MainProduct != null && !string.IsNullOrEmpty(job.MainProduct.InventoryUoM))
             {
                 TextProductQty.UoM = job.MainProduct.InventoryUoM;
-                TextProductQty.UoMAlignment = UoMAlignment.AfterValue;
+                TextProductQty.UoMAlignment = UoMAlignment.PostFixWithSpace;
             }
             var timePerResUnit = TimeSpan.FromSeconds(resource.TimePerResUnit);
-            TextTimePerResource.Text = UIConnector.Me.TranslateText(Resource.String.RS_HOUR_MIN_SEC, timePerResUnit.Hours, timePerResUnit.Minutes, timePerResUnit.Seconds);
-            TextResourcePerTime.Text = Utility.IntToUIString(resource.ResUnitPerTime, UoMAlignment.AfterValue, resource.UoM);
-            TextBasePerPlannedQty.Text = UIConnector.Me.TranslateText(Resource.String.RS_BASE_PER_PLAN, Utility.ToUIString(resource.BaseQuantity), resource.UoM, Utility.ToUIString(resource.PlannedQuantity), resource.UoM);
+            TextTimePerResource.Text = UIConnector.Me.TranslateText(Resource.String.TimePerResourceUnit, timePerResUnit.Hours, timePerResUnit.Minutes, timePerResUnit.Seconds);
+            TextResourcePerTime.Text = Utility.IntToUIString(resource.ResUnitPerTime, UoMAlignment.PostFixWithSpace, resource.UoM);
+            TextBasePerPlannedQty.Text = UIConnector.Me.TranslateText(Resource.String.BasePerPlannedQuantityFormat, Utility.ToUIString(resource.BaseQuantity), resource.UoM, Utility.ToUIString(resource.PlannedQuantity), resource.UoM);
             if (job.MainProduct != null)
             {
-                TextProductPlannedQty.Text = Utility.ToUIString(job.MainProduct.PlannedQuantity, Types.Quantity, UoMAlignment.AfterValue, job.MainProduct.InventoryUoM);
+                TextProductPlannedQty.Text = Utility.ToUIString(job.MainProduct.PlannedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, job.MainProduct.InventoryUoM);
             }
             TextCompletion.ValueAsDecimal = job.CompletionRatio > 0 ? job.CompletionRatio : 0;            
             CheckFinished.Checked = job.IsFinished;
@@ -183,7 +184,7 @@ namespace RalbeRix.Screens
         
         public void SetThisDayField(int minutes)
         {
-            TextThisDay.Text = Utility.ToUIString(minutes / 60, Types.Quantity, UoMAlignment.AfterValue, GetText(Resource.String.RS_HOUR));
+            TextThisDay.Text = Utility.ToUIString(minutes / 60, Types.Quantity, UoMAlignment.PostFixWithSpace, GetText(Resource.String.HourAbbreviation));
         }
 
         public void SetCommentField(string comment)

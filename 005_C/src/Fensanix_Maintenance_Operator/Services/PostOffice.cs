@@ -3,7 +3,7 @@ using NorreRio.Screens;
 using BradeRex;
 using NorreRio;
 
-namespace EldeLin
+namespace RalbeRix.Services
 {
     public static class PostOffice
     {

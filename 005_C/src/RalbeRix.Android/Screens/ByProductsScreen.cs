@@ -11,6 +11,8 @@ using BXMobileClientFramework;
 using BXMobileClientFramework.Widgets;
 using NorreRio;
 using EldeLin;
+using RalbeRix.Services;
+using NorreRio.Screens;
 using BradeRex;
 using System;
 using System.Collections.Generic;
@@ -25,7 +27,7 @@ namespace RalbeRix.Screens
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.ByProductsScreen);
+            SetContentView(Resource.Layout.Screen_ByProducts);
             ScreenEvents = AL.GetByProductsEvents(this);
             
             TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
@@ -35,7 +37,7 @@ namespace RalbeRix.Screens
             TextProduct = FindViewById<BXEditText>(Resource.Id.TextProduct);
             
             TextQuantity = FindViewById<BXEditText>(Resource.Id.TextQuantity);
-            TextQuantity.ValueType = Types.QUANTITY;
+            TextQuantity.ValueType = Types.Quantity;
 
             ButtonAdd = FindViewById<BXButton>(Resource.Id.ButtonAdd);
 
@@ -45,7 +47,7 @@ namespace RalbeRix.Screens
             ListByProducts = FindViewById<BXListView>(Resource.Id.ListByProducts);
             ListByProducts.Header = ListHeader;
 
-            ButtonBack = FindViewById<BXButton>(Resource.Id.ButtonBack1);
+            ButtonBack = FindViewById<BXButton>(Resource.Id.ButtonBack);
             ButtonNext = FindViewById<BXButton>(Resource.Id.ButtonNext);
 
             ButtonSerialBatch = FindViewById<BXButton>(Resource.Id.ButtonSerialBatch);
@@ -70,7 +72,7 @@ namespace RalbeRix.Screens
         {
             get
             {
-                return GetString(Resource.String.by_products);
+                return GetString(Resource.String.ByProducts);
             }
 
         }
@@ -207,7 +209,7 @@ namespace RalbeRix.Screens
 
         public void RefreshByProductQuantity(JobProduct prod)
         {
-            prod.UICompletedQuantity = UIConnector.Me.TranslateText(Resource.String.by_products_quantity, prod.CompletedQuantity.DecimalToUIString(Types.QUANTITY), (0 - prod.PlannedQuantity).DecimalToUIString(Types.QUANTITY, UoMAlignment.AFTER, prod.InventoryUoM));
+            prod.UICompletedQuantity = UIConnector.Me.TranslateText(Resource.String.QuantityOfPlanned, prod.CompletedQuantity.DecimalToUIString(Types.Quantity), (0 - prod.PlannedQuantity).DecimalToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, prod.InventoryUoM));
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 
-using RalbeRix.BaseClasses;
 
 using NorreRio;
 using NorreRio.EventInterfaces;
@@ -44,7 +43,7 @@ namespace RalbeRix.Screens
 
         protected override void OnCreate(Bundle bundle) {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.StartBookLayout);
+            SetContentView(Resource.Layout.Screen_StartBook);
 
             ScreenEvents = AL.GetStartBookEvents(this);
 
@@ -74,7 +73,7 @@ namespace RalbeRix.Screens
             ScreenEvents.OnLoad();
         }
 
-        protected override string Caption { get { return GetText(Resource.String.str_BookHours); } }
+        protected override string Caption { get { return GetText(Resource.String.BookHours); } }
         public override int FocusOnActivate { get { return Resource.Id.TextResource; } }
         protected override bool AllowUpAction { get { return true; } }
         protected override void OnUpActionPressed() {
@@ -108,7 +107,7 @@ namespace RalbeRix.Screens
         #region IStartBookScreen Members
         public void SetCancelButtonCaption(bool comesFromRunningJobsScreen) {
             if (comesFromRunningJobsScreen) {
-                ButtonLogout.Text = GetText(Resource.String.str_Cancel);
+                ButtonLogout.Text = GetText(Resource.String.Cancel);
             }
         }
         public void CloseScreen() {
@@ -162,15 +161,15 @@ namespace RalbeRix.Screens
                     LabelAsset.Visibility = ViewStates.Visible;
                     TextAsset.Visibility = ViewStates.Visible;
                     TextAssetDetails.Visibility = ViewStates.Visible;
-                    LabelAsset.Text = GetText(Resource.String.str_Machine);
+                    LabelAsset.Text = GetText(Resource.String.Machine);
                     break;
-                case ResourceTypes.ManPower:
+                case ResourceTypes.Labor:
                     LabelAsset.Visibility = ViewStates.Visible;
                     TextAsset.Visibility = ViewStates.Visible;
                     TextAssetDetails.Visibility = ViewStates.Visible;
-                    LabelAsset.Text = GetText(Resource.String.str_Employee);
+                    LabelAsset.Text = GetText(Resource.String.Employee);
                     break;
-                case ResourceTypes.None:
+                case ResourceTypes.Other:
                 default:
                     LabelAsset.Visibility = ViewStates.Gone;
                     TextAsset.Visibility = ViewStates.Gone;

@@ -1,6 +1,5 @@
 using System;
 
-using RalbeRix.BaseClasses;
 
 using NorreRio;
 using NorreRio.EventInterfaces;
@@ -46,7 +45,7 @@ namespace RalbeRix.Screens
 
         protected override void OnCreate(Bundle bundle) {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.StartJobLayout);
+            SetContentView(Resource.Layout.Screen_StartJob);
 
             ScreenEvents = AL.GetStartJobEvents(this);
 
@@ -82,7 +81,7 @@ namespace RalbeRix.Screens
             ScreenEvents.OnLoad();
         }
 
-        protected override string Caption { get { return GetText(Resource.String.str_StartJob); } }
+        protected override string Caption { get { return GetText(Resource.String.StartJob); } }
         public override int FocusOnActivate { get { return Resource.Id.TextResource; } }
         protected override bool AllowUpAction { get { return true; } }
         protected override void OnUpActionPressed() {
@@ -120,7 +119,7 @@ namespace RalbeRix.Screens
         #region IStartJobScreen Members
         public void SetCancelButtonCaption(bool comesFromRunningJobsScreen) {
             if (comesFromRunningJobsScreen) {
-                ButtonLogout.Text = GetText(Resource.String.str_Cancel);
+                ButtonLogout.Text = GetText(Resource.String.Cancel);
             }
         }
         public void CloseScreen() {
@@ -174,15 +173,15 @@ namespace RalbeRix.Screens
                     LabelAsset.Visibility = ViewStates.Visible;
                     TextAsset.Visibility = ViewStates.Visible;
                     TextAssetDetails.Visibility = ViewStates.Visible;
-                    LabelAsset.Text = GetText(Resource.String.str_Machine);
+                    LabelAsset.Text = GetText(Resource.String.Machine);
                     break;
-                case ResourceTypes.ManPower:
+                case ResourceTypes.Labor:
                     LabelAsset.Visibility = ViewStates.Visible;
                     TextAsset.Visibility = ViewStates.Visible;
                     TextAssetDetails.Visibility = ViewStates.Visible;
-                    LabelAsset.Text = GetText(Resource.String.str_Employee);
+                    LabelAsset.Text = GetText(Resource.String.Employee);
                     break;
-                case ResourceTypes.None:
+                case ResourceTypes.Other:
                 default:
                     LabelAsset.Visibility = ViewStates.Gone;
                     TextAsset.Visibility = ViewStates.Gone;

@@ -15,6 +15,7 @@ using EldeLin;
 using NorreRio.EventInterfaces;
 using NorreRio.Screens;
 using RalbeRix.Screens.Dialogs;
+using RalbeRix.Services;
 
 namespace RalbeRix.Screens.Dialogs
 {        
@@ -46,7 +47,7 @@ namespace RalbeRix.Screens.Dialogs
 
             // Inflate and set the layout for the dialog
             // Pass null as the parent view because its going in the dialog layout
-            View view = inflater.Inflate(Resource.Layout.MessageBoxDialog, null);
+            View view = inflater.Inflate(Resource.Layout.Dialog_MessageBox, null);
             builder.SetView(view);
 
             TextHeader = view.FindViewById<TextView>(Resource.Id.TextHeader);
@@ -58,17 +59,17 @@ namespace RalbeRix.Screens.Dialogs
 
             switch (MessageType)
             {
-                case MessageType.Awaiting:
-                    TextHeader.Text = UIConnector.Me.TranslateText(Resource.String.RS_MSG_TITLE_INFO);
-                    ImageIcon.SetImageResource(Resource.Drawable.information);
+                case MessageType.Info:
+                    TextHeader.Text = UIConnector.Me.TranslateText(Resource.String.Information);
+                    ImageIcon.SetImageResource(Resource.Drawable.icon_info);
                     break;
                 case MessageType.Warning:
-                    TextHeader.Text =  UIConnector.Me.TranslateText(Resource.String.RS_MSG_TITLE_WARNING);
-                    ImageIcon.SetImageResource(Resource.Drawable.exclamation);
+                    TextHeader.Text =  UIConnector.Me.TranslateText(Resource.String.Warning);
+                    ImageIcon.SetImageResource(Resource.Drawable.icon_warning);
                     break;
                 case MessageType.Error:
-                    TextHeader.Text =  UIConnector.Me.TranslateText(Resource.String.RS_MSG_TITLE_ERROR);
-                    ImageIcon.SetImageResource(Resource.Drawable.warning);
+                    TextHeader.Text =  UIConnector.Me.TranslateText(Resource.String.Error);
+                    ImageIcon.SetImageResource(Resource.Drawable.icon_error);
                     break;
             }
 

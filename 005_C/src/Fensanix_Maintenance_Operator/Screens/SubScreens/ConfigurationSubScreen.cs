@@ -18,6 +18,7 @@ using BradeRex;
 using BxServiceClientLib;
 using BxServiceBroker.Admin.Data;
 using Android.Content.PM;
+using RalbeRix.Services;
 
 namespace RalbeRix.Screens.SubScreens
 {
@@ -42,7 +43,7 @@ namespace RalbeRix.Screens.SubScreens
         {
             base.OnCreate(bundle);
 
-            SetContentView(Resource.Layout.ConfigurationSubScreen);
+            SetContentView(Resource.Layout.SubScreen_Configuration);
 
             TextEmployeeID = FindViewById<BXEditText>(Resource.Id.TextEmployeeID);
             TextServerURL = FindViewById<BXEditText>(Resource.Id.TextServerURL);
@@ -72,7 +73,7 @@ namespace RalbeRix.Screens.SubScreens
             base.Close();
         }
 
-        protected override string Caption { get { return GetText(Resource.String.RS_SCREEN_TITLE_CONFIGURATION); } }
+        protected override string Caption { get { return GetText(Resource.String.ConfigurationFormCaption); } }
         public override int FocusOnActivate { get { return Resource.Id.TextServerURL; } }        
         public override bool IsCustomizationAssistEnabled { get { return false; } } // this screen should never get customization
         public override IEnumerable<BXMenuItem> OptionMenuItems
@@ -81,8 +82,8 @@ namespace RalbeRix.Screens.SubScreens
             {                
                 return new List<BXMenuItem>
                 {
-                    new BXMenuItem(Resource.Drawable.find, Resource.String.RS_DISCOVER_SERVER, MenuType.Normal, new EventHandler(DiscoverMenu_Click)),
-                    new BXMenuItem(Resource.Drawable.upload, Resource.String.RS_MENU_EMAIL_ERR_LOG, MenuType.Normal, new EventHandler(SendLogMenu_Click))
+                    new BXMenuItem(Resource.Drawable.icon_discover, Resource.String.Discover, MenuType.ShowAlways, new EventHandler(DiscoverMenu_Click)),
+                    new BXMenuItem(Resource.Drawable.icon_send, Resource.String.SendLogToSupport, MenuType.ShowAlways, new EventHandler(SendLogMenu_Click))
                 };                
             }
         }
@@ -110,7 +111,7 @@ namespace RalbeRix.Screens.SubScreens
         {
             if (!IsInternetConnectionAvailable())
             {
-                UIConnector.Me.ShowWarningMessage(Resources.GetString(Resource.String.RS_MSG_INTERNET_CONNECTION_NOT_AVAILABLE));
+                UIConnector.Me.ShowWarningMessage(Resources.GetString(Resource.String.NoConnection));
                 return;
             }
 
@@ -127,7 +128,7 @@ namespace RalbeRix.Screens.SubScreens
 
                 servers.Add(new BradeRex.ServerInfo() { Address = addrs, ServerName = server.ServerName });
             }            
-            UI.NewSimpleChooserScreen(this, servers, new BradeRex.ServerInfo() { Address = TextServerURL.Text }, SimpleChooserKind.ServerWithName, CID_SERVERS);
+            UI.NewSimpleChooserScreen(this, servers, new BradeRex.ServerInfo() { Address = TextServerURL.Text }, SimpleChooserKind.ServerInfo, CID_SERVERS);
         }
 
         #endregion

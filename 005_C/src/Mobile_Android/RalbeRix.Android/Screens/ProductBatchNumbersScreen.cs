@@ -50,28 +50,28 @@ namespace RalbeRix.Screens
 		{
 			base.OnCreate(bundle);
 
-			SetContentView(Resource.Layout.ProductBatchNumbersScreen);
+			SetContentView(Resource.Layout.Screen_ProductBatchNumber);
 
 			ScreenEvents = AL.GetProductBatchNumbersEvents(this);
 
-			TextProductionOrder = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_TextProductionOrder);
-			TextResource = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_TextResource);
-			TextBatch = FindViewById<BXEditText>(Resource.Id.ProductBatchNumbers_TextBatch);
-			TextBatchQuantity = FindViewById<BXEditText>(Resource.Id.ProductBatchNumbers_TextBatchQuantity);
+			TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
+			TextResource = FindViewById<TextView>(Resource.Id.TextResource);
+			TextBatch = FindViewById<BXEditText>(Resource.Id.TextBatch);
+			TextBatchQuantity = FindViewById<BXEditText>(Resource.Id.TextBatchQuantity);
 			TextBatchQuantity.ValueType = Types.Quantity;
 			
 			((BXEditText)TextBatchQuantity).ValueType = Types.Quantity;
 
-			ButtonAdd = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonAdd);
-			ButtonUpdate = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonUpdate);
-			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.BatchNumbersList_Header);
-			ListBatches = FindViewById<BXListView>(Resource.Id.ProductBatchNumbers_ListBatches);
+			ButtonAdd = FindViewById<BXButton>(Resource.Id.ButtonAdd);
+			ButtonUpdate = FindViewById<BXButton>(Resource.Id.ButtonUpdate);
+			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+			ListBatches = FindViewById<BXListView>(Resource.Id.ListBatches);
 			ListBatches.Header = ListHeader;
-			TextCompletedQty = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_QtyCompleted);
-			TextCompletedTotalQty = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_QtyTotalCompleted);
-			ButtonBack = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonBack);
-			ButtonNext = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonNext);
-			ButtonDelete = FindViewById<BXButton>(Resource.Id.ProductSerialNumbers_ButtonDelete);
+			TextCompletedQty = FindViewById<TextView>(Resource.Id.TextCompletedQty);
+			TextCompletedTotalQty = FindViewById<TextView>(Resource.Id.TextCompletedTotalQty);
+			ButtonBack = FindViewById<BXButton>(Resource.Id.ButtonBack);
+			ButtonNext = FindViewById<BXButton>(Resource.Id.ButtonNext);
+			ButtonDelete = FindViewById<BXButton>(Resource.Id.ButtonDelete);
 			
 			TextBatch.Validate += TextBatch_Validate;
 
@@ -94,7 +94,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return GetText(Resource.String.ProductBatchNumbers_Caption);
+				return GetText(Resource.String.ProductBatchNumbers);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return Resource.Id.ProductBatchNumbers_TextBatch;
+				return Resource.Id.TextBatch;
 			}
 		}
 
@@ -214,8 +214,8 @@ namespace RalbeRix.Screens
 
 		public void UpdateQuantityFields(decimal completedQuantity, decimal totalCompletedQuantity, string uom)
 		{
-			TextCompletedQty.Text = Utility.ToUIString(completedQuantity, Types.Quantity, UoMAlignment.RightInside, uom);
-			TextCompletedTotalQty.Text = Utility.ToUIString(totalCompletedQuantity, Types.Quantity, UoMAlignment.RightInside, uom);
+			TextCompletedQty.Text = Utility.ToUIString(completedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
+			TextCompletedTotalQty.Text = Utility.ToUIString(totalCompletedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
 		}
 
 		public void DisableControlsInViewMode()
@@ -252,10 +252,10 @@ namespace RalbeRix.Screens
 			JobSerialBatch jobserialbatch = Items[position];
 			if (view == null)
 			{
-				view = Context.LayoutInflater.Inflate(Resource.Layout.ProductBatchNumbersItem, null);
+				view = Context.LayoutInflater.Inflate(Resource.Layout.Row_ProductBatchNumbers, null);
 			}
-			view.FindViewById<TextView>(Resource.Id.SmallListItem_Title).Text = jobserialbatch.SerialBatchNumber;
-			view.FindViewById<TextView>(Resource.Id.SmallListItem_Description).Text = jobserialbatch.Quantity.ToString();
+			view.FindViewById<TextView>(Resource.Id.TextBatchNumber).Text = jobserialbatch.SerialBatchNumber;
+			view.FindViewById<TextView>(Resource.Id.TextQuantity).Text = jobserialbatch.Quantity.ToString();
 			return view;
 		}
 

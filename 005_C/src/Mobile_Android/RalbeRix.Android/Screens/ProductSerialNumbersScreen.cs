@@ -46,22 +46,22 @@ namespace RalbeRix.Screens
 		{
 			base.OnCreate(bundle);
 
-			SetContentView(Resource.Layout.ProductSerialNumbersScreen);
+			SetContentView(Resource.Layout.Screen_ProductSerialNumber);
 
 			ScreenEvents = AL.GetProductSerialNumbersEvents(this);
 
-			TextProductionOrder = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_TextProductionOrder);
-			TextResource = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_TextResource);
-			TextSerial = FindViewById<BXEditText>(Resource.Id.ProductSerialNumbers_TextSerial);
-			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.BatchNumbersList_Header);
-			ListSerials = FindViewById<BXListView>(Resource.Id.ProductSerialNumbers_ListSerials);
+			TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
+			TextResource = FindViewById<TextView>(Resource.Id.TextResource);
+			TextSerial = FindViewById<BXEditText>(Resource.Id.TextSerial);
+			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+			ListSerials = FindViewById<BXListView>(Resource.Id.ListSerials);
 			ListSerials.Header = ListHeader;
 
-			TextCompletedQty = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_QtyCompleted);
-			TextCompletedTotalQty = FindViewById<TextView>(Resource.Id.ProductBatchNumbers_QtyTotalCompleted);
-			ButtonBack = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonBack);
-			ButtonNext = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonNext);
-			ButtonDelete = FindViewById<BXButton>(Resource.Id.ProductSerialNumbers_ButtonDelete);
+			TextCompletedQty = FindViewById<TextView>(Resource.Id.TextCompletedQty);
+			TextCompletedTotalQty = FindViewById<TextView>(Resource.Id.TextCompletedTotalQty);
+			ButtonBack = FindViewById<BXButton>(Resource.Id.ButtonBack);
+			ButtonNext = FindViewById<BXButton>(Resource.Id.ButtonNext);
+			ButtonDelete = FindViewById<BXButton>(Resource.Id.ButtonDelete);
 
 			TextSerial.Validate += TextSerial_Validate;
 
@@ -81,7 +81,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return GetText(Resource.String.ProductSerialNumbers_Caption);
+				return GetText(Resource.String.ProductSerialNumbers);
 			}
 		}
 
@@ -89,7 +89,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return Resource.Id.ProductSerialNumbers_TextSerial;
+				return Resource.Id.TextSerial;
 			}
 		}
 
@@ -155,8 +155,8 @@ namespace RalbeRix.Screens
 		
 		public void UpdateQuantityFields(int completedQuantity, int totalCompletedQuantity, string uom)
 		{
-			TextCompletedQty.Text = Utility.ToUIString(completedQuantity, Types.Quantity, UoMAlignment.RightInside, uom);
-			TextCompletedTotalQty.Text = Utility.ToUIString(totalCompletedQuantity, Types.Quantity, UoMAlignment.RightInside, uom);
+			TextCompletedQty.Text = Utility.ToUIString(completedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
+			TextCompletedTotalQty.Text = Utility.ToUIString(totalCompletedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
 
 		}
 		
@@ -220,9 +220,9 @@ namespace RalbeRix.Screens
 			JobSerialBatch jobserialbatch = Items[position];
 			if (view == null)
 			{
-				view = Context.LayoutInflater.Inflate(Resource.Layout.ProductSerialNumbersItem, null);
+				view = Context.LayoutInflater.Inflate(Resource.Layout.Row_ProductSerialNumbers, null);
 			}
-			view.FindViewById<TextView>(Resource.Id.ProductSerialNumbers_ListSerial).Text = jobserialbatch.SerialBatchNumber;
+			view.FindViewById<TextView>(Resource.Id.TextSerialNumber).Text = jobserialbatch.SerialBatchNumber;
 			return view;
 		}
 

@@ -40,19 +40,19 @@ namespace RalbeRix.Screens
 		{
 			base.OnCreate(bundle);
 
-			SetContentView(Resource.Layout.ResourcePickerScreen);
+			SetContentView(Resource.Layout.Screen_ResourcePicker);
 			
 			ScreenEvents = AL.GetResourcePickerEvents(this);
       
-			CheckMyOpenJobs = FindViewById<BXSwitch>(Resource.Id.ResourcePicker_CheckMyOpenJobs);
-			CheckMyTasks = FindViewById<BXSwitch>(Resource.Id.ResourcePicker_CheckMyTasks);
-			CheckToday = FindViewById<BXSwitch>(Resource.Id.ResourcePicker_CheckToday);
-			TextFind = FindViewById<BXEditText>(Resource.Id.ResourcePicker_TextFind);
-			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.BatchNumbersList_Header);
-			ListResources = FindViewById<BXListView>(Resource.Id.ResourcePicker_ListResources);
+			CheckMyOpenJobs = FindViewById<BXSwitch>(Resource.Id.CheckMyOpenJobs);
+			CheckMyTasks = FindViewById<BXSwitch>(Resource.Id.CheckMyTasks);
+			CheckToday = FindViewById<BXSwitch>(Resource.Id.CheckToday);
+			TextFind = FindViewById<BXEditText>(Resource.Id.TextFind);
+			ListHeader = FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+			ListResources = FindViewById<BXListView>(Resource.Id.ListResources);
 			ListResources.Header = ListHeader;
-			ButtonBack = FindViewById<BXButton>(Resource.Id.ProductBatchNumbers_ButtonBack);
-			ButtonRefresh = FindViewById<BXButton>(Resource.Id.ResourcePicker_ButtonRefresh);
+			ButtonBack = FindViewById<BXButton>(Resource.Id.ButtonBack);
+			ButtonRefresh = FindViewById<BXButton>(Resource.Id.ButtonRefresh);
 
 			TextFind.Validate += TextFind_Validate;
 			ButtonBack.Click += ButtonBack_Click;
@@ -76,7 +76,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return GetString(Resource.String.ResourcePicker_Caption);
+				return GetString(Resource.String.ResourcePicker);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace RalbeRix.Screens
 		{
 			get
 			{
-				return Resource.Id.ResourcePicker_CheckMyOpenJobs;
+				return Resource.Id.CheckMyOpenJobs;
 			}
 		}
 

@@ -11,6 +11,7 @@ using RalbeRix.Services;
 using AL=NorreRio.AppLogic;
 using BradeRex;
 using NorreRio.Screens;
+using BXMobileClientFramework;
 
 using Resource = RalbeRix.Resource;
 
@@ -139,27 +140,27 @@ namespace RalbeRix.Screens
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.JobConfirmationScreen);
+            SetContentView(Resource.Layout.Screen_JobConfirmation);
             ScreenEvents = AL.GetJobConfirmationEvents(this);
-            LabelBooking = FindViewById<TextView>(Resource.Id.TextBookingLabel);
+            LabelBooking = FindViewById<TextView>(Resource.Id.LabelBooking);
             TextBooking = FindViewById<TextView>(Resource.Id.TextBooking);
-            LabelProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrderLabel);
+            LabelProductionOrder = FindViewById<TextView>(Resource.Id.LabelProductionOrder);
             TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
-            LabelResource = FindViewById<TextView>(Resource.Id.TextResourceLabel);
+            LabelResource = FindViewById<TextView>(Resource.Id.LabelResource);
             TextResource = FindViewById<TextView>(Resource.Id.TextResource);
-            LabelResourceQty = FindViewById<TextView>(Resource.Id.TextResourceQtyLabel);
+            LabelResourceQty = FindViewById<TextView>(Resource.Id.LabelResourceQty);
             TextResourceQty = FindViewById<TextView>(Resource.Id.TextResourceQty);
-            LabelProductQty = FindViewById<TextView>(Resource.Id.TextProductQtyLabel);
+            LabelProductQty = FindViewById<TextView>(Resource.Id.LabelProductQty);
             TextProductQty = FindViewById<TextView>(Resource.Id.TextProductQty);
-            LabelMaterials = FindViewById<TextView>(Resource.Id.TextMaterialsLabel);
+            LabelMaterials = FindViewById<TextView>(Resource.Id.LabelMaterials);
             TextMaterials = FindViewById<TextView>(Resource.Id.TextMaterials);
-            LabelSerialBatch = FindViewById<TextView>(Resource.Id.TextSerialBatchLabel);
+            LabelSerialBatch = FindViewById<TextView>(Resource.Id.LabelSerialBatch);
             TextSerialBatch = FindViewById<TextView>(Resource.Id.TextSerialBatch);
-            LabelByProducts = FindViewById<TextView>(Resource.Id.TextByProductsLabel);
+            LabelByProducts = FindViewById<TextView>(Resource.Id.LabelByProducts);
             TextByProducts = FindViewById<TextView>(Resource.Id.TextByProducts);
 
             ButtonBack = FindViewById<BXMobileClientFramework.Widgets.BXButton>(RalbeRix.Resource.Id.ButtonBack);
-            ButtonBook = FindViewById<BXMobileClientFramework.Widgets.BXButton>(RalbeRix.Resource.Id.ButtonDone);
+            ButtonBook = FindViewById<BXMobileClientFramework.Widgets.BXButton>(RalbeRix.Resource.Id.ButtonBook);
 
             ButtonBack.Click += new EventHandler(ButtonBack_Click);
             ButtonBook.Click += new EventHandler(ButtonBook_Click);
@@ -171,14 +172,14 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return GetText(Resource.String.JobConfirmationPageText); }
+            get { return GetText(Resource.String.JobConfirmation); }
         }
 
         public override int FocusOnActivate
         {
             get
             {
-                return Resource.Id.ButtonDone;
+                return Resource.Id.ButtonBook;
             }
         }
 
@@ -250,14 +251,14 @@ namespace RalbeRix.Screens
 
         public void SetInformationTextBoxes(Job job, decimal productQuantity, decimal resourceQuantity, string productUoM, string resourceUoM, int serialNumbersCount, int batchNumbersCount, int byProductsCount, int materialsCount)
         {
-            this.TextBooking.Text = "#" + (job.ID == 0 ? GetText(Resource.String.NewBookingText) : job.ID.ToUIString());
+            this.TextBooking.Text = "#" + (job.ID == 0 ? GetText(Resource.String.Booking) : job.ID.ToUIString());
             this.TextProductionOrder.Text = "#" + job.ProductionOrderDocNum.ToUIString() + " " + BXMobileClientFramework.Utility.AddDetailsToText(job.ProductCode, job.ProductName);
             this.TextResource.Text = BXMobileClientFramework.Utility.AddDetailsToText(job.ProductionOrderResourceID, job.ResourceCode + " - " + job.ResourceName);
-            this.TextResourceQty.Text = resourceQuantity.ToUIString(BXMobileClientFramework.Types.qty, BXMobileClientFramework.UoMAlignment.AddAfter, resourceUoM);
-            this.TextProductQty.Text = productQuantity.ToUIString(BXMobileClientFramework.Types.qty, BXMobileClientFramework.UoMAlignment.AddAfter, productUoM);
-            this.TextSerialBatch.Text = Services.UIConnector.Me.TranslateText(Resource.String.jobconfirmationscreen_serialbatchnumberspicked_string, serialNumbersCount.ToUIString(), batchNumbersCount.ToUIString());
-            this.TextMaterials.Text = Services.UIConnector.Me.TranslateText(Resource.String.jobconfirmationscreen_materialspicked_string, materialsCount.ToUIString());
-            this.TextByProducts.Text = Services.UIConnector.Me.TranslateText(Resource.String.jobconfirmationscreen_byproductscharged_string, byProductsCount.ToUIString());
+            this.TextResourceQty.Text = resourceQuantity.ToUIString(BXMobileClientFramework.Types.Quantity, BXMobileClientFramework.UoMAlignment.PostFixWithSpace, resourceUoM);
+            this.TextProductQty.Text = productQuantity.ToUIString(BXMobileClientFramework.Types.Quantity, BXMobileClientFramework.UoMAlignment.PostFixWithSpace, productUoM);
+            this.TextSerialBatch.Text = Services.UIConnector.Me.TranslateText(Resource.String.ConfirmationSerialBatch, serialNumbersCount.ToUIString(), batchNumbersCount.ToUIString());
+            this.TextMaterials.Text = Services.UIConnector.Me.TranslateText(Resource.String.ConfirmationMaterials, materialsCount.ToUIString());
+            this.TextByProducts.Text = Services.UIConnector.Me.TranslateText(Resource.String.ConfirmationByProducts, byProductsCount.ToUIString());
         }
 
         public void HideProductField()

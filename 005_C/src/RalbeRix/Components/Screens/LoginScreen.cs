@@ -68,12 +68,12 @@ namespace RalbeRix.Screens
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.LoginScreen);
+            SetContentView(Resource.Layout.Screen_Login);
             ScreenEvents = AL.GetLoginEvents(this); // app logic
             TextEmployeeID =    FindViewById<BXEditText>(Resource.Id.TextEmployeeID);
             TextEmployeeName =  FindViewById<TextView>(Resource.Id.TextEmployeeName);
             ButtonLogin =       FindViewById<BXButton>(Resource.Id.ButtonLogin);
-            Versions =          FindViewById<TextView>(Resource.Id.Versions);
+            Versions =          FindViewById<TextView>(Resource.Id.TextVersions);
             TextEmployeeID.Validate += new EventHandler(TextEmployeeID_Validate);
             ButtonLogin.Click += new EventHandler(ButtonLogin_Click);
             DisplayVersions();
@@ -92,7 +92,7 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return GetText(Resource.String.LoginPageText); }
+            get { return GetText(Resource.String.Login); }
         }
 
         public override int FocusOnActivate
@@ -120,7 +120,7 @@ namespace RalbeRix.Screens
         {
             get
             {
-                yield return new BXMenuItem(Resource.Drawable.ic_menu_event, Resource.String.ConfigurationText, MenuType.Main, ConfigurationMenu_Click);
+                yield return new BXMenuItem(Resource.Drawable.icon_configuration, Resource.String.Configuration, MenuType.ShowAlways, ConfigurationMenu_Click);
             }
         }
 
@@ -150,7 +150,7 @@ namespace RalbeRix.Screens
             if (!IsNotFirstLaunch)
             {
                 IsNotFirstLaunch = true;
-                Configuration conf = new Configuration(this);
+                Services.Configuration conf = new Services.Configuration(this);
                 if(!string.IsNullOrEmpty(conf.DefaultEmployee))
                 {
                     ScreenEvents.OnEmployeeIDScanned(conf.DefaultEmployee);
@@ -195,7 +195,7 @@ namespace RalbeRix.Screens
             else
             {
                 TextEmployeeID.Text = employee.ExtEmpId;
-                TextEmployeeName.Text = string.Format(GetText(Resource.String.LoginForm_EmployeeName), employee.FirstName, employee.LastName);
+                TextEmployeeName.Text = string.Format(GetText(Resource.String.NameFormat), employee.FirstName, employee.LastName);
             }
         }
 
@@ -206,7 +206,7 @@ namespace RalbeRix.Screens
 
         public void EmployeeLoggedIn(Employee employee)
         {
-            UI.EmployeeName = string.Format(GetText(Resource.String.LoginForm_EmployeeName), employee.FirstName, employee.LastName);
+            UI.EmployeeName = string.Format(GetText(Resource.String.NameFormat), employee.FirstName, employee.LastName);
         }
 
         public void CloseScreen()

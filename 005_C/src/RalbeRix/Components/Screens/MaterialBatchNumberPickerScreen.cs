@@ -104,16 +104,16 @@ namespace RalbeRix.Screens
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Resource.Layout.MaterialBatchNumberPickerScreen);
+            SetContentView(Resource.Layout.Screen_MaterialBatchNumberPicker);
             ScreenEvents = AL.GetMaterialBatchNumberPickerEvents(this);
             TextItem =              FindViewById<TextView>(Resource.Id.TextItem);
             TextBatch =             FindViewById<BXEditText>(Resource.Id.TextBatch);
             TextBatchQuantity =     FindViewById<BXEditText>(Resource.Id.TextBatchQuantity);
-            TextBatchQuantity.ValueType = Types.qty;
-            TextBatchQuantity.ValueType = Types.qty;
+            TextBatchQuantity.ValueType = Types.Quantity;
+            TextBatchQuantity.ValueType = Types.Quantity;
             ButtonAdd =             FindViewById<BXButton>(Resource.Id.ButtonAdd);
             ButtonUpdate =          FindViewById<BXButton>(Resource.Id.ButtonUpdate);
-            ListHeader =            FindViewById<BXListViewHeader>(Resource.Id.BatchListViewHeader);
+            ListHeader =            FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
             ListBatches =           FindViewById<BXListView>(Resource.Id.ListBatches);
             ListBatches.Header =    ListHeader;
             TextCompletedQty =      FindViewById<TextView>(Resource.Id.TextCompletedQty);
@@ -135,7 +135,7 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return GetText(Resource.String.MaterialBatchNumberPicker_View_LabelText); }
+            get { return GetText(Resource.String.MaterialBatchNumberPicker); }
         }
 
         public override int FocusOnActivate
@@ -231,8 +231,8 @@ namespace RalbeRix.Screens
 
         public void UpdateQuantityFields(decimal selectedQuantity, decimal totalQuantity, string uom)
         {
-            TextCompletedQty.Text = selectedQuantity.ToUIString(BXMobileClientFramework.Types.qty, UoMAlignment.AddAfter, uom);
-            TextCompletedTotalQty.Text = totalQuantity.ToUIString(BXMobileClientFramework.Types.qty, UoMAlignment.AddAfter, uom);
+            TextCompletedQty.Text = selectedQuantity.ToUIString(BXMobileClientFramework.Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
+            TextCompletedTotalQty.Text = totalQuantity.ToUIString(BXMobileClientFramework.Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
         }
 
         public void SelectSerialBatchItem(SerialBatchNumber item)
@@ -274,11 +274,11 @@ namespace RalbeRix.Screens
             View view = convertView;
             SerialBatchNumber item = Items[position];
             if (view == null)
-                view = Context.LayoutInflater.Inflate(Resource.Layout.SerialBatchNumberRow, null);
-            view.FindViewById<TextView>(Resource.Id.TextNumber).Text = item.Number;
-            view.FindViewById<TextView>(Resource.Id.TextSelectedQty).Text = item.SelectedQuantity.ToString();
-            view.FindViewById<TextView>(Resource.Id.TextWhsCode).Text = item.Warehouse;
-            view.FindViewById<TextView>(Resource.Id.TextUnselectedQty).Text = item.AvailableQuantity.ToString();
+                view = Context.LayoutInflater.Inflate(Resource.Layout.Row_MaterialBatchNumbers, null);
+            view.FindViewById<TextView>(Resource.Id.TextBatchNumber).Text = item.Number;
+            view.FindViewById<TextView>(Resource.Id.TextQuantity).Text = item.SelectedQuantity.ToString();
+            view.FindViewById<TextView>(Resource.Id.TextWarehouse).Text = item.Warehouse;
+            view.FindViewById<TextView>(Resource.Id.TextAvailableQuantity).Text = item.AvailableQuantity.ToString();
             return view;
         }
 

@@ -14,6 +14,7 @@ using NorreRio;
 using NorreRio.EventInterfaces;
 using NorreRio.Screens;
 using EldeLin;
+using RalbeRix.Services;
 using System;
 
 namespace RalbeRix.Screens
@@ -25,7 +26,7 @@ namespace RalbeRix.Screens
         {
             base.OnCreate(bundle);
 
-            SetContentView(Resource.Layout.BookHoursScreen);
+            SetContentView(Resource.Layout.Screen_BookHours);
 
             ScreenEvents = (IBookHoursEvents) AL.GetBookHoursEvents(this);
 
@@ -34,25 +35,25 @@ namespace RalbeRix.Screens
             TextResource = FindViewById<TextView>(Resource.Id.TextResource);
             
             SelectorDateFrom = FindViewById<BXItemSelector>(Resource.Id.SelectorDateFrom);
-            SelectorDateFrom.ValueType = Types.DATE;
+            SelectorDateFrom.ValueType = Types.Date;
             SelectorDateFrom.AllowDelete = false;
 
             SelectorDateTo = FindViewById<BXItemSelector>(Resource.Id.SelectorDateTo);
-            SelectorDateTo.ValueType = Types.DATE;
+            SelectorDateTo.ValueType = Types.Date;
             SelectorDateTo.AllowDelete = false;
 
             SelectorTimeFrom = FindViewById<BXItemSelector>(Resource.Id.SelectorTimeFrom);
-            SelectorTimeFrom.ValueType = Types.TIME;
+            SelectorTimeFrom.ValueType = Types.Time;
             SelectorTimeFrom.AllowDelete = false;
 
             SelectorTimeTo = FindViewById<BXItemSelector>(Resource.Id.SelectorTimeTo);
-            SelectorTimeTo.ValueType = Types.TIME;
+            SelectorTimeTo.ValueType = Types.Time;
             SelectorTimeTo.AllowDelete = false;
             
             TextJobTime = FindViewById<BXEditText>(Resource.Id.TextJobTime);
-            TextJobTime.ValueType = Types.QUANTITY;
-            TextJobTime.UoM = GetText(Resource.String.hour_symbol);
-            TextJobTime.UoMAlignment = UoMAlignment.AFTER;
+            TextJobTime.ValueType = Types.Quantity;
+            TextJobTime.UoM = GetText(Resource.String.HourAbbreviation);
+            TextJobTime.UoMAlignment = UoMAlignment.PostFixWithSpace;
             
             TextThisDay = FindViewById<TextView>(Resource.Id.TextThisDay);
             
@@ -63,19 +64,19 @@ namespace RalbeRix.Screens
             LabelProductQty = FindViewById<TextView>(Resource.Id.LabelProductQty);
             
             TextProductQty = FindViewById<BXEditText>(Resource.Id.TextProductQty);
-            TextProductQty.ValueType = Types.QUANTITY;
+            TextProductQty.ValueType = Types.Quantity;
             
             LabelProductPlannedQty = FindViewById<TextView>(Resource.Id.LabelProductPlannedQty);
 
             TextProductPlannedQty = FindViewById<TextView>(Resource.Id.TextProductPlannedQty);
             
             TextResourceQty = FindViewById<BXEditText>(Resource.Id.TextResourceQty);
-            TextResourceQty.ValueType = Types.QUANTITY;
+            TextResourceQty.ValueType = Types.Quantity;
             
             TextBasePerPlannedQty = FindViewById<TextView>(Resource.Id.TextBasePerPlannedQty);
             
             TextCompletion = FindViewById<BXEditText>(Resource.Id.TextCompletion);
-            TextCompletion.ValueType = Types.NUMERIC;
+            TextCompletion.ValueType = Types.Percent;
             
             CheckFinished = FindViewById<BXSwitch>(Resource.Id.CheckFinished);
             
@@ -102,7 +103,7 @@ namespace RalbeRix.Screens
         {
             get
             {
-	            return GetString(Resource.String.book_hours);
+	            return GetString(Resource.String.BookHours);
             }
         }
 
@@ -198,25 +199,25 @@ namespace RalbeRix.Screens
 
             if (!String.IsNullOrEmpty(resource.UoM))
             {
-                TextResourceQty.UoMAlignment = UoMAlignment.AFTER;
+                TextResourceQty.UoMAlignment = UoMAlignment.PostFixWithSpace;
                 TextResourceQty.UoM = resource.UoM;
             }
 
             if (job.MainProduct != null && !String.IsNullOrEmpty(job.MainProduct.InventoryUoM))
             {
-                TextProductQty.UoMAlignment = UoMAlignment.AFTER;
+                TextProductQty.UoMAlignment = UoMAlignment.PostFixWithSpace;
                 TextProductQty.UoM = job.MainProduct.InventoryUoM;
             }
 
             var time = TimeSpan.FromSeconds(resource.TimePerResUnit);
             TextTimePerResource.Text = String.Format("{0}:{1:00}:{2:00}", time.Hours, time.Minutes, time.Seconds);
-            TextResourcePerTime.Text = resource.ResUnitPerTime.IntToUIString(UoMAlignment.AFTER, resource.UoM);
-            TextBasePerPlannedQty.Text = UIConnector.Me.TranslateText(Resource.String.base_quantities_plannedquantities_label,
+            TextResourcePerTime.Text = resource.ResUnitPerTime.IntToUIString(UoMAlignment.PostFixWithSpace, resource.UoM);
+            TextBasePerPlannedQty.Text = UIConnector.Me.TranslateText(Resource.String.BasePerPlannedQuantityFormat,
                 resource.BaseQuantity.ToUIString(), resource.UoM, resource.PlannedQuantity.ToUIString(), resource.UoM);
 
             if (job.MainProduct != null)
             {
-                TextProductPlannedQty.Text = job.MainProduct.PlannedQuantity.ToUIString(Types.QUANTITY, UoMAlignment.AFTER, job.MainProduct.InventoryUoM);
+                TextProductPlannedQty.Text = job.MainProduct.PlannedQuantity.ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, job.MainProduct.InventoryUoM);
             }
 
             TextJobTime.ValueAsDecimal = 0;
@@ -250,7 +251,7 @@ namespace RalbeRix.Screens
 
         public void SetThisDayField(int minutes)
         {
-            TextThisDay.Text = (Convert.ToDecimal(minutes) / 60).ToUIString(Types.QUANTITY, UoMAlignment.AFTER, GetText(Resource.String.hour_symbol));
+            TextThisDay.Text = (Convert.ToDecimal(minutes) / 60).ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, GetText(Resource.String.HourAbbreviation));
         }
 
         public void SetCommentField(string comment)

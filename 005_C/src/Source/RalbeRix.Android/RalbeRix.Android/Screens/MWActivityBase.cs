@@ -7,6 +7,7 @@ using EldeLin;
 using RalbeRix.Screens;
 using Android.Widget;
 using Android.Views;
+using RalbeRix.Services;
 
 namespace RalbeRix.Screens
 {
@@ -65,7 +66,7 @@ namespace RalbeRix.Screens
 
         public override ViewGroup CustomizationView
         {
-            get { return this.FindViewById<LinearLayout>(Resource.Id.LayoutCustomizationView); }
+            get { return this.FindViewById<LinearLayout>(Resource.Id.CustomizationLayout); }
         }
     }
 }

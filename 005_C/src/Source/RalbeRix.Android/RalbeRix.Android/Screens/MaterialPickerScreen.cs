@@ -30,18 +30,18 @@ namespace RalbeRix.Screens
         {
             base.OnCreate(bundle);
 
-            this.SetContentView(Resource.Layout.MaterialPickerScreenView);
+            this.SetContentView(Resource.Layout.Screen_MaterialPicker);
 
             this.ScreenEvents = this.AL.GetMaterialPickerEvents(this);
 
-            this.TextWarehouse = this.FindViewById<BXEditText>(Resource.Id.IMaterialPickerTextWarehouse);
+            this.TextWarehouse = this.FindViewById<BXEditText>(Resource.Id.TextWarehouse);
             this.TextWarehouse.IsCFLEnabled = true;
 
-            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.IMaterialPickerListHeader);
-            this.ListMaterials = this.FindViewById<BXListView>(Resource.Id.IMaterialPickerListMaterials);
+            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+            this.ListMaterials = this.FindViewById<BXListView>(Resource.Id.ListMaterials);
             this.ListMaterials.Header = this.ListHeader;
 
-            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.IMaterialPickerButtonBack);
+            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.ButtonBack);
 
             this.TextWarehouse.CFLClicked += new EventHandler(TextWarehouse_CFLClicked);
             this.ButtonBack.Click += new EventHandler(ButtonBack_Click);
@@ -54,12 +54,12 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return this.GetString(Resource.String.IMaterialPickerCaption); }
+            get { return this.GetString(Resource.String.ItemPicker); }
         }
 
         public override int FocusOnActivate
         {
-            get { return Resource.Id.IMaterialPickerTextWarehouse; }
+            get { return Resource.Id.TextWarehouse; }
         }
 
         //= = = = = User interface events = = = = = = =
@@ -197,13 +197,13 @@ namespace RalbeRix.Screens
 
             if (view == null)
             {
-                view = base.Context.LayoutInflater.Inflate(Resource.Layout.MaterialPickerItem, null);
+                view = base.Context.LayoutInflater.Inflate(Resource.Layout.Row_MaterialPicker, null);
             }
 
-            view.FindViewById<ImageView>(Resource.Id.IMaterialPickerItemImageStock).SetImageResource(Resource.Drawable.Transparent);
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerItemTextItemCode).Text = currentItem.Code;
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerItemTextItemName).Text = currentItem.Name;
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerItemTextStock).Text = currentItem.InStock.ToString() + " " + currentItem.UoM;
+            view.FindViewById<ImageView>(Resource.Id.ImageMaterial).SetImageResource(Resource.Drawable.picker_material);
+            view.FindViewById<TextView>(Resource.Id.TextItemCode).Text = currentItem.Code;
+            view.FindViewById<TextView>(Resource.Id.TextItemName).Text = currentItem.Name;
+            view.FindViewById<TextView>(Resource.Id.TextItemInStock).Text = currentItem.InStock.ToString() + " " + currentItem.UoM;
             
             return view;
         }

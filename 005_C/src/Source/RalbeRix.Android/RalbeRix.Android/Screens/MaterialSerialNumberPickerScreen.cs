@@ -17,7 +17,7 @@ using EldeLin;
 using NorreRio;
 using AppLogicBaseInterfaces;
 using AppLogicBaseCustomization;
-using NorreRio.Services;
+using RalbeRix.Services;
 
 using NorreRio.Screens;
 using RalbeRix.Screens;
@@ -46,24 +46,24 @@ namespace RalbeRix.Screens
         {
             base.OnCreate(bundle);
 
-            this.SetContentView(Resource.Layout.MaterialSerialNumberPickerScreenView);
+            this.SetContentView(Resource.Layout.Screen_MaterialSerialNumberPicker);
 
             this.ScreenEvents = this.AL.GetMaterialSerialNumberPickerEvents(this);
 
-            this.TextItem = this.FindViewById<TextView>(Resource.Id.IMaterialTextItem);
+            this.TextItem = this.FindViewById<TextView>(Resource.Id.TextItem);
 
-            this.TextSerial = this.FindViewById<BXEditText>(Resource.Id.IMaterialSerialNPickingTextSerial);
+            this.TextSerial = this.FindViewById<BXEditText>(Resource.Id.TextSerial);
 
-            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.IMaterialPickerListHeader);
-            this.ListSerials = this.FindViewById<BXListView>(Resource.Id.IMaterialSNPickingListSerials);
+            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+            this.ListSerials = this.FindViewById<BXListView>(Resource.Id.ListSerials);
             this.ListSerials.Header = this.ListHeader;
 
-            this.TextCompletedQty = this.FindViewById<TextView>(Resource.Id.IMaterialSerialNPickingTextCompletedQty);
-            this.TextCompletedTotalQty = this.FindViewById<TextView>(Resource.Id.IMaterialSerialNPickingTextCompletedTotalQty);
+            this.TextCompletedQty = this.FindViewById<TextView>(Resource.Id.TextCompletedQty);
+            this.TextCompletedTotalQty = this.FindViewById<TextView>(Resource.Id.TextCompletedTotalQty);
 
-            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.IMaterialPickerButtonBack);
-            this.ButtonNext = this.FindViewById<BXButton>(Resource.Id.IMaterialButtonNext);
-            this.ButtonDelete = this.FindViewById<BXButton>(Resource.Id.IMaterialSNPickingButtonDelete);
+            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.ButtonBack);
+            this.ButtonNext = this.FindViewById<BXButton>(Resource.Id.ButtonNext);
+            this.ButtonDelete = this.FindViewById<BXButton>(Resource.Id.ButtonDelete);
 
             this.TextSerial.Validate += new EventHandler(TextSerial_Validate);
             this.ListSerials.SelectedChanged += new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(ListSerials_SelectedChanged);
@@ -79,12 +79,12 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return this.GetString(Resource.String.IMaterialSNPickingCaption); }
+            get { return this.GetString(Resource.String.MaterialSerialNumberPicker); }
         }
 
         public override int FocusOnActivate
         {
-            get { return Resource.Id.IMaterialTextItem; }
+            get { return Resource.Id.TextItem; }
         }
 
         protected override bool AllowUpAction
@@ -146,8 +146,8 @@ namespace RalbeRix.Screens
 
         public void UpdateQuantityFields(int selectedQuantity, int totalQuantity, string uom)
         {
-            this.TextCompletedQty.Text = Utility.ToUIString(selectedQuantity, Types.Quantity, UoMAlignment.Right, uom);
-            this.TextCompletedTotalQty.Text = Utility.ToUIString(totalQuantity, Types.Quantity, UoMAlignment.Right, uom);
+            this.TextCompletedQty.Text = Utility.ToUIString(selectedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
+            this.TextCompletedTotalQty.Text = Utility.ToUIString(totalQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, uom);
         }
         
         public void SelectSerialBatchItem(SerialBatchNumber item)
@@ -235,12 +235,12 @@ namespace RalbeRix.Screens
 
             if (view == null)
             {
-                view = base.Context.LayoutInflater.Inflate(Resource.Layout.MaterialSerialNumberItem, null);
+                view = base.Context.LayoutInflater.Inflate(Resource.Layout.Row_MaterialSerialNumbers, null);
             }
 
 
-            view.FindViewById<TextView>(Resource.Id.IMaterialSerialNItemTextItemCode).Text = currentItem.Number;
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerTextWarehouse).Text = currentItem.Warehouse;
+            view.FindViewById<TextView>(Resource.Id.TextSerialNumber).Text = currentItem.Number;
+            view.FindViewById<TextView>(Resource.Id.TextWarehouse).Text = currentItem.Warehouse;
             return view;
         }
 

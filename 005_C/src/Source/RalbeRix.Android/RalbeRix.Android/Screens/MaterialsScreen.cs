@@ -17,7 +17,7 @@ using EldeLin;
 using NorreRio;
 using AppLogicBaseInterfaces;
 using AppLogicBaseCustomization;
-using NorreRio.Services;
+using RalbeRix.Services;
 
 using NorreRio.Screens;
 using RalbeRix.Screens;
@@ -47,26 +47,26 @@ namespace RalbeRix.Screens
         {
             base.OnCreate(bundle);
 
-            this.SetContentView(Resource.Layout.MaterialsScreenView);
+            this.SetContentView(Resource.Layout.Screen_Materials);
 
             this.ScreenEvents = this.AL.GetMaterialsEvents(this);
 
-            this.TextProductionOrder = this.FindViewById<TextView>(Resource.Id.IMaterialTextProductionOrder);
-            this.TextResource = this.FindViewById<TextView>(Resource.Id.IMaterialTextResource);
-            this.TextItem = this.FindViewById<BXMobileClientFramework.Widgets.BXEditText>(Resource.Id.IMaterialTextItem);
-            this.TextQuantity = this.FindViewById<BXMobileClientFramework.Widgets.BXEditText>(Resource.Id.IMaterialTextQuantity);
+            this.TextProductionOrder = this.FindViewById<TextView>(Resource.Id.TextProductionOrder);
+            this.TextResource = this.FindViewById<TextView>(Resource.Id.TextResource);
+            this.TextItem = this.FindViewById<BXMobileClientFramework.Widgets.BXEditText>(Resource.Id.TextItem);
+            this.TextQuantity = this.FindViewById<BXMobileClientFramework.Widgets.BXEditText>(Resource.Id.TextQuantity);
             this.TextQuantity.ValueType = BXMobileClientFramework.Types.Quantity;
-            this.ButtonAdd = this.FindViewById<BXMobileClientFramework.Widgets.BXButton>(Resource.Id.IMaterialButtonAdd);
-            this.ButtonUpdate = this.FindViewById<BXMobileClientFramework.Widgets.BXButton>(Resource.Id.IMaterialButtonUpdate);
+            this.ButtonAdd = this.FindViewById<BXMobileClientFramework.Widgets.BXButton>(Resource.Id.ButtonAdd);
+            this.ButtonUpdate = this.FindViewById<BXMobileClientFramework.Widgets.BXButton>(Resource.Id.ButtonUpdate);
 
-            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.IMaterialPickerListHeader);
-            this.ListMaterials = this.FindViewById<BXListView>(Resource.Id.IMaterialPickerListMaterials);
+            this.ListHeader = this.FindViewById<BXListViewHeader>(Resource.Id.ListHeader);
+            this.ListMaterials = this.FindViewById<BXListView>(Resource.Id.ListMaterials);
             this.ListMaterials.Header = this.ListHeader;
 
-            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.IMaterialPickerButtonBack);
-            this.ButtonNext = this.FindViewById<BXButton>(Resource.Id.IMaterialButtonNext);
+            this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.ButtonBack);
+            this.ButtonNext = this.FindViewById<BXButton>(Resource.Id.ButtonNext);
 
-            this.ButtonSerialBatch = this.FindViewById<BXButton>(Resource.Id.IMaterialButtonSerialNum);
+            this.ButtonSerialBatch = this.FindViewById<BXButton>(Resource.Id.ButtonSerialBatch);
 
             this.TextItem.Validate += new EventHandler(TextItem_Validate);
             this.TextItem.IsCFLEnabled = true;
@@ -87,12 +87,12 @@ namespace RalbeRix.Screens
 
         protected override string Caption
         {
-            get { return this.GetString(Resource.String.IMaterialCaption); }
+            get { return this.GetString(Resource.String.Materials); }
         }
 
         public override int FocusOnActivate
         {
-            get { return Resource.Id.IMaterialTextItem; }
+            get { return Resource.Id.TextItem; }
         }
 
         protected override bool AllowUpAction
@@ -245,12 +245,12 @@ namespace RalbeRix.Screens
 
         public void RefreshUIFieldsOfMaterial(JobMaterial material)
         {
-            material.UIQuantityUsage = UIConnector.Me.TranslateText(Resource.String.IMaterialUIItemQuantityUsage, Utility.DecimalToUIString(material.Quantity, Types.Quantity),
-                Utility.DecimalToUIString(material.PlannedQuantity, Types.Quantity, UoMAlignment.Right, material.InventoryUoM, false));
+            material.UIQuantityUsage = UIConnector.Me.TranslateText(Resource.String.QuantityOfPlanned, Utility.DecimalToUIString(material.Quantity, Types.Quantity),
+                Utility.DecimalToUIString(material.PlannedQuantity, Types.Quantity, UoMAlignment.PostFixWithSpace, material.InventoryUoM, false));
             material.UIOrigin = "";
             material.UISource = "";
             material.UIState = "";
-            material.UIWarehouse = UIConnector.Me.TranslateText(Resource.String.IMaterialUIWarehouse, material.WarehouseCode);
+            material.UIWarehouse = UIConnector.Me.TranslateText(Resource.String.WarehouseUI, material.WarehouseCode);
         }
 
         public void SetSerialBatchButtonEnabled(bool enabled)
@@ -328,16 +328,16 @@ namespace RalbeRix.Screens
 
             if (view == null)
             {
-                view = base.Context.LayoutInflater.Inflate(Resource.Layout.MaterialsItem, null);
+                view = base.Context.LayoutInflater.Inflate(Resource.Layout.Row_Materials, null);
             }
 
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerItemTextItemCode).Text = currentItem.ItemCode;
-            view.FindViewById<TextView>(Resource.Id.IMaterialPickerItemTextItemName).Text = currentItem.ItemName;
-            view.FindViewById<TextView>(Resource.Id.IMaterialItemTextQuantityUsage).Text = currentItem.UIQuantityUsage;
-            view.FindViewById<TextView>(Resource.Id.IMaterialItemTextState).Text = currentItem.UIState;
-            view.FindViewById<TextView>(Resource.Id.IMaterialItemTextOrigin).Text = currentItem.UIOrigin;
-            view.FindViewById<TextView>(Resource.Id.IMaterialItemTextSource).Text = currentItem.UISource;
-            view.FindViewById<TextView>(Resource.Id.IMaterialItemTextWarehouse).Text = currentItem.UIWarehouse;
+            view.FindViewById<TextView>(Resource.Id.TextItemCode).Text = currentItem.ItemCode;
+            view.FindViewById<TextView>(Resource.Id.TextItemName).Text = currentItem.ItemName;
+            view.FindViewById<TextView>(Resource.Id.TextUIQuantityUsage).Text = currentItem.UIQuantityUsage;
+            view.FindViewById<TextView>(Resource.Id.TextUIState).Text = currentItem.UIState;
+            view.FindViewById<TextView>(Resource.Id.TextUIOrigin).Text = currentItem.UIOrigin;
+            view.FindViewById<TextView>(Resource.Id.TextUISource).Text = currentItem.UISource;
+            view.FindViewById<TextView>(Resource.Id.TextUIWarehouse).Text = currentItem.UIWarehouse;
             
             return view;
         }

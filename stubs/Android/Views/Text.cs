@@ -1,0 +1,51 @@
+// Stands in for the Android platform's Android.Text, Android.Text.Method and Android.Text.InputFilters.
+using System;
+
+namespace Android.Text
+{
+	[Flags]
+	public enum InputTypes
+	{
+		ClassText = 0x1,
+		ClassNumber = 0x2,
+		TextVariationUri = 0x10,
+		TextVariationWebEmailAddress = 0xd0,
+		TextVariationPostalAddress = 0x70,
+		TextVariationPassword = 0x80,
+		NumberFlagSigned = 0x1000,
+		NumberFlagDecimal = 0x2000
+	}
+
+	public class TextChangedEventArgs : EventArgs
+	{
+		public TextChangedEventArgs(string text, int start, int beforeCount, int afterCount)
+		{
+			Text = text; Start = start; BeforeCount = beforeCount; AfterCount = afterCount;
+		}
+
+		public string Text { get; }
+
+		public int Start { get; }
+
+		public int BeforeCount { get; }
+
+		public int AfterCount { get; }
+	}
+}
+
+namespace Android.Text.Method
+{
+	public interface IKeyListener { }
+
+	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
+	{
+		public string Accepted { get; private set; }
+
+		public static DigitsKeyListener GetInstance(string accepted) { return new DigitsKeyListener { Accepted = accepted }; }
+	}
+}
+
+namespace Android.Text.InputFilters
+{
+	public class InputFilterNamespace { }
+}
