@@ -159,8 +159,10 @@ namespace Device
 
 		private static string Texts(View row)
 		{
-			return string.Join(" | ", Shown(row).OfType<TextView>().Select(t => t.Text).Where(t => t.Length > 0));
+			return string.Join(" | ", Shown(row).OfType<TextView>().Select(t => OneLine(t.Text)).Where(t => t.Length > 0));
 		}
+
+		private static string OneLine(string text) { return text.Replace("\r", "").Replace("\n", "\\n"); }
 
 		private static void Screen()
 		{
@@ -179,7 +181,7 @@ namespace Device
 				if (view is CompoundButton)
 					line.Append(((CompoundButton)view).Checked ? " on" : " off");
 				if (view is TextView)
-					line.Append(" \"" + ((TextView)view).Text + "\"");
+					line.Append(" \"" + OneLine(((TextView)view).Text) + "\"");
 				if (view is DatePicker)
 					line.Append(" " + ((DatePicker)view).DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 				if (view is TimePicker)

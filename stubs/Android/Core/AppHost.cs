@@ -25,6 +25,7 @@ namespace Android.App
 		private static readonly Dictionary<string, XElement> layouts = new Dictionary<string, XElement>();
 		private static Dictionary<string, string> strings;
 		private static Type resourceType;
+		private static string packageName;
 		private static long seq;
 
 		internal static Action<string> Output = Console.WriteLine;
@@ -36,7 +37,16 @@ namespace Android.App
 
 		internal static string FilesDir { get { return Directory.CreateDirectory(Path.Combine(DataDir, "files")).FullName; } }
 
-		internal static string PackageName { get { return (AppAssembly ?? Assembly.GetEntryAssembly()).GetName().Name.ToLowerInvariant(); } }
+		internal static string PackageName
+		{
+			get
+			{
+				if (packageName == null)
+					using (Stream manifest = App?.GetManifestResourceStream("AndroidManifest.xml"))
+						packageName = manifest != null ? (string)XDocument.Load(manifest).Root.Attribute("package") : "app";
+				return packageName;
+			}
+		}
 
 		internal static Activity Top { get { return Stack.LastOrDefault(a => !a.finishing); } }
 
@@ -46,6 +56,7 @@ namespace Android.App
 		{
 			AppAssembly = app;
 			resourceType = null;
+			packageName = null;
 			strings = null;
 			names.Clear();
 			layouts.Clear();
@@ -58,7 +69,10 @@ namespace Android.App
 			Resources = new Resources();
 			ResourceIdManager.UpdateIdValues();
 			Type main = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-			StartActivity(Application, new Intent(Application, main), -1);
+			if (main == null)
+				Print("no launcher activity in " + app.GetName().Name);
+			else
+				StartActivity(Application, new Intent(Application, main), -1);
 			RunIdle();
 		}
 

@@ -1,0 +1,40 @@
+// Test harness: the server replacement in-process and the app on the device program, in a process of its own per run.
+using System.Diagnostics;
+
+namespace FensanixOperator.Tests
+{
+	public sealed class Terminal : IDisposable
+	{
+		public readonly StubServer.Server Server = StubServer.Server.Start();
+		public readonly string Data = Directory.CreateTempSubdirectory("fensanix-device-").FullName;
+
+		// Starts the app on the device, runs the commands and returns all that the device printed.
+		public string Run(params string[] commands)
+		{
+			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Device.dll"), "--data", Data })
+				start.ArgumentList.Add(arg);
+			using var device = Process.Start(start);
+			var error = device.StandardError.ReadToEndAsync();
+			foreach (string command in commands.Append("quit"))
+				device.StandardInput.WriteLine(command);
+			string output = device.StandardOutput.ReadToEnd();
+			device.WaitForExit();
+			return output + error.Result;
+		}
+
+		// The first start: the splash, then the configuration screen pointed at the server and its first company.
+		public string[] Configure() =>
+			new[] { "wait 3", "type TextServerURL " + Server.Url, "click SelectorCompany", "item ListItems 0", "click ButtonApply", "wait 1" };
+
+		// Configure, then log in as the employee with that worker id.
+		public string[] Login(string workerID) =>
+			Configure().Concat(new[] { "type TextEmployeeID " + workerID, "click ButtonLogin", "wait 1" }).ToArray();
+
+		public void Dispose()
+		{
+			Server.Dispose();
+			Directory.Delete(Data, true);
+		}
+	}
+}
