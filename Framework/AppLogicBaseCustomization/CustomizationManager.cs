@@ -1,6 +1,7 @@
 // Client-side customization engine: downloads the server's customization data and runs customized events as user queries.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using BxServiceCommon.Data;
@@ -52,7 +53,8 @@ namespace AppLogicBaseCustomization
 		public CustomizationEventResult HandleCustomizationEvent(PageCustomizationInfo page, string eventName, IMScreenCustomizationServices sourceScreen,
 			IMScreenCustomizationEvents events, IMScreenCustomizationServices targetScreen)
 		{
-			var results = RunEventQuery(page, eventName, sourceScreen, events);
+			UserQueryRequest request;
+			var results = RunEventQuery(page, eventName, sourceScreen, events, out request);
 			if (results == null)
 				return null;
 
@@ -60,7 +62,7 @@ namespace AppLogicBaseCustomization
 			if (screen != null)
 			{
 				foreach (var field in results.FieldValues ?? new List<UserQueryNamedParameter>())
-					screen.Customization_SetFieldValue(field.Name, field.Value);
+					screen.Customization_SetFieldValue(field.Name, FieldValue(page, field));
 				foreach (var item in results.Clicks ?? new List<string>())
 					screen.Customization_Click(item);
 			}
@@ -68,13 +70,68 @@ namespace AppLogicBaseCustomization
 			CustomizationEventResultType resultType;
 			if (!Enum.TryParse(results.ResultType, true, out resultType))
 				resultType = CustomizationEventResultType.NORMAL;
-			return new CustomizationEventResult() { ResultType = resultType, Message = results.Message };
+			var result = new CustomizationEventResult() { ResultType = resultType, Message = results.Message };
+			if (!string.IsNullOrEmpty(results.PrintingID))
+				Print(result, new UserPrintingRequest() { PrintingID = results.PrintingID, Parameters = request.Parameters });
+			return result;
+		}
+
+		// Prints what the event's result asks for and adds the printing's answer to the result (a plain result then shows it).
+		private void Print(CustomizationEventResult result, UserPrintingRequest printData)
+		{
+			UserPrintingResults printing;
+			try
+			{
+				printing = ((ICustomServicePrinting)myServiceFunctions).UserPrinting(printData);
+			}
+			catch (Exception ex)
+			{
+				printing = new UserPrintingResults() { Success = false, Message = ex.Message };
+			}
+			if (printing == null)
+				return;
+			result.Message = string.IsNullOrEmpty(result.Message) ? printing.Message : result.Message + " " + printing.Message;
+			if (result.ResultType == CustomizationEventResultType.NORMAL)
+				result.ResultType = printing.Success ? CustomizationEventResultType.INFORMATION : CustomizationEventResultType.WARNING;
+		}
+
+		// A value from the server as the field takes it: typed by the page's custom field type, else by the type the server names.
+		private static object FieldValue(PageCustomizationInfo page, UserQueryNamedParameter field)
+		{
+			var custom = page == null ? null : page.CustomFields.FirstOrDefault(f => f.FieldName == field.Name);
+			string type = custom != null ? custom.FieldType : field.Type;
+			if (field.Value == null)
+				return null;
+			switch (type)
+			{
+				case "Integer":
+				case "Int32":
+					return int.Parse(field.Value, CultureInfo.InvariantCulture);
+				case "Value":
+				case "Measurement":
+				case "Quantity":
+				case "Percent":
+				case "Price":
+				case "Decimal":
+					return decimal.Parse(field.Value, CultureInfo.InvariantCulture);
+				case "Boolean":
+					return bool.Parse(field.Value);
+				case "Date":
+				case "DateTime":
+					return DateTime.Parse(field.Value, CultureInfo.InvariantCulture);
+				case "Time":
+				case "TimeSpan":
+					return TimeSpan.Parse(field.Value, CultureInfo.InvariantCulture);
+				default:
+					return field.Value;
+			}
 		}
 
 		public List<string> HandleDataRepeaterInternalCustomizationEvent(PageCustomizationInfo page, string eventName, IMScreenCustomizationServices screen,
 			IMScreenCustomizationEvents events)
 		{
-			var results = RunEventQuery(page, eventName, screen, events);
+			UserQueryRequest request;
+			var results = RunEventQuery(page, eventName, screen, events, out request);
 			return results == null ? null : results.Rows;
 		}
 
@@ -122,15 +179,18 @@ namespace AppLogicBaseCustomization
 			return myMobileProgramID + "_" + (page == null ? null : page.PageID) + "_" + eventName;
 		}
 
-		private UserQueryResults RunEventQuery(PageCustomizationInfo page, string eventName, IMScreenCustomizationServices screen, IMScreenCustomizationEvents events)
+		private UserQueryResults RunEventQuery(PageCustomizationInfo page, string eventName, IMScreenCustomizationServices screen, IMScreenCustomizationEvents events,
+			out UserQueryRequest request)
 		{
 			string queryID;
+			request = null;
 			if (page == null || !page.UserQueryIDs.TryGetValue(QueryName(page, eventName), out queryID))
 				return null;
 
 			try
 			{
-				return myServiceFunctions.ExecuteUserQuery(CreateRequest(queryID, page, screen, events));
+				request = CreateRequest(queryID, page, screen, events);
+				return myServiceFunctions.ExecuteUserQuery(request);
 			}
 			catch (Exception)
 			{

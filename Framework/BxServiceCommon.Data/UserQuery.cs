@@ -19,6 +19,7 @@ namespace BxServiceCommon.Data
 		public List<UserQueryNamedParameter> FieldValues { get; set; } = new List<UserQueryNamedParameter>();
 		public List<string> Clicks { get; set; } = new List<string>();
 		public List<string> Rows { get; set; } = new List<string>();
+		public string PrintingID { get; set; }
 	}
 
 	public class UserQueryNamedParameter
@@ -39,6 +40,8 @@ namespace BxServiceCommon.Data
 				parameter.Value = value.ToString();
 			else if (value is DateTime)
 				parameter.Value = ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
+			else if (value is TimeSpan)
+				parameter.Value = ((TimeSpan)value).ToString("c", CultureInfo.InvariantCulture);
 			else if (value is IConvertible)
 				parameter.Value = Convert.ToString(value, CultureInfo.InvariantCulture);
 			else

@@ -48,6 +48,8 @@ namespace Device
 				Print("no window");
 				return;
 			}
+			if (words[0] != "screen" && words[0] != "wait")
+				top.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0));
 			switch (words[0]) {
 				case "screen":
 					Screen();
@@ -59,6 +61,10 @@ namespace Device
 				case "click":
 					if ((view = Find(words, 2)) != null)
 						view.PerformClick();
+					break;
+				case "pick":
+					if ((view = Find(words, 2)) != null)
+						view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, view.Width - view.PaddingRight - 1));
 					break;
 				case "item":
 					if ((view = Find(words, 3)) != null)
@@ -168,7 +174,7 @@ namespace Device
 		{
 			DialogFragment dialog = AppHost.TopDialog;
 			Activity top = AppHost.Top;
-			Print(dialog != null ? dialog.GetType().Name : top.GetType().Name + " \"" + top.Title + "\"");
+			Print(dialog != null ? dialog.GetType().Name : top.GetType().Name + " \"" + top.Title + "\"" + (string.IsNullOrEmpty(top.ActionBar.Subtitle) ? "" : " \"" + top.ActionBar.Subtitle + "\""));
 			if (dialog == null && top.menu != null && top.menu.items.Count > 0)
 				Print("menu: " + string.Join(" | ", top.menu.items.Select(i => i.Title)));
 			if (dialog == null && top.ActionBar.tabs.Count > 0)

@@ -121,7 +121,7 @@ namespace StubServer
 						if (q.Count == 0) return st.AdminInfo(company);
 						if (has(new[] { "configuration" })) return st.Configuration();
 						if (has(new[] { "serverTime" })) return new Variant<DateTime>(DateTime.UtcNow);
-						if (has(new[] { "dummyUser" })) return true;
+						if (has(new[] { "dummyUser" })) return st.Quit();
 						break;
 					case "bxmwemployee":
 						if (has(new[] { "workerID" })) return st.Employee(s("workerID"));
@@ -161,7 +161,7 @@ namespace StubServer
 						if (has(new[] { "resourceIDForByProducts", "jobType", "completedQuantity", "resourceQuantity" }))
 							return st.ByProducts(s("resourceIDForByProducts"), t("jobType"), d("completedQuantity"));
 						if (has(new[] { "resourceIDForMainProduct", "jobType", "completedQuantity", "resourceQuantity" }))
-							return st.MainProduct(s("resourceIDForMainProduct"), d("completedQuantity"));
+							return st.MainProduct(s("resourceIDForMainProduct"), t("jobType"), d("completedQuantity"));
 						break;
 					case "bxmwwarehouse":
 						if (has(new[] { "listForWarehouses" })) return st.Warehouses();
@@ -179,15 +179,12 @@ namespace StubServer
 				switch (controller)
 				{
 					case "bxmwproductionorderresource":
-						JsonConvert.DeserializeObject<UserQueryRequest>(body);
-						return st.AvailableResources(request.Headers["X-BX-User"]);
+						return st.FilteredResources(request.Headers["X-BX-User"], JsonConvert.DeserializeObject<UserQueryRequest>(body));
 					case "bxmwuserquery":
 					case "bxmwuserqueryunauthorized":
-						JsonConvert.DeserializeObject<UserQueryRequest>(body);
-						return new UserQueryResults();
+						return UserQueries.Execute(st, JsonConvert.DeserializeObject<UserQueryRequest>(body));
 					case "bxmwuserprinting":
-						JsonConvert.DeserializeObject<UserPrintingRequest>(body);
-						return new UserPrintingResults() { Success = true, Message = "" };
+						return UserQueries.Print(st, JsonConvert.DeserializeObject<UserPrintingRequest>(body));
 				}
 			}
 			throw new StoreException(404, string.Format("Unknown call: {0} {1} ({2})", method, request.Path, string.Join(", ", request.Query.Keys)));

@@ -72,6 +72,9 @@ namespace StubServer
 		public List<Booking> Bookings { get; set; } = new List<Booking>();
 		public List<Job> Postings { get; set; } = new List<Job>();
 		public CustomizationData Customization { get; set; } = new CustomizationData();
+		public List<UserQuery> UserQueries { get; set; } = new List<UserQuery>();
+		public List<PrintLayout> PrintLayouts { get; set; } = new List<PrintLayout>();
+		public List<Printout> Printouts { get; set; } = new List<Printout>();
 	}
 
 	public class Store
@@ -134,6 +137,8 @@ namespace StubServer
 		public Configuration Configuration() { lock (this) return Clone<Configuration>(Data.Configuration); }
 		public List<BrokerDatabaseEntry> Companies() { lock (this) return Clone<List<BrokerDatabaseEntry>>(Data.Companies); }
 		public CustomizationData Customization() { lock (this) return Clone<CustomizationData>(Data.Customization); }
+		public int Quits { get; private set; }
+		public bool Quit() { lock (this) Quits++; return true; }
 
 		// ---- employees ----
 		public Employee Employee(string workerID)
@@ -295,6 +300,21 @@ namespace StubServer
 			}
 		}
 
+		// The resource picker's query: its switches (CheckToday: tasks planned for today, CheckMyOpenJobs: my running jobs, CheckMyTasks: tasks assigned to me) narrow the list.
+		public List<ProductionOrderResource> FilteredResources(string user, UserQueryRequest request)
+		{
+			Func<string, string> value = name => request?.Parameters?.FirstOrDefault(p => p.Name == name)?.Value;
+			Func<string, bool> on = name => { bool b; return bool.TryParse(value(name), out b) && b; };
+			int employee;
+			if (!int.TryParse(value("Employee.EmpNumber"), NumberStyles.Integer, CultureInfo.InvariantCulture, out employee))
+				int.TryParse(user, NumberStyles.Integer, CultureInfo.InvariantCulture, out employee);
+			var list = AvailableResources(employee.ToString(CultureInfo.InvariantCulture));
+			lock (this)
+				return list.Where(r => (!on("CheckToday") || r.ActivityCode > 0 && r.StartDate.Date == DateTime.Today)
+					&& (!on("CheckMyOpenJobs") || Running(r.ID).Any(j => j.EmployeeID == employee))
+					&& (!on("CheckMyTasks") || r.ActivityCode > 0 && Data.Jobs.Any(j => j.ID == r.ActivityCode && j.EmployeeID == employee))).ToList();
+		}
+
 		// ---- materials, by-products, main product ----
 		static bool IsSetupType(JobTypes type) { return type == JobTypes.StartSetup || type == JobTypes.PartialSetup || type == JobTypes.CompletedSetup; }
 
@@ -336,12 +356,12 @@ namespace StubServer
 			}
 		}
 
-		public JobProduct MainProduct(string resourceID, decimal completedQuantity)
+		public JobProduct MainProduct(string resourceID, JobTypes jobType, decimal completedQuantity)
 		{
 			lock (this)
 			{
 				var po = Order(OpOf(resourceID));
-				var open = Math.Max(0, po.PlannedQuantity - po.CompletedQuantity);
+				var open = IsSetupType(jobType) ? 0 : Math.Max(0, po.PlannedQuantity - po.CompletedQuantity);
 				var product = Product(ItemOf(po.ProductCode), completedQuantity > 0 ? completedQuantity : open, completedQuantity, po.Warehouse, 0);
 				product.IsMainProduct = true;
 				return product;
@@ -374,7 +394,7 @@ namespace StubServer
 		{
 			lock (this)
 				return Running(resourceID).Any(j => j.IsSetup && Same(j.MachineCode, assetCode)
-					&& (laborNumber == 0 || EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == laborNumber));
+					&& (laborNumber == 0 || !string.IsNullOrEmpty(assetCode) || EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == laborNumber));
 		}
 
 		public bool HasJobSetup(string resourceID)

@@ -160,6 +160,8 @@ namespace Android.App
 
 		public ActionBarNavigationMode NavigationMode { get; set; }
 
+		public string Subtitle { get; set; }
+
 		public Tab SelectedTab { get; private set; }
 
 		public Tab NewTab() { return new Tab(); }

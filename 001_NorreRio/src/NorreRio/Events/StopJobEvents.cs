@@ -36,7 +36,6 @@ namespace NorreRio.Events
                 switch (bookingMode)
                 {
                     case BookingMode.Partial:
-                        AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
                         if (AL.SelectedResource.LastJobType == JobTypes.PartialSetup || AL.SelectedResource.LastJobType == JobTypes.StartSetup)
                         {
                             Screen.SetCaption("PartialSetup");
@@ -47,6 +46,7 @@ namespace NorreRio.Events
                             Screen.SetCaption("PartialJob");
                             AL.CurrentJobType = JobTypes.PartialJob;
                         }
+                        AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
                         if (AL.CurrentJob.ID > 0)
                         {
                             using (var mwService = new MWService())
@@ -68,7 +68,6 @@ namespace NorreRio.Events
                         EstimateResourceQty();
                         break;
                     case BookingMode.Stop:
-                        AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
                         if (AL.SelectedResource.LastJobType == JobTypes.PartialSetup || AL.SelectedResource.LastJobType == JobTypes.StartSetup)
                         {
                             Screen.SetCaption("CompleteSetup");
@@ -79,6 +78,7 @@ namespace NorreRio.Events
                             Screen.SetCaption("CompleteJob");
                             AL.CurrentJobType = JobTypes.CompletedJob;
                         }
+                        AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, 0, 0, true, 0, 0, false, false);
                         if (AL.CurrentJob.ID > 0)
                         {
                             using (var mwService = new MWService())

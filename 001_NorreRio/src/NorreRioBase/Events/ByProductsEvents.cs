@@ -129,18 +129,18 @@ namespace NorreRio.Events {
         public void OnSerialBatchPressed() {
             try {
                 if (SelectedProduct == null) {
-                    ShowErrorMessage("PleaseSelectAMaterialFirst");
+                    ShowErrorMessage("PleaseSelectAProductlFirst");
                     Screen.ClearProductCodeField();
                     Screen.FocusOnProductCodeField();
                     return;
                 }
                 if (!SelectedProduct.IsBatch && !SelectedProduct.IsSerial) {
-                    ShowErrorMessage("ThisMaterialIsNotASerialNeitherABatchItem");
+                    ShowErrorMessage("ThisProductIsNotASerialNeitherABatchItem");
                     Screen.ClearProductCodeField();
                     Screen.FocusOnProductCodeField();
                     return;
                 }
-                if (!AL.Configuration.SkipMaterialSerialBatchQuantitiesScreen) {
+                if (!AL.Configuration.SkipProductSerialBatchQuantitiesScreen) {
                     HandleSerialBatchAdjusting();
                 }
             } catch (Exception e) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using AppLogicBase;
 using AppLogicBaseCustomization;
 using NorreRio.EventInterfaces;
@@ -173,14 +174,14 @@ namespace NorreRio.Events {
             try {
                 if (AL.CurrenJobBookingMode != BookingMode.View) {
                     decimal selectedBatchQuantity = 0;
+                    foreach (var item in AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers) {
+                        selectedBatchQuantity += item.Quantity;
+                    }
                     if ((selectedBatchQuantity > 0) && (AL.SerialBatchPickerCurrentProductQuantity == 0)) {
                         UI.NewMessageBoxScreen(Screen, MessageType.Info,
                             UI.TranslateText("SerialBatchNumberQuantityDoesNotMatch",
                                 AL.CurrentJob.ProductName), "Yes", "No", null, null);
                         return;
-                    }
-                    foreach (var item in AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers) {
-                        selectedBatchQuantity += item.Quantity;
                     }
                     if (selectedBatchQuantity != AL.SerialBatchPickerCurrentProductQuantity) {
                         ShowErrorMessage("SerialBatchQuantityError", AL.SerialBatchPickerCurrentProduct.ProductCode);
@@ -229,7 +230,7 @@ namespace NorreRio.Events {
         public void OnUpdateBatchQty(int button) {
             try {
                 if (button == 1) {
-                    int quantity = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers.Count;
+                    decimal quantity = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers.Sum(b => b.Quantity);
                     AL.SerialBatchPickerCurrentProductQuantity = quantity;
                     AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, quantity, AL.CurrentJob.CompletedResourceQty,
                         true, AL.SelectedResource.JobPlannedQuantity,

@@ -141,6 +141,7 @@ namespace BXMobileClientFramework
         protected override void OnResume()
         {
             base.OnResume();
+            if (ActionBar != null) ActionBar.Subtitle = CompanyName;
 
             if (IsFirstActivate)
             {
@@ -176,6 +177,7 @@ namespace BXMobileClientFramework
 
 
             OnRegisterActivity();
+            RestartTimeOut(true);
 
             if (IsFirstActivate)
             {
@@ -193,10 +195,25 @@ namespace BXMobileClientFramework
             base.OnPause();
 
             OnUnregisterActivity();
+            idleTimeOuts++;
+            screenTimeOuts++;
+        }
+
+        private int idleTimeOuts, screenTimeOuts;
+
+        // Restarts the idle time-out (and the screen time-out when the screen is shown); OnTimeOut runs when one passes.
+        private void RestartTimeOut(bool shown)
+        {
+            int idle = ++idleTimeOuts, screen = shown ? ++screenTimeOuts : -1;
+            if (IdleTimeoutInSeconds > 0)
+                new Handler().PostDelayed(() => { if (idle == idleTimeOuts) OnTimeOut(); }, IdleTimeoutInSeconds * 1000L);
+            if (shown && ScreenTimeoutInSeconds > 0)
+                new Handler().PostDelayed(() => { if (screen == screenTimeOuts) OnTimeOut(); }, ScreenTimeoutInSeconds * 1000L);
         }
 
         public override bool DispatchTouchEvent(MotionEvent e)
         {
+            RestartTimeOut(false);
             HideKeyboard();
             return base.DispatchTouchEvent(e);
         }

@@ -124,7 +124,7 @@ namespace BXMobileClientFramework.Widgets {
 		/// Sets a value to the control, for Date and Time formatted string
 		/// </summary>
 		public void SetValue(object value, string formattedValue) {
-			myValue = value;
+			myValue = CustomValue = value;
 			Text = formattedValue;
 			SetButtons();
 		}
@@ -143,7 +143,7 @@ namespace BXMobileClientFramework.Widgets {
 		/// </summary>
 		public void Clear() {
 			Text = "";
-			myValue = null;
+			myValue = CustomValue = null;
 			SetButtons();
 		}
 

@@ -147,7 +147,7 @@ namespace RalbeRix.Screens
 		public void SelectResource([NotNull] ProductionOrderResource resource)
 		{
 			ListRunningJobs.SetSelection((ListRunningJobs.Adapter as RunningJobsAdapter).IndexOf(resource));
-			ScreenEvents.OnResourceSelect((ListRunningJobs.Adapter as RunningJobsAdapter)[ListRunningJobs.SelectedItemPosition].ID);
+			ScreenEvents.OnResourceSelect(resource.ID);
 		}
 
 		public void ClearResource()

@@ -184,7 +184,7 @@ namespace RalbeRix.Screens
         
         public void SetThisDayField(int minutes)
         {
-            TextThisDay.Text = Utility.ToUIString(minutes / 60, Types.Quantity, UoMAlignment.PostFixWithSpace, GetText(Resource.String.HourAbbreviation));
+            TextThisDay.Text = Utility.ToUIString(minutes / 60m, Types.Quantity, UoMAlignment.PostFixWithSpace, GetText(Resource.String.HourAbbreviation));
         }
 
         public void SetCommentField(string comment)

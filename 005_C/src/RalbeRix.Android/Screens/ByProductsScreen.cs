@@ -198,6 +198,7 @@ namespace RalbeRix.Screens
         public void SetListDataSource(List<JobProduct> dataSource)
         {            
             DataByProducts = dataSource;
+            DataByProducts.ForEach(RefreshByProductQuantity);
             ListByProducts.Adapter = new ByProductsAdapter(this, DataByProducts, ListByProducts);
         }
 
@@ -209,7 +210,7 @@ namespace RalbeRix.Screens
 
         public void RefreshByProductQuantity(JobProduct prod)
         {
-            prod.UICompletedQuantity = UIConnector.Me.TranslateText(Resource.String.QuantityOfPlanned, prod.CompletedQuantity.DecimalToUIString(Types.Quantity), (0 - prod.PlannedQuantity).DecimalToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, prod.InventoryUoM));
+            prod.UICompletedQuantity = UIConnector.Me.TranslateText(Resource.String.QuantityOfPlanned, prod.CompletedQuantity.DecimalToUIString(Types.Quantity), prod.PlannedQuantity.DecimalToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, prod.InventoryUoM));
         }
     }
 }

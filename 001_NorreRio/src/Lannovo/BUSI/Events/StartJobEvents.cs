@@ -139,7 +139,7 @@ namespace NorreRio.Events
 						ScannedResource.ActivityCode = acCode;
 						Screen.FillResourceField(ScannedResource);
 
-						var job = new BradeRex.Job();
+						BradeRex.Job job = null;
 						if (acAvailable)
 						{
 							job = svc.Instance.GetJobByCode(BLRequestCtx, acCode);

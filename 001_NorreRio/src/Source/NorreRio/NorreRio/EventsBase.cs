@@ -217,7 +217,7 @@ namespace NorreRio
                                 UI.ShowYesNoMessageBox(result.Message, innerDelegate);
                                 return false;
                             case CustomizationEventResultType.ERRORBOX:
-                                UI.ShowErrorMessageBox(result.Message, innerDelegate);
+                                UI.ShowErrorMessageBox(result.Message);
                                 return false;
                             default:
                                 return true;

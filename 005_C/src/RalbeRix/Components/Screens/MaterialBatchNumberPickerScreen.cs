@@ -238,6 +238,7 @@ namespace RalbeRix.Screens
         public void SelectSerialBatchItem(SerialBatchNumber item)
         {
             ListBatches.SetSelection((ListBatches.Adapter as MaterialBatchNumbersAdapter).IndexOf(item));
+            ScreenEvents.OnSelectBatchNumber(item);
         }
 
         public void CloseScreen()

@@ -142,7 +142,7 @@ namespace RalbeRix.Screens
                 SelectorDateFrom.GetValueAs<DateTime>(),
                 SelectorTimeTo.GetValueAs<TimeSpan>(),
                 SelectorTimeFrom.GetValueAs<TimeSpan>(),
-                TextJobTime.ValueAsInt ?? 0,
+                Convert.ToInt32((TextJobTime.ValueAsDecimal ?? 0) * 60),
                 TextCompletion.ValueAsDecimal ?? 0,
                 CheckFinished.Checked,
                 TextComment.Text);

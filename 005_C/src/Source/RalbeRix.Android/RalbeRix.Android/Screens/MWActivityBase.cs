@@ -39,6 +39,11 @@ namespace RalbeRix.Screens
             this.UI.TopMostActivity = null;
         }
 
+        public override void OnTimeOut()
+        {
+            (CustomizationEvents as EventsBase)?.OnTimeOut();
+        }
+
         protected UIConnector UI
         {
             get { return UIConnector.Me; }
@@ -56,7 +61,7 @@ namespace RalbeRix.Screens
 
         protected override string CompanyName
         {
-            get { return this.UI.AdminInfo.CompanyName; }
+            get { return this.UI.AdminInfo?.CompanyName; }
         }
 
         public override bool IsCustomizationAssistEnabled

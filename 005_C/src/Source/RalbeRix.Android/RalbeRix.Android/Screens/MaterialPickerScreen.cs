@@ -44,6 +44,7 @@ namespace RalbeRix.Screens
             this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.ButtonBack);
 
             this.TextWarehouse.CFLClicked += new EventHandler(TextWarehouse_CFLClicked);
+            this.TextWarehouse.Validate += (sender, e) => this.ScreenEvents.OnTextWarehouseScanned(this.TextWarehouse.Text);
             this.ButtonBack.Click += new EventHandler(ButtonBack_Click);
             this.ListMaterials.SelectedChanged += new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(ListMaterials_SelectedChanged);
             this.ListHeader.IndicatorClick += new EventHandler(this.ListHeader_SortingChanged);

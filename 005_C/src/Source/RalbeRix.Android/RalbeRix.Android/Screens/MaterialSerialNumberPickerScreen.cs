@@ -152,7 +152,9 @@ namespace RalbeRix.Screens
         
         public void SelectSerialBatchItem(SerialBatchNumber item)
         {
-            this.ListSerials.SetSelection((this.ListSerials.Adapter as MaterialSerialNumbersAdapter).IndexOf(item));
+            (this.ListSerials.Adapter as MaterialSerialNumbersAdapter).NotifyDataSetChanged();
+            this.ListSerials.SetSelection(item == null ? -1 : (this.ListSerials.Adapter as MaterialSerialNumbersAdapter).IndexOf(item));
+            this.ScreenEvents.OnSerialNumberSelect(item);
         }
         
         public void CloseScreen()

@@ -101,7 +101,7 @@ namespace NorreRio.Events
                         if (!foundWarehouse)
                         {
                             this.Screen.FillWarehouseField(null);
-                            this.Screen.SetListDataSource(null);
+                            this.Screen.SetListDataSource(new List<Item>());
                             this.Screen.FocusOnWarehouseField();
                             this.ShowErrorMessage(NorreRio.LR.PleaseSelectAValidWarehouseFirst);
                         }
@@ -145,7 +145,7 @@ namespace NorreRio.Events
                     }
                     else
                     {
-                        this.Screen.SetListDataSource(null);
+                        this.Screen.SetListDataSource(new List<Item>());
                     }
                 }   
             }

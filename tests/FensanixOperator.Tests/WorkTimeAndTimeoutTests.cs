@@ -1,0 +1,69 @@
+// Jobs J19 (simple work-time mode: Start Book, Book Hours) and J21 (automatic logout on idle time-out) through the device.
+using Xunit;
+
+namespace FensanixOperator.Tests
+{
+	public class WorkTimeAndTimeoutTests
+	{
+		// Switches simple work-time mode on in the configuration, restarts the app, logs in and opens Book Hours for 101-1.
+		private static string[] BookHoursFor(Terminal t, params string[] more)
+		{
+			t.Run(t.Configure().SkipLast(2).Concat(new[] { "click CheckSimpleWorkTimeMode", "click ButtonApply" }).ToArray());
+			return new[] { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "screen", "type TextResource 101-1", "click ButtonBookHours" }.Concat(more).ToArray();
+		}
+
+		private static string[] Time(string selector, string value) =>
+			new[] { "click " + selector, "type " + (selector.Contains("Date") ? "DatePicker " : "TimePicker ") + value, "click ButtonOK" };
+
+		[Fact]
+		public void BookHoursPostsClosedTimeBookingAndReturnsToStartBook()
+		{
+			using var t = new Terminal();
+			string output = t.Run(BookHoursFor(t, Time("SelectorTimeFrom", "8:00").Concat(Time("SelectorTimeTo", "10:30")).Concat(new[] {
+				"type TextComment rework", "screen", "click ButtonNext", "click ButtonNext", "click ButtonNext", "screen", "click ButtonBook", "wait 1", "screen",
+				"type TextResource 101-1", "click ButtonBookHours", "screen" }).ToArray()));
+			Assert.Contains("StartBookScreen", output.Substring(0, output.IndexOf("BookHoursScreen")));
+			Assert.Contains("TextJobTime BXEditText \"2.5 h\"", output);
+			Assert.Contains("JobConfirmationScreen", output);
+			Assert.Contains("toast: 1 booking has been created.", output);
+			string after = output.Substring(output.IndexOf("toast: 1 booking"));
+			Assert.Contains("TextThisDay TextView \"0 h\"", output.Substring(0, output.IndexOf("toast: 1 booking")));
+			Assert.Contains("StartBookScreen", after);
+			Assert.Contains("TextThisDay TextView \"2.5 h\"", after);
+			var job = Assert.Single(t.Server.Store.Jobs, j => j.Status == "Closed");
+			Assert.Equal(("101-1", TimeSpan.FromHours(8), TimeSpan.FromHours(10.5), "rework"), (job.ProductionOrderResourceID, job.TimeFrom, job.TimeTo, job.Comment));
+			Assert.Equal(150, t.Server.Store.Data.Bookings.Single().Minutes);
+		}
+
+		[Fact]
+		public void BookHoursRecomputesTimesAndRefusesNegativeQuantity()
+		{
+			using var t = new Terminal();
+			string[] pickers = Time("SelectorDateFrom", "2026-03-02").Concat(Time("SelectorDateTo", "2026-03-03"))
+				.Concat(Time("SelectorTimeFrom", "22:00")).Concat(Time("SelectorTimeTo", "6:00")).ToArray();
+			string output = t.Run(BookHoursFor(t, pickers.Concat(new[] {
+				"screen", "type TextJobTime 2.25", "screen", "type TextProductQty -1", "click ButtonNext", "screen" }).ToArray()));
+			string[] shown = output.Split("BookHoursScreen").Skip(1).ToArray();
+			Assert.Contains("TextJobTime BXEditText \"8 h\"", shown[^3]);
+			Assert.Contains("TextResourceQty BXEditText \"8 h\" disabled", shown[^3]);
+			Assert.Contains("SelectorDateTo BXItemSelector \"03/03/2026\"", shown[^2]);
+			Assert.Contains("SelectorTimeTo BXItemSelector \"00:15\"", shown[^2]);
+			Assert.Contains("TextResourceQty BXEditText \"2.25 h\" disabled", shown[^2]);
+			Assert.Contains("toast: Quantity must be non negative.", shown[^2]);
+			Assert.Empty(t.Server.Store.Postings);
+		}
+
+		[Fact]
+		public void IdleTimeOutLogsOutAfterTheIdleTimeWithoutInput()
+		{
+			using var t = new Terminal();
+			t.Server.Store.Data.Configuration.GlobalIdleTimeout = 60;
+			string output = t.Run(t.Login("1001").Concat(new[] { "wait 50", "type TextResource 101-1", "wait 50", "screen", "wait 15", "screen" }).ToArray());
+			string[] screens = output.Split("StartJobScreen");
+			Assert.DoesNotContain("session time expired", screens[^2]);
+			Assert.Contains("toast: Anna Berger, your session time expired; you have been logged out.", screens[^1]);
+			Assert.Contains("LoginScreen", screens[^1]);
+			Assert.Contains("TextEmployeeID BXEditText \"\"", screens[^1]);
+		}
+	}
+}
