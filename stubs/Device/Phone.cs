@@ -63,8 +63,10 @@ namespace Device
 						view.PerformClick();
 					break;
 				case "pick":
-					if ((view = Find(words, 2)) != null)
+					if ((view = Find(words, 2)) != null) {
+						view.RequestFocus();
 						view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, view.Width - view.PaddingRight - 1));
+					}
 					break;
 				case "item":
 					if ((view = Find(words, 3)) != null)
@@ -114,7 +116,7 @@ namespace Device
 				return null;
 			}
 			int id = AppHost.IdOf("Id", words[1]);
-			View view = id == -1 ? null : Shown(Root).FirstOrDefault(v => v.Id == id);
+			View view = (id == -1 ? null : Shown(Root).FirstOrDefault(v => v.Id == id)) ?? Shown(Root).FirstOrDefault(v => v.Id <= 0 && v.ContentDescription == words[1]);
 			if (view == null)
 				Print("no view: " + words[1]);
 			else if (!view.Enabled)
@@ -165,7 +167,7 @@ namespace Device
 
 		private static string Texts(View row)
 		{
-			return string.Join(" | ", Shown(row).OfType<TextView>().Select(t => OneLine(t.Text)).Where(t => t.Length > 0));
+			return string.Join(" | ", Shown(row).OfType<TextView>().Select(t => (OneLine(t.Text) + (t is CompoundButton ? (((CompoundButton)t).Checked ? " on" : " off") : "")).Trim()).Where(t => t.Length > 0));
 		}
 
 		private static string OneLine(string text) { return text.Replace("\r", "").Replace("\n", "\\n"); }
@@ -180,7 +182,7 @@ namespace Device
 			if (dialog == null && top.ActionBar.tabs.Count > 0)
 				Print("tabs: " + string.Join(" | ", top.ActionBar.tabs.Select(t => t.Text)));
 			foreach (View view in Shown(Root)) {
-				string name = AppHost.NameOf("Id", view.Id);
+				string name = AppHost.NameOf("Id", view.Id) ?? (view.Id <= 0 ? view.ContentDescription : null);
 				if (name == null)
 					continue;
 				StringBuilder line = new StringBuilder(name + " " + view.GetType().Name);

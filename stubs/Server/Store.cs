@@ -246,7 +246,7 @@ namespace StubServer
 		{
 			lock (this)
 			{
-				var op = Op(resourceID);
+				var op = Op(string.Join("-", (resourceID ?? "").Split('-').Take(2)));
 				if (op == null)
 					return null;
 				var r = Clone<ProductionOrderResource>(op);

@@ -135,6 +135,8 @@ namespace StubServer
 
 		private static string Text(object value)
 		{
+			if (value is decimal)
+				return ((decimal)value).ToString("0.######", CultureInfo.InvariantCulture);
 			if (value is DateTime)
 				return ((DateTime)value).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 			return value is IConvertible ? Convert.ToString(value, CultureInfo.InvariantCulture) : value == null || value is IEnumerable ? "" : value.ToString();

@@ -108,7 +108,7 @@ namespace FensanixOperator.Tests
 			c.SkipMaterialQuantitiesScreen = c.LogoutAfterBooking = true;
 			string output = t.Run(login.Concat(next).Concat(new[] { "click ButtonBack", "screen" }).Concat(next).Concat(new[] { "click ButtonBook", "wait 1", "screen" }).ToArray());
 			Assert.Contains("JobConfirmationScreen", output);
-			Assert.StartsWith("StopJobScreen", From(output, "ButtonBook BXButton").Split('\n')[2]);
+			Assert.StartsWith("StopJobScreen", output.Substring(output.IndexOf("ButtonBook BXButton")).Split('\n')[2]);
 			Assert.Contains("LoginScreen", From(output, "toast: Booking has been modified."));
 			Assert.Equal(2, t.Server.Store.Postings.Count);
 		}

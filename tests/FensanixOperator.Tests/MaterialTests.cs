@@ -10,8 +10,10 @@ namespace FensanixOperator.Tests
 		static IEnumerable<string> ToMaterials(Terminal t, string operation, string asset, int productQty, bool first = true)
 		{
 			t.Server.Store.Data.Configuration.SkipProductSerialBatchQuantitiesScreen = true;
-			return (first ? t.Login("1001") : new[] { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" }).Concat(new[] { "type TextResource " + operation }).Concat(asset == null ? new string[0] : new[] { "type TextAsset " + asset })
-				.Concat(new[] { "click ButtonStartJob", "wait 1", "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty, "click ButtonNext", "wait 1" });
+			var login = first ? t.Login("1001") : new[] { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
+			return login.Concat(new[] { "type TextResource " + operation }).Concat(asset == null ? new string[0] : new[] { "type TextAsset " + asset })
+				.Concat(new[] { "click ButtonStartJob", "wait 1", "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty,
+					"click ButtonNext", "wait 1" });
 		}
 
 		static readonly string[] Book = { "click ButtonNext", "wait 1", "click ButtonBook", "wait 1" };

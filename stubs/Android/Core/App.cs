@@ -122,6 +122,8 @@ namespace Android.App
 			}
 		}
 
+		internal void DeliverResult(int requestCode, Result resultCode) { OnActivityResult(requestCode, resultCode, null); }
+
 		internal void Restart(Activity finished)
 		{
 			if (finished != null && finished.resultTo == this)

@@ -128,6 +128,14 @@ namespace Android.App
 		{
 			if (intent.Component != null)
 				Post(() => Launch(intent, from as Activity, requestCode), 0);
+			else if (intent.Action == Android.Provider.MediaStore.ActionImageCapture) {
+				string file = intent.extras[Android.Provider.MediaStore.ExtraOutput].ToString().Replace("file://", "");
+				File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+				Print("camera: " + Path.GetFileName(file));
+				Post(() => (from as Activity)?.DeliverResult(requestCode, Result.Ok), 0);
+			}
+			else
+				Print("intent: " + intent.Action + " " + (intent.Data?.ToString() ?? string.Join(",", (intent.extras.GetValueOrDefault(Intent.ExtraEmail) as string[]) ?? new string[0])));
 		}
 
 		private static void Launch(Intent intent, Activity caller, int requestCode)

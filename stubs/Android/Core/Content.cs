@@ -74,9 +74,11 @@ namespace Android.Content
 
 		public Intent(Context packageContext, Type type) { Component = type; }
 
-		public Intent(string action) { }
+		public Intent(string action) { Action = action; }
 
-		public Intent(string action, Android.Net.Uri uri) { Data = uri; }
+		public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+
+		public string Action { get; }
 
 		internal Type Component { get; }
 
@@ -131,9 +133,13 @@ namespace Android.Content.PM
 
 		internal PackageManager() { }
 
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) { return new List<ResolveInfo>(); }
+		// The phone has apps for viewing (browser, maps, dialer) and sending (mail), and a camera; no contacts app.
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
+		{
+			return intent.Action == Intent.ActionView || intent.Action == Intent.ActionSend ? new List<ResolveInfo>() { new ResolveInfo() } : new List<ResolveInfo>();
+		}
 
-		public bool HasSystemFeature(string name) { return false; }
+		public bool HasSystemFeature(string name) { return name == FeatureCamera; }
 	}
 }
 

@@ -97,6 +97,8 @@ namespace Android.Widget
 
 		public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
 		{
+			foreach (Drawable d in new[] { left, top, right, bottom })
+				d?.SetBounds(0, 0, 24, 24);
 			SetCompoundDrawables(left, top, right, bottom);
 		}
 

@@ -112,7 +112,8 @@ namespace NorreRio.Events
                 Screen.RefreshUIFields();
 
                 Screen.UpdateMaterialOnScreen();
-                HandleSerialBatchAdjusting();
+                if (!AL.Configuration.SkipMaterialSerialBatchQuantitiesScreen)
+                    HandleSerialBatchAdjusting();
 
                 Screen.ClearItemCodeField();
                 Screen.ClearQuantityField();

@@ -190,6 +190,12 @@ namespace NorreRio.Events
 
                 int serialNumbersQuantity = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers.Count;
                 AL.SerialBatchPickerCurrentProductQuantity = serialNumbersQuantity;
+                if (AL.SerialBatchPickerCurrentProduct != AL.CurrentJob.MainProduct)
+                {
+                    AL.SerialBatchPickerCurrentProduct.CompletedQuantity = serialNumbersQuantity;
+                    OnDonePressed();
+                    return;
+                }
 		        AL.CurrentJob = AL.CreateNewJob(
 		            AL.SelectedResource,
 		            serialNumbersQuantity,

@@ -232,6 +232,11 @@ namespace NorreRio.Events {
                 if (button == 1) {
                     decimal quantity = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers.Sum(b => b.Quantity);
                     AL.SerialBatchPickerCurrentProductQuantity = quantity;
+                    if (AL.SerialBatchPickerCurrentProduct != AL.CurrentJob.MainProduct) {
+                        AL.SerialBatchPickerCurrentProduct.CompletedQuantity = quantity;
+                        OnDonePressed();
+                        return;
+                    }
                     AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, quantity, AL.CurrentJob.CompletedResourceQty,
                         true, AL.SelectedResource.JobPlannedQuantity,
                         AL.SelectedResource.SetupPlannedQuantity, AL.CurrentJob.IsNew, AL.CurrentJob.IsFinished);

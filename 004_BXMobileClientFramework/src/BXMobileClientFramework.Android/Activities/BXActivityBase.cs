@@ -871,7 +871,8 @@ namespace BXMobileClientFramework
                     var childView = viewGroup.GetChildAt(i);
 
                     viewsList.Add(childView);
-                    viewsList.AddRange(GetViewsRecursive(childView));
+                    if (childView is ViewGroup)
+                        viewsList.AddRange(GetViewsRecursive(childView));
                 }
                 return viewsList;
             }

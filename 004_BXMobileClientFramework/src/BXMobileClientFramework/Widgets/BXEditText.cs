@@ -392,7 +392,7 @@ namespace BXMobileClientFramework.Widgets {
 		}
 
 		public void PerformValidateIfNeeded() {
-			if (CustomEventHandler != null) {
+			if (CustomEventHandler != null && IsValidateNeeded) {
 				if (CustomEventHandler(this, ContentDescription + EVENTSUFFIX_VALIDATE, ParentBXActivity, delegate() { ValidateInner(); }))
 					ValidateInner();
 			}

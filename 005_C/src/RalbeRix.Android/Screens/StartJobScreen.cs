@@ -74,6 +74,7 @@ namespace RalbeRix.Screens
             ButtonStartJob.Click += ButtonStartJob_Click;
             ButtonLogout.Click += ButtonLogout_Click;
             TextAsset.CFLClicked += TextAsset_CFLClicked;
+            TextAsset.Validate += (sender, e) => ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
 
             if (!string.IsNullOrEmpty(Intent.GetStringExtra("resourceID")))
                 ScreenEvents.OnResourceIDScanned(Intent.GetStringExtra("resourceID"));
@@ -213,7 +214,7 @@ namespace RalbeRix.Screens
         public void OnItemReceivedFromChooser(string id, object item) {
             if (id == "Resource") {
                 ScreenEvents.OnResourceIDScanned((item as ProductionOrderResource).ProductionOrderDocEntry + "-"
-                                                    + (item as ProductionOrderResource).LineNum); 
+                                                    + (item as ProductionOrderResource).LineNum + "-" + (item as ProductionOrderResource).ActivityCode); 
             }
             if (item is Item) {
                 ScreenEvents.OnAssetCodeScanned((item as Item).Code);
