@@ -49,12 +49,13 @@ namespace FensanixOperator.Tests
 		public void StartJobTakesOverThePrecreatedActivityOrCreatesANewOne()
 		{
 			using var t = new Terminal();
+			t.Server.Store.Data.Operations.Single(o => o.ID == "101-2").Notes = "Check the press tool";
 			string output = t.Run(t.Login("1001").Concat(new[] { "type TextResource 101-1-500", "screen", "click ButtonStartJob", "wait 1",
 				"click ButtonStart", "type TextResource 101-2", "screen", "click ButtonStartJob", "wait 1", "screen" }).ToArray());
 			Assert.Contains("TextResource BXEditText \"101-1-500\"\nTextResourceDetails TextView \"ASSEMBLY - Assembly\"\nTextProductionOrder TextView \"#5001: P-100 - Gear Housing\"\n"
 				+ "LabelComment TextView \"Comment\"\nTextComment TextView \"Assemble the first two gear housings\"\nLabelAsset TextView \"Employee\"", output);
 			Assert.Equal(new[] { "Welcome, Anna Berger!", "Booking has been modified.", "Booking successfully created." }, Toasts(output));
-			Assert.DoesNotContain("LabelComment", After(output, "\"101-2\""));
+			Assert.Contains("LabelComment TextView \"Comment\"\nTextComment TextView \"Check the press tool\"", After(output, "\"101-2\""));
 			Assert.Contains("  [1] 101-2 (PRESS - Pressing)", After(output, "  [0] 101-1 (ASSEMBLY - Assembly)"));
 			var running = t.Server.Store.Jobs.Where(j => j.Status == "Running").OrderBy(j => j.ID).ToList();
 			Assert.Equal(new[] { (500, "101-1", false), (running[1].ID, "101-2", false) }, running.Select(j => (j.ID, j.ProductionOrderResourceID, j.IsSetup)));
