@@ -207,7 +207,7 @@ namespace RalbeRix.Screens.Dialogs
 
         public Dictionary<string, object> ExternalScreenFields
         {
-            get { return new Dictionary<string, object>(); }
+            get { return myExternalScreenFields ?? new Dictionary<string, object>(); }
             set { myExternalScreenFields = value; }
         }
 
