@@ -69,6 +69,7 @@ namespace RalbeRix.Screens
             ButtonBookHours.Click += ButtonBookHours_Click;
             ButtonLogout.Click += ButtonLogout_Click;
             TextAsset.CFLClicked += TextAsset_CFLClick;
+            TextAsset.Validate += (sender, e) => ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
 
             ScreenEvents.OnLoad();
         }
