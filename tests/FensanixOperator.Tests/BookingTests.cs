@@ -2,6 +2,8 @@ using BradeRex;
 using StubServer;
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	// Stop, partial and confirmation of running jobs (J9, J10, J18), log out (J20) and quit (J22).
@@ -21,7 +23,6 @@ namespace FensanixOperator.Tests
 			c.SkipProductSerialBatchQuantitiesScreen = c.SkipByProductQuantitiesScreen = c.SkipMaterialQuantitiesScreen = true;
 		}
 
-		static string From(string output, string marker) => output.Substring(output.LastIndexOf(marker));
 
 		[Fact]
 		public void StopCompletesTheJob()
@@ -32,13 +33,13 @@ namespace FensanixOperator.Tests
 			t.Server.Store.Data.Bookings.Add(new Booking() { EmployeeID = 1, Day = DateTime.UtcNow.Date, Minutes = 90 });
 			string output = t.Run(t.Login("1001").Concat(new[] { "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty 2",
 				"type TextComment done", "screen", "click ButtonNext", "wait 1", "screen", "click ButtonBook", "wait 1", "screen" }).ToArray());
-			string stop = From(output, "StopJobScreen");
+			string stop = Last(output, "StopJobScreen");
 			Assert.Contains("StopJobScreen \"Complete job\"", stop);
 			Assert.Contains("TextMinutes TextView \"90 min\"", stop);
 			Assert.Contains("TextThisDay TextView \"1.5 h\"", stop);
 			Assert.Contains("TextProductPlannedQty TextView \"10 pcs\"", stop);
 			Assert.Contains("TextResourceQty BXEditText \"1.5 h\" disabled", stop);
-			string confirmation = From(output, "JobConfirmationScreen");
+			string confirmation = Last(output, "JobConfirmationScreen");
 			Assert.Contains("\"Complete job confirmation\"", confirmation);
 			Assert.Contains("TextProductQty TextView \"2 pcs\"", confirmation);
 			Assert.Contains("toast: Booking has been modified.", confirmation);
@@ -62,8 +63,8 @@ namespace FensanixOperator.Tests
 				"type TextCompletion 40", "click ButtonNext", "wait 1", "screen", "click ButtonBook", "wait 1", "screen", "item ListResources 0", "click ButtonPartial", "wait 1", "screen" }).ToArray());
 			Assert.Contains("StopJobScreen \"Partial job\"", output);
 			Assert.Contains("\"Partial job confirmation\"", output);
-			Assert.Contains("Partial job", From(output, "RunningJobsScreen"));
-			Assert.Contains("TextCompletion BXEditText \"40%\"", From(output, "StopJobScreen"));
+			Assert.Contains("Partial job", Last(output, "RunningJobsScreen"));
+			Assert.Contains("TextCompletion BXEditText \"40%\"", Last(output, "StopJobScreen"));
 			var job = t.Server.Store.Jobs.Last();
 			Assert.Equal("Running", job.Status);
 			Assert.Equal(JobTypes.PartialJob, job.LastJobType);
@@ -81,7 +82,7 @@ namespace FensanixOperator.Tests
 				"screen", "click ButtonBook", "wait 1", "click Button1", "wait 1", "screen" }).ToArray());
 			Assert.Contains("\"Complete setup confirmation\"", output);
 			Assert.Contains("message: You have just finished the setup.", output);
-			string running = From(output, "RunningJobsScreen");
+			string running = Last(output, "RunningJobsScreen");
 			Assert.Contains("101-0 (LASER - Laser cutting)", running);
 			Assert.Contains("Start job", running);
 			var jobs = t.Server.Store.Jobs;
@@ -109,7 +110,7 @@ namespace FensanixOperator.Tests
 			string output = t.Run(login.Concat(next).Concat(new[] { "click ButtonBack", "screen" }).Concat(next).Concat(new[] { "click ButtonBook", "wait 1", "screen" }).ToArray());
 			Assert.Contains("JobConfirmationScreen", output);
 			Assert.StartsWith("StopJobScreen", output.Substring(output.IndexOf("ButtonBook BXButton")).Split('\n')[2]);
-			Assert.Contains("LoginScreen", From(output, "toast: Booking has been modified."));
+			Assert.Contains("LoginScreen", Last(output, "toast: Booking has been modified."));
 			Assert.Equal(2, t.Server.Store.Postings.Count);
 		}
 
@@ -125,7 +126,7 @@ namespace FensanixOperator.Tests
 			Assert.Contains("toast: Quantity must be non negative.", output);
 			Assert.Contains("message: This will cancel all of your work. Continue?", output);
 			Assert.StartsWith("StopJobScreen", output.Substring(output.IndexOf("message: ")).Split('\n')[1]);
-			Assert.Contains("RunningJobsScreen", From(output, "ButtonCancel BXButton"));
+			Assert.Contains("RunningJobsScreen", Last(output, "ButtonCancel BXButton"));
 			Assert.Single(t.Server.Store.Postings);
 			Assert.Equal("Running", t.Server.Store.Jobs.Last().Status);
 		}
@@ -137,10 +138,10 @@ namespace FensanixOperator.Tests
 			Started(t, "101-2", "MC-PRESS-1", false, 10);
 			string output = t.Run(t.Login("1001").Concat(new[] { "screen", "click ButtonLogout", "wait 1", "screen",
 				"type TextEmployeeID 1002", "click ButtonLogin", "wait 1", "screen", "click ButtonLogout", "wait 1", "screen" }).ToArray());
-			Assert.Contains("toast: Goodbye, Anna Berger!", From(output, "RunningJobsScreen"));
-			Assert.Contains("LoginScreen", From(output, "toast: Goodbye, Anna Berger!"));
-			Assert.Contains("toast: Goodbye, Jonas Keller!", From(output, "StartJobScreen"));
-			Assert.Contains("LoginScreen", From(output, "toast: Goodbye, Jonas Keller!"));
+			Assert.Contains("toast: Goodbye, Anna Berger!", Last(output, "RunningJobsScreen"));
+			Assert.Contains("LoginScreen", Last(output, "toast: Goodbye, Anna Berger!"));
+			Assert.Contains("toast: Goodbye, Jonas Keller!", Last(output, "StartJobScreen"));
+			Assert.Contains("LoginScreen", Last(output, "toast: Goodbye, Jonas Keller!"));
 		}
 
 		[Fact]
@@ -148,7 +149,7 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			string output = t.Run(t.Configure().Concat(new[] { "screen", "back", "screen" }).ToArray());
-			Assert.Contains("no window", From(output, "LoginScreen"));
+			Assert.Contains("no window", Last(output, "LoginScreen"));
 			Assert.Equal(1, t.Server.Store.Quits);
 		}
 	}

@@ -2,12 +2,12 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	public class ConnectAndLoginTests
 	{
-		private static string[] Toasts(string output) =>
-			output.Split('\n').Where(l => l.StartsWith("toast: ")).Select(l => l.Substring(7).TrimEnd()).ToArray();
 
 		[Fact]
 		public void StartConnectsAndLoginShowsVersionsAndCompany()

@@ -1,11 +1,12 @@
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	// The seed customizes StartJobScreen: custom fields, Load / TextResource_validate / ButtonStartJob_click / ButtonStartSetup_click user queries.
 	public class CustomizationTests
 	{
-		static string After(string output, string marker) => output.Substring(output.LastIndexOf(marker));
 
 		[Fact]
 		public void CustomFieldsAreShownAndTheirValuesGoWithThePageEvents()
@@ -13,7 +14,7 @@ namespace FensanixOperator.Tests
 			using var t = new Terminal();
 			string output = t.Run(t.Login("1001").Concat(new[] { "screen", "type U_Pieces 4", "pick U_CheckDate", "type DatePicker 2026-03-02", "click ButtonOK",
 				"type TextResource 101-1", "pick U_QAMail", "pick U_Hotline" }).ToArray());
-			string screen = After(output, "StartJobScreen");
+			string screen = Last(output, "StartJobScreen");
 			foreach (string field in new[] { "U_Remark BXEditText \"Anna: 0 running\"", "U_Pieces BXEditText", "U_Weight BXEditText", "U_CheckDate BXItemSelector",
 				"U_CheckTime BXItemSelector", "U_Urgent BXSwitch off", "U_QAMail BXStaticEditText \"qa@fensanix.example\"", "U_Plant BXStaticEditText" })
 				Assert.Contains(field, screen);
@@ -34,9 +35,9 @@ namespace FensanixOperator.Tests
 			Assert.Contains("toast: Only 10 open on 101-1 Assembly, not 50.", output);
 			Assert.Contains("TextResourceDetails TextView \"\"", output.Substring(0, output.IndexOf("message: 120 kg")));
 			Assert.Contains("message: 120 kg is over the 100 kg limit of Assembly.", output);
-			Assert.Contains("StartJobScreen", After(output, "message: 120 kg"));
+			Assert.Contains("StartJobScreen", Last(output, "message: 120 kg"));
 			Assert.Contains("message: Start 101-1 Assembly as an urgent job for Anna Berger?", output);
-			Assert.Contains("RunningJobsScreen", After(output, "Booking successfully created."));
+			Assert.Contains("RunningJobsScreen", Last(output, "Booking successfully created."));
 			Assert.Single(t.Server.Store.Jobs, j => j.Status == "Running" && j.ProductionOrderResourceID == "101-1");
 		}
 
@@ -45,7 +46,7 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			string output = t.Run(t.Login("1001").Concat(new[] { "pick TextResource", "click CheckMyTasks", "click ButtonRefresh", "screen" }).ToArray());
-			string list = After(output, "ResourcePickerScreen");
+			string list = Last(output, "ResourcePickerScreen");
 			Assert.Contains("Activity: 500", list);
 			Assert.DoesNotContain("102-0", list);
 		}
@@ -58,7 +59,7 @@ namespace FensanixOperator.Tests
 			Assert.Contains("message: Setup sheet for 101-0 requested. Printed on PRN-SHOP-1: Setup sheet 101-0 Laser cutting (0.5 h) for Anna Berger", output);
 			var printout = Assert.Single(t.Server.Store.Data.Printouts);
 			Assert.Equal("PRN-SHOP-1", printout.Printer);
-			Assert.Contains("RunningJobsScreen", After(output, "Booking successfully created."));
+			Assert.Contains("RunningJobsScreen", Last(output, "Booking successfully created."));
 		}
 
 		[Fact]
@@ -70,13 +71,13 @@ namespace FensanixOperator.Tests
 			string output = t.Run(configure.Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
 				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "screen", "menu Evidence", "pick U_Photo", "screen" }).ToArray());
 			Assert.Contains("menu: Customization Assist | External Screen", output);
-			string controls = After(output, "CustomizationAssistScreen \"Customization for StartJobScreen\"");
+			string controls = Last(output, "CustomizationAssistScreen \"Customization for StartJobScreen\"");
 			Assert.Contains("U_Pieces | Int32 | 3", output);
 			Assert.Contains("[1.5] Employee.FirstName | String | Anna", output);
 			Assert.Contains("FensanixOperator_StartJobScreen_ButtonStartJob_click | on", controls);
 			Assert.Contains("FensanixOperator_StartJobScreen_ButtonLogout_click | off", controls);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(controls, "_TextResource_validate \\|"));
-			string external = After(output, "CustomizationExternalDataScreen \"External Screen\"\ntabs: General | Evidence");
+			string external = Last(output, "CustomizationExternalDataScreen \"External Screen\"\ntabs: General | Evidence");
 			Assert.Contains("U_ShiftNote BXEditText", output);
 			Assert.Contains("U_Signature BXSignature", external);
 			Assert.Contains("U_Photo BXPhoto", external);

@@ -1,6 +1,8 @@
 using StubServer;
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	// Consumed materials (J14), the material picker (J15) and the material serial and batch pickers (J16, J17).
@@ -16,9 +18,7 @@ namespace FensanixOperator.Tests
 					"click ButtonNext", "wait 1" });
 		}
 
-		static readonly string[] Book = { "click ButtonNext", "wait 1", "click ButtonBook", "wait 1" };
 
-		static string Last(string output, string marker) => output.Substring(output.LastIndexOf(marker));
 
 		static decimal Stock(Store s, string item, string warehouse) => s.Data.Stock.Single(x => x.Item == item && x.Warehouse == warehouse).Quantity;
 

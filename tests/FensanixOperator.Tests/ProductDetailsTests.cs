@@ -2,20 +2,19 @@ using BradeRex;
 using StubServer;
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	// Serial (J11) and batch (J12) numbers of the produced product and the by-products (J13), reached through Stop Job or Book Hours.
 	public class ProductDetailsTests
 	{
-		static readonly string[] Again = { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
-		static readonly string[] Book = { "click ButtonNext", "wait 1", "click ButtonBook", "wait 1" };
 
 		// Log in (configuring first), start the operation on the asset, stop it with that product quantity and press Next.
 		static IEnumerable<string> Stop(Terminal t, string operation, string asset, string productQty) =>
 			t.Login("1001").Concat(new[] { "type TextResource " + operation, "type TextAsset " + asset, "click ButtonStartJob", "wait 1",
 				"item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty, "click ButtonNext", "wait 1" });
 
-		static string Last(string output, string marker) => output.Substring(output.LastIndexOf(marker));
 
 		static List<string> Numbers(JobProduct p) => p.SerialBatchNumbers.Select(r => r.SerialBatchNumber + ":" + r.Quantity.ToString("0.##")).ToList();
 

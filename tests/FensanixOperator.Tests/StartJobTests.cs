@@ -2,14 +2,14 @@ using BradeRex;
 using StubServer;
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	// Running jobs (J4), starting a setup (J5) or a job (J6), the resource picker (J7) and the machine/employee chooser (J8).
 	public class StartJobTests
 	{
-		static readonly string[] Again = { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
 
-		static string[] Toasts(string output) => output.Split('\n').Where(l => l.StartsWith("toast: ")).Select(l => l.Substring(7)).ToArray();
 
 		static string After(string output, string marker) => output.Substring(output.IndexOf(marker));
 

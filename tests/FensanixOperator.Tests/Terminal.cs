@@ -31,6 +31,15 @@ namespace FensanixOperator.Tests
 		public string[] Login(string workerID) =>
 			Configure().Concat(new[] { "type TextEmployeeID " + workerID, "click ButtonLogin", "wait 1" }).ToArray();
 
+		// Logs in again on a device that is configured already; Next to the confirmation and Book.
+		public static readonly string[] Again = { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
+		public static readonly string[] Book = { "click ButtonNext", "wait 1", "click ButtonBook", "wait 1" };
+
+		// What the device printed from the last time the marker (e.g. a screen's class) showed; the toasts' texts.
+		public static string Last(string output, string marker) => output.Substring(output.LastIndexOf(marker));
+		public static string[] Toasts(string output) =>
+			output.Split('\n').Where(l => l.StartsWith("toast: ")).Select(l => l.Substring(7).TrimEnd()).ToArray();
+
 		public void Dispose()
 		{
 			Server.Dispose();
