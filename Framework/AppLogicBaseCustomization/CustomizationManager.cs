@@ -205,7 +205,7 @@ namespace AppLogicBaseCustomization
 			var request = new UserQueryRequest() { UserQueryID = queryID };
 			var values = new Dictionary<string, object>();
 			if (screen != null)
-				foreach (var value in screen.Customization_GetFieldValues() ?? new Dictionary<string, object>())
+				foreach (var value in (screen.Customization_GetFieldValues() ?? new Dictionary<string, object>()).Concat(screen.ExternalScreenFields ?? new Dictionary<string, object>()))
 					values[value.Key] = value.Value;
 			if (events != null)
 				foreach (var value in events.Customization_GetALObjectValues(page == null ? null : page.PageID) ?? new Dictionary<string, object>())

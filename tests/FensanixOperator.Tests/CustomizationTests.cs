@@ -69,7 +69,7 @@ namespace FensanixOperator.Tests
 			var configure = t.Configure().ToList();
 			configure.Insert(configure.IndexOf("click ButtonApply"), "click CheckCustomization");
 			string output = t.Run(configure.Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
-				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "screen", "menu Evidence", "pick U_Photo", "screen" }).ToArray());
+				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen", "up", "type TextResource 101-1" }).ToArray());
 			Assert.Contains("menu: Customization Assist | External Screen", output);
 			string controls = Last(output, "CustomizationAssistScreen \"Customization for StartJobScreen\"");
 			Assert.Contains("U_Pieces | Int32 | 3", output);
@@ -82,6 +82,7 @@ namespace FensanixOperator.Tests
 			Assert.Contains("U_Signature BXSignature", external);
 			Assert.Contains("U_Photo BXPhoto", external);
 			Assert.Contains("camera: photo_", output);
+			Assert.Contains("toast: Assembly: 3 of 10 open, checked . Night shift", output);
 		}
 	}
 }

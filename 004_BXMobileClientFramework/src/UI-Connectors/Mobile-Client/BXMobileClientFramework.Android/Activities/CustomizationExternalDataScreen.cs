@@ -109,8 +109,24 @@ namespace BXMobileClientFramework.Activities
             }
         }
 
+        protected override void OnPause()
+        {
+            HandOnFieldValues();
+            base.OnPause();
+        }
+
+        // The values typed here go to the calling screen, which sends them with its page's events.
+        private void HandOnFieldValues()
+        {
+            var fields = PostActivity.CallerBXActivity.ExternalScreenFields;
+            foreach (var value in Customization_GetFieldValues())
+                fields[value.Key] = value.Value;
+            PostActivity.CallerBXActivity.ExternalScreenFields = fields;
+        }
+
         void OnTabSelected(object sender, EventArgs e)
         {
+            HandOnFieldValues();
             SetContentView(Resource.Layout.Screen_CustomizationExternalDataScreen);
 
             foreach (CustomScreenField customScreenField in myCustomFields)
@@ -120,6 +136,8 @@ namespace BXMobileClientFramework.Activities
                     AddCustomField(CustomizationView, customScreenField);
                 }
             }
+            foreach (var value in PostActivity.CallerBXActivity.ExternalScreenFields)
+                Customization_SetFieldValue(value.Key, value.Value);
         }
     }
 }
