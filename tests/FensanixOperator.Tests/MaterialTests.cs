@@ -57,7 +57,7 @@ namespace FensanixOperator.Tests
 			Assert.Contains("MaterialSerialNumberPickerScreen", output);
 			Assert.Contains("toast: Serial/batch quantity error for M-BEARING.", output);
 			Assert.True(output.LastIndexOf("MaterialsScreen") > output.LastIndexOf("MaterialSerialNumberPickerScreen"));
-			Assert.Empty(t.Server.Store.Postings.Where(p => p.Materials != null && p.Materials.Any(m => m.Quantity > 0)));
+			Assert.DoesNotContain(t.Server.Store.Postings, p => p.Materials != null && p.Materials.Any(m => m.Quantity > 0));
 		}
 
 		[Fact]

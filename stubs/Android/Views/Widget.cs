@@ -266,13 +266,6 @@ namespace Android.Widget
 		protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 	}
 
-	public class ScrollView : ViewGroup
-	{
-		public ScrollView(Context context) : base(context) { }
-
-		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-	}
-
 	public class DatePicker : View
 	{
 		public DatePicker(Context context) : base(context) { }
