@@ -6,5 +6,4 @@ namespace BLRef.MWTE.Utils { }
 namespace BLRef.MWTE.MobileTerminalCustomization { }
 namespace BXMWDalc { }
 namespace Clients { }
-namespace BxServiceCommon { }
 namespace BxServiceCommon.Body.AdminService { }

@@ -9,12 +9,10 @@ namespace AppLogicBaseCustomization
 	{
 		string Id { get; }
 		void SetupCustomization(PageCustomizationInfo customInfo, IMScreenCustomizationEvents screenEvents);
-		object Customization_GetFieldValue(string screenFieldname);
 		void Customization_SetFieldValue(string screenFieldname, object value);
 		Dictionary<string, object> Customization_GetFieldValues();
 		void Customization_Click(string screenItemID);
 		Dictionary<string, object> ExternalScreenFields { get; set; }
-		void UpdateProtectedFields();
 	}
 
 	public interface IMScreenCustomizationEvents

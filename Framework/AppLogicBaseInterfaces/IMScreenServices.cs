@@ -3,14 +3,10 @@ namespace AppLogicBaseInterfaces
 {
 	public enum ScreenMode
 	{
-		Normal,
-		View
 	}
 
 	public enum ScreenState
 	{
-		Normal,
-		Busy
 	}
 
 	public interface IMScreenServices

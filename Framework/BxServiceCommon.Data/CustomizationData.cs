@@ -47,9 +47,6 @@ namespace BxServiceCommon.Data
 
 	public class CustomFieldDefintion
 	{
-		public string FieldName { get; set; }
-		public string Label { get; set; }
-		public string FieldType { get; set; }
 	}
 
 	public class FileData

@@ -5,10 +5,6 @@ namespace BxServiceCommon.Data
 	{
 		public T Value { get; set; }
 
-		public Variant()
-		{
-		}
-
 		public Variant(T value)
 		{
 			Value = value;
@@ -17,11 +13,6 @@ namespace BxServiceCommon.Data
 		public static implicit operator T(Variant<T> variant)
 		{
 			return variant == null ? default(T) : variant.Value;
-		}
-
-		public static implicit operator Variant<T>(T value)
-		{
-			return new Variant<T>(value);
 		}
 	}
 }

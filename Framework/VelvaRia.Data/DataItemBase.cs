@@ -12,10 +12,5 @@ namespace VelvaRia.Data
 	{
 		public List<string> Names { get; set; } = new List<string>();
 		public IList<object> Values { get; set; } = new List<object>();
-
-		public override string ToString()
-		{
-			return string.Join(" ", Values);
-		}
 	}
 }

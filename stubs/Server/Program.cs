@@ -40,11 +40,11 @@ namespace StubServer
 			server.Dispose();
 		}
 
-		// Starts the server on url (port 0 = a free port) with the seed file (default: seed.json beside the program).
-		public static Server Start(string url = "http://127.0.0.1:0", string seedFile = null)
+		// Starts the server on url (port 0 = a free port) with seed.json beside the program.
+		public static Server Start(string url = "http://127.0.0.1:0")
 		{
 			var server = new Server();
-			server.Store = new Store(seedFile ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+			server.Store = new Store(Path.Combine(AppContext.BaseDirectory, "seed.json"));
 			var builder = WebApplication.CreateBuilder(new WebApplicationOptions() { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.SetMinimumLevel(LogLevel.Warning);
 			builder.WebHost.UseUrls(url);
@@ -130,8 +130,8 @@ namespace StubServer
 						if (has(new[] { "resourceIDToGetLabors" })) return st.Labors(s("resourceIDToGetLabors"));
 						break;
 					case "bxmwitem":
-						if (has(new[] { "itemCode", "serialNumber", "warehouse" }) || has(new[] { "itemCode", "serialNumber" }))
-							return st.Serial(s("itemCode"), s("serialNumber"), q.ContainsKey("warehouse") ? s("warehouse") : null);
+						if (has(new[] { "itemCode", "serialNumber", "warehouse" }))
+							return st.Serial(s("itemCode"), s("serialNumber"), s("warehouse"));
 						if (has(new[] { "itemCode", "warehouse" })) return st.Batches(s("itemCode"), s("warehouse"));
 						if (has(new[] { "itemCode" })) return st.Item(s("itemCode"));
 						if (has(new[] { "quantity" })) return st.NewBatch(d("quantity"));

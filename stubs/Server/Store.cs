@@ -41,7 +41,7 @@ namespace StubServer
 	public class StockEntry { public string Item { get; set; } public string Warehouse { get; set; } public decimal Quantity { get; set; } }
 	public class SerialEntry { public string Item { get; set; } public string Warehouse { get; set; } public string Number { get; set; } public int SystemSerial { get; set; } public bool Available { get; set; } = true; }
 	public class BatchEntry { public string Item { get; set; } public string Warehouse { get; set; } public string Number { get; set; } public decimal Quantity { get; set; } }
-	public class Booking { public int JobID { get; set; } public int EmployeeID { get; set; } public string OperationID { get; set; } public DateTime Day { get; set; } public int Minutes { get; set; } public bool IsSetup { get; set; } }
+	public class Booking { public int EmployeeID { get; set; } public DateTime Day { get; set; } public int Minutes { get; set; } }
 
 	// A job as the server keeps it: the last posted values plus its state (Precreated, Running, Closed).
 	public class StoredJob : Job
@@ -470,18 +470,11 @@ namespace StubServer
 			running.LastJobType = running.IsSetup ? JobTypes.PartialSetup : JobTypes.PartialJob;
 			running.LastJobDate = job.Date;
 			running.LastJobTime = job.Time;
-			running.Date = job.Date;
-			running.Time = job.Time;
-			running.CompletedResourceQty += job.CompletedResourceQty;
 			running.CompletionRatio = job.CompletionRatio;
 			running.Comment = job.Comment ?? running.Comment;
 			running.IsFinished = job.IsFinished;
-			running.JobType = type;
 			if (complete || job.IsFinished)
-			{
 				running.Status = "Closed";
-				running.LastJobType = running.IsSetup ? JobTypes.CompletedSetup : JobTypes.CompletedJob;
-			}
 			if (job.IsFinished)
 				op.Finished = true;
 			return Result(job, running.ID);
@@ -528,10 +521,6 @@ namespace StubServer
 			stored.LastJobType = isSetup ? JobTypes.StartSetup : JobTypes.StartJob;
 			stored.LastJobDate = job.Date;
 			stored.LastJobTime = job.Time;
-			stored.CompletedResourceQty = 0;
-			stored.Materials = null;
-			stored.ByProducts = null;
-			stored.MainProduct = null;
 			Data.Jobs.Add(stored);
 			return Result(job, id);
 		}
@@ -546,9 +535,6 @@ namespace StubServer
 			stored = Clone<StoredJob>(job);
 			stored.ID = id;
 			stored.Status = "Closed";
-			stored.LastJobType = JobTypes.CompletedJob;
-			stored.LastJobDate = job.DateTo;
-			stored.LastJobTime = job.TimeTo;
 			Data.Jobs.Add(stored);
 			PostQuantities(job, op, false);
 			DateTime from = job.DateFrom.Date + job.TimeFrom, to = job.DateTo.Date + job.TimeTo;
@@ -562,7 +548,7 @@ namespace StubServer
 
 		void AddBooking(StoredJob job, DateTime day, int minutes)
 		{
-			Data.Bookings.Add(new Booking() { JobID = job.ID, EmployeeID = job.EmployeeID, OperationID = job.ProductionOrderResourceID, Day = day.Date, Minutes = minutes, IsSetup = job.IsSetup });
+			Data.Bookings.Add(new Booking() { EmployeeID = job.EmployeeID, Day = day.Date, Minutes = minutes });
 		}
 
 		// Books the quantities of a partial, complete or book-hours posting: products and by-products into stock, materials out of it.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using BradeRex;
 using BxServiceCommon.Data;
 
 namespace StubServer
@@ -25,7 +24,6 @@ namespace StubServer
 		public string Result { get; set; } = "NORMAL";
 		public string Message { get; set; }
 		public Dictionary<string, string> Set { get; set; } = new Dictionary<string, string>();
-		public List<string> Click { get; set; } = new List<string>();
 		public string Print { get; set; }
 	}
 
@@ -37,7 +35,7 @@ namespace StubServer
 		public string Text { get; set; }
 	}
 
-	public class Printout { public string PrintingID { get; set; } public string Printer { get; set; } public string Text { get; set; } }
+	public class Printout { public string Printer { get; set; } public string Text { get; set; } }
 
 	public class UserQueries
 	{
@@ -72,7 +70,6 @@ namespace StubServer
 			results.ResultType = rule.Result;
 			results.Message = engine.Fill(rule.Message);
 			results.PrintingID = rule.Print;
-			results.Clicks.AddRange(rule.Click);
 			foreach (var set in rule.Set)
 				results.FieldValues.Add(new UserQueryNamedParameter() { Name = set.Key, Type = engine.TypeOf(set.Key), Value = engine.Fill(set.Value) });
 			return results;
@@ -83,7 +80,7 @@ namespace StubServer
 			var layout = store.Data.PrintLayouts.FirstOrDefault(l => string.Equals(l.ID, request.PrintingID, StringComparison.OrdinalIgnoreCase));
 			if (layout == null)
 				return new UserPrintingResults() { Success = false, Message = "Print layout " + request.PrintingID + " is not defined." };
-			var printout = new Printout() { PrintingID = layout.ID, Printer = layout.Printer, Text = new UserQueries(store, request.Parameters, layout.Lookups).Fill(layout.Text) };
+			var printout = new Printout() { Printer = layout.Printer, Text = new UserQueries(store, request.Parameters, layout.Lookups).Fill(layout.Text) };
 			lock (store)
 				store.Data.Printouts.Add(printout);
 			return new UserPrintingResults() { Success = true, Message = "Printed on " + printout.Printer + ": " + printout.Text };
@@ -105,13 +102,9 @@ namespace StubServer
 			switch (parts[0])
 			{
 				case "Operation":
-					return store.Resource(key) ?? (key.Count(c => c == '-') == 2 ? store.Resource(key.Substring(0, key.LastIndexOf('-'))) : null);
-				case "Employee":
-					return store.Employee(key);
+					return store.Resource(key);
 				case "RunningJobs":
 					return store.RunningJobs(int.Parse(key, CultureInfo.InvariantCulture));
-				case "Item":
-					return store.Item(key);
 				default:
 					throw new StoreException(400, "Unknown lookup " + source);
 			}
@@ -122,8 +115,6 @@ namespace StubServer
 			string value;
 			if (parameters.TryGetValue(name, out value))
 				return value ?? "";
-			if (name == "Today")
-				return Text(DateTime.Today);
 			int dot = name.IndexOf('.');
 			object target;
 			if (dot < 0 || !bound.TryGetValue(name.Substring(0, dot), out target))

@@ -9,9 +9,9 @@ using Android.Views;
 
 namespace Android.App
 {
-	public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+	public enum Result { Canceled = 0, Ok = -1 }
 
-	public enum ActionBarNavigationMode { Standard = 0, List = 1, Tabs = 2 }
+	public enum ActionBarNavigationMode { Tabs = 2 }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActivityAttribute : Attribute
@@ -82,8 +82,6 @@ namespace Android.App
 		public void SetProgressBarIndeterminate(bool indeterminate) { }
 
 		public void SetProgressBarIndeterminateVisibility(bool visible) { }
-
-		public void RunOnUiThread(Action action) { action(); }
 
 		public void Finish() { AppHost.Finish(this); }
 

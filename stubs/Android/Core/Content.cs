@@ -119,9 +119,9 @@ namespace Android.Content.PM
 	[Flags]
 	public enum PackageInfoFlags { MatchDefaultOnly = 0x10000 }
 
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, SensorLandscape = 6, SensorPortrait = 7 }
+	public enum ScreenOrientation { Unspecified = -1, SensorLandscape = 6, SensorPortrait = 7 }
 
-	public enum UiOptions { None = 0, SplitActionBarWhenNarrow = 1 }
+	public enum UiOptions { SplitActionBarWhenNarrow = 1 }
 
 	public class ResolveInfo : Java.Lang.Object
 	{
@@ -145,7 +145,7 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
+	public enum Orientation { Portrait = 1, Landscape = 2 }
 
 	public class Configuration : Java.Lang.Object
 	{

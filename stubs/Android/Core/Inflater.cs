@@ -62,12 +62,6 @@ namespace Android.Views
 
 			public AttributeSet(XElement element) { attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToArray(); }
 
-			public int AttributeCount { get { return attributes.Length; } }
-
-			public string GetAttributeName(int index) { return attributes[index].Name.LocalName; }
-
-			public string GetAttributeValue(int index) { return Resolve(attributes[index].Value); }
-
 			public string GetAttributeValue(string namespaceUri, string name)
 			{
 				XAttribute a = attributes.FirstOrDefault(x => x.Name.LocalName == name && (namespaceUri == null || x.Name.NamespaceName == namespaceUri));
@@ -138,7 +132,7 @@ namespace Android.Views
 
 namespace Android.Widget
 {
-	public enum ToastLength { Short = 0, Long = 1 }
+	public enum ToastLength { Short = 0 }
 
 	public class Toast : Java.Lang.Object
 	{

@@ -1,7 +1,6 @@
 // Stands in for the Android platform's system services: Android.OS, Android.Runtime, Android.Net(.Wifi), shared preferences, Android.Provider, Android.Locations, Android.Database.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -64,8 +63,6 @@ namespace Android.OS
 
 	public class Handler : Java.Lang.Object
 	{
-		public bool Post(Action action) { return PostDelayed(action, 0); }
-
 		public bool PostDelayed(Action action, long delayMillis)
 		{
 			AppHost.Post(action, delayMillis);
@@ -76,7 +73,7 @@ namespace Android.OS
 
 namespace Android.Runtime
 {
-	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+	public enum JniHandleOwnership { }
 
 	[AttributeUsage(AttributeTargets.Assembly)]
 	public sealed class ResourceDesignerAttribute : System.Attribute
@@ -156,24 +153,14 @@ namespace Android.Content
 
 		ISharedPreferencesEditor PutBoolean(string key, bool value);
 
-		ISharedPreferencesEditor PutInt(string key, int value);
-
-		ISharedPreferencesEditor Remove(string key);
-
 		bool Commit();
-
-		void Apply();
 	}
 
 	public interface ISharedPreferences
 	{
-		bool Contains(string key);
-
 		string GetString(string key, string defValue);
 
 		bool GetBoolean(string key, bool defValue);
-
-		int GetInt(string key, int defValue);
 
 		ISharedPreferencesEditor Edit();
 	}
@@ -192,13 +179,9 @@ namespace Android.Preferences
 			private readonly Dictionary<string, string> values = File.Exists(FileName)
 				? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FileName)) : new Dictionary<string, string>();
 
-			public bool Contains(string key) { return values.ContainsKey(key); }
-
 			public string GetString(string key, string defValue) { return values.TryGetValue(key, out string v) ? v : defValue; }
 
 			public bool GetBoolean(string key, bool defValue) { return values.TryGetValue(key, out string v) ? v == "true" : defValue; }
-
-			public int GetInt(string key, int defValue) { return values.TryGetValue(key, out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defValue; }
 
 			public ISharedPreferencesEditor Edit() { return this; }
 
@@ -206,17 +189,11 @@ namespace Android.Preferences
 
 			public ISharedPreferencesEditor PutBoolean(string key, bool value) { values[key] = value ? "true" : "false"; return this; }
 
-			public ISharedPreferencesEditor PutInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); return this; }
-
-			public ISharedPreferencesEditor Remove(string key) { values.Remove(key); return this; }
-
 			public bool Commit()
 			{
 				File.WriteAllText(FileName, JsonSerializer.Serialize(values));
 				return true;
 			}
-
-			public void Apply() { Commit(); }
 		}
 	}
 }
@@ -270,9 +247,9 @@ namespace Android.Provider
 
 namespace Android.Locations
 {
-	public enum Accuracy { NoRequirement = 0, Fine = 1, Coarse = 2 }
+	public enum Accuracy { NoRequirement = 0 }
 
-	public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+	public enum Availability { }
 
 	public interface ILocationListener
 	{

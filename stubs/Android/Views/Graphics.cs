@@ -1,41 +1,21 @@
 // Stands in for the Android platform's Android.Graphics and Android.Graphics.Drawables (blank placeholders).
-using System.Globalization;
 using System.IO;
 
 namespace Android.Graphics
 {
 	public struct Color
 	{
-		private readonly int argb;
-
-		public Color(int argb) { this.argb = argb; }
-
-		public int ToArgb() { return argb; }
-
-		public static Color Black { get { return new Color(unchecked((int)0xFF000000)); } }
-
-		public static Color Parse(string colorString)
-		{
-			string hex = colorString.TrimStart('#');
-			int argb = int.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-			return new Color(hex.Length <= 6 ? unchecked((int)0xFF000000) | argb : argb);
-		}
+		public static Color Black { get { return new Color(); } }
 	}
 
 	public class Rect : Java.Lang.Object
 	{
-		public int Left, Top, Right, Bottom;
+		public int Right;
 	}
 
 	public class Bitmap : Java.Lang.Object
 	{
-		public Bitmap(int width, int height) { Width = width; Height = height; }
-
-		public int Width { get; }
-
-		public int Height { get; }
-
-		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(dstWidth, dstHeight); }
+		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(); }
 
 		public bool Compress(CompressFormat format, int quality, Stream stream) { return true; }
 
@@ -47,9 +27,9 @@ namespace Android.Graphics
 
 	public static class BitmapFactory
 	{
-		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return new Bitmap(1, 1); }
+		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return new Bitmap(); }
 
-		public static Bitmap DecodeFile(string pathName) { return File.Exists(pathName) ? new Bitmap(1, 1) : null; }
+		public static Bitmap DecodeFile(string pathName) { return File.Exists(pathName) ? new Bitmap() : null; }
 	}
 }
 
@@ -59,16 +39,11 @@ namespace Android.Graphics.Drawables
 	{
 		public Rect Bounds { get; } = new Rect();
 
-		public void SetBounds(int left, int top, int right, int bottom)
-		{
-			Bounds.Left = left; Bounds.Top = top; Bounds.Right = right; Bounds.Bottom = bottom;
-		}
+		public void SetBounds(int left, int top, int right, int bottom) { Bounds.Right = right; }
 	}
 
 	public class BitmapDrawable : Drawable
 	{
-		public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
-
-		public Bitmap Bitmap { get; }
+		public BitmapDrawable(Bitmap bitmap) { }
 	}
 }

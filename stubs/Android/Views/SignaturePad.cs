@@ -32,6 +32,6 @@ namespace SignaturePad
 
 		public Color StrokeColor { get; set; }
 
-		public Bitmap GetImage(bool shouldCrop) { return new Bitmap(1, 1); }
+		public Bitmap GetImage(bool shouldCrop) { return new Bitmap(); }
 	}
 }

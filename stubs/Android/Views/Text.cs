@@ -18,18 +18,6 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs(string text, int start, int beforeCount, int afterCount)
-		{
-			Text = text; Start = start; BeforeCount = beforeCount; AfterCount = afterCount;
-		}
-
-		public string Text { get; }
-
-		public int Start { get; }
-
-		public int BeforeCount { get; }
-
-		public int AfterCount { get; }
 	}
 }
 
@@ -39,9 +27,7 @@ namespace Android.Text.Method
 
 	public class DigitsKeyListener : Java.Lang.Object, IKeyListener
 	{
-		public string Accepted { get; private set; }
-
-		public static DigitsKeyListener GetInstance(string accepted) { return new DigitsKeyListener { Accepted = accepted }; }
+		public static DigitsKeyListener GetInstance(string accepted) { return new DigitsKeyListener(); }
 	}
 }
 

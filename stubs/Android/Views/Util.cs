@@ -5,12 +5,6 @@ namespace Android.Util
 {
 	public interface IAttributeSet
 	{
-		int AttributeCount { get; }
-
-		string GetAttributeName(int index);
-
-		string GetAttributeValue(int index);
-
 		string GetAttributeValue(string namespaceUri, string name);
 	}
 
@@ -39,7 +33,7 @@ namespace Android.Util
 		public static string EncodeToString(byte[] input, Base64Flags flags) { return Convert.ToBase64String(input); }
 	}
 
-	public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+	public enum ComplexUnitType { Dip = 1, Sp = 2 }
 
 	public class DisplayMetrics : Java.Lang.Object
 	{

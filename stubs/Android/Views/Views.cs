@@ -38,8 +38,6 @@ namespace Android.Views
 
 		public int Id { get; set; } = -1;
 
-		public Java.Lang.Object Tag { get; set; }
-
 		public ViewGroup Parent { get; internal set; }
 
 		public ViewStates Visibility { get; set; }
@@ -64,11 +62,7 @@ namespace Android.Views
 
 		public int PaddingLeft { get; private set; }
 
-		public int PaddingTop { get; private set; }
-
 		public int PaddingRight { get; private set; }
-
-		public int PaddingBottom { get; private set; }
 
 		public int NextFocusDownId { get; set; }
 
@@ -80,21 +74,11 @@ namespace Android.Views
 
 		public int NextFocusUpId { get; set; }
 
-		public Drawable Background { get; set; }
-
-		public Color? BackgroundColor { get; private set; }
-
-		public int BackgroundResource { get; private set; }
-
 		public event EventHandler Click;
-
-		public event EventHandler<LongClickEventArgs> LongClick;
 
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 
 		public event EventHandler<TouchEventArgs> Touch;
-
-		public event EventHandler<KeyEventArgs> KeyPress;
 
 		public View RootView
 		{
@@ -107,25 +91,12 @@ namespace Android.Views
 			}
 		}
 
-		public bool IsFocused { get { return RootView.focused == this; } }
-
-		public View FindFocus() { return RootView.focused; }
-
 		public virtual bool PerformClick()
 		{
 			if (!Enabled || Click == null)
 				return false;
 			Click(this, EventArgs.Empty);
 			return true;
-		}
-
-		public bool PerformLongClick()
-		{
-			if (!Enabled || LongClick == null)
-				return false;
-			LongClickEventArgs e = new LongClickEventArgs(true);
-			LongClick(this, e);
-			return e.Handled;
 		}
 
 		public bool RequestFocus()
@@ -165,15 +136,6 @@ namespace Android.Views
 			child.focused = null;
 		}
 
-		public virtual bool DispatchKeyEvent(KeyEvent e)
-		{
-			if (KeyPress == null)
-				return false;
-			KeyEventArgs args = new KeyEventArgs(true, e.KeyCode, e);
-			KeyPress(this, args);
-			return args.Handled;
-		}
-
 		public virtual bool DispatchTouchEvent(MotionEvent e)
 		{
 			TouchEventArgs args = new TouchEventArgs(true, e);
@@ -189,14 +151,14 @@ namespace Android.Views
 
 		public void SetPadding(int left, int top, int right, int bottom)
 		{
-			PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom;
+			PaddingLeft = left; PaddingRight = right;
 		}
 
-		public void SetBackgroundColor(Color color) { BackgroundColor = color; }
+		public void SetBackgroundColor(Color color) { }
 
-		public void SetBackgroundDrawable(Drawable d) { Background = d; }
+		public void SetBackgroundDrawable(Drawable d) { }
 
-		public void SetBackgroundResource(int resid) { BackgroundResource = resid; }
+		public void SetBackgroundResource(int resid) { }
 
 		public void RefreshDrawableState() { OnCreateDrawableState(0); }
 
@@ -208,13 +170,6 @@ namespace Android.Views
 			if (i >= 0)
 				Array.Copy(additionalState, 0, baseState, i, Math.Min(additionalState.Length, baseState.Length - i));
 			return baseState;
-		}
-
-		public class LongClickEventArgs : EventArgs
-		{
-			public LongClickEventArgs(bool handled) { Handled = handled; }
-
-			public bool Handled { get; set; }
 		}
 
 		public class FocusChangeEventArgs : EventArgs
@@ -231,17 +186,6 @@ namespace Android.Views
 			public bool Handled { get; set; }
 
 			public MotionEvent Event { get; }
-		}
-
-		public class KeyEventArgs : EventArgs
-		{
-			public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e) { Handled = handled; KeyCode = keyCode; Event = e; }
-
-			public bool Handled { get; set; }
-
-			public Keycode KeyCode { get; }
-
-			public KeyEvent Event { get; }
 		}
 	}
 
@@ -302,11 +246,7 @@ namespace Android.Views
 			public const int MatchParent = -1;
 			public const int WrapContent = -2;
 
-			public LayoutParams(int width, int height) { Width = width; Height = height; }
-
-			public int Width { get; set; }
-
-			public int Height { get; set; }
+			public LayoutParams(int width, int height) { }
 		}
 	}
 
@@ -315,7 +255,7 @@ namespace Android.Views
 	[Flags]
 	public enum GravityFlags { Right = 5, Bottom = 80 }
 
-	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
+	public enum MotionEventActions { Down = 0, Up = 1 }
 
 	public class MotionEvent : Java.Lang.Object
 	{
@@ -328,34 +268,21 @@ namespace Android.Views
 		public float GetX() { return x; }
 	}
 
-	public enum KeyEventActions { Down = 0, Up = 1 }
-
-	public enum Keycode { Back = 4, Tab = 61, Enter = 66 }
-
-	public class KeyEvent : Java.Lang.Object
-	{
-		public KeyEvent(KeyEventActions action, Keycode code) { Action = action; KeyCode = code; }
-
-		public KeyEventActions Action { get; }
-
-		public Keycode KeyCode { get; }
-	}
-
 	[Flags]
 	public enum SoftInput { StateHidden = 0x2, StateVisible = 0x4, AdjustResize = 0x10, AdjustPan = 0x20 }
 
 	[Flags]
-	public enum ShowAsAction { Never = 0, IfRoom = 1, Always = 2, CollapseActionView = 8 }
+	public enum ShowAsAction { Never = 0, Always = 2, CollapseActionView = 8 }
 
 	public enum WindowFeatures { NoTitle = 1, IndeterminateProgress = 5, ActionBar = 8 }
 }
 
 namespace Android.Views.InputMethods
 {
-	public enum ImeAction { None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
+	public enum ImeAction { Search = 3, Next = 5, Done = 6 }
 
 	[Flags]
-	public enum HideSoftInputFlags { None = 0 }
+	public enum HideSoftInputFlags { }
 
 	public class InputMethodManager : Java.Lang.Object
 	{

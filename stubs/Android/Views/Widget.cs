@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using Android.Content;
-using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Text;
@@ -25,7 +24,6 @@ namespace Android.Widget
 			if (attrs == null)
 				return;
 			text = attrs.GetAttributeValue(null, "text") ?? "";
-			Hint = attrs.GetAttributeValue(null, "hint");
 		}
 
 		public TextView(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
@@ -37,15 +35,10 @@ namespace Android.Widget
 			get { return text; }
 			set
 			{
-				string old = text, now = value ?? "";
-				BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, now.Length));
-				text = now;
-				TextChanged?.Invoke(this, new TextChangedEventArgs(now, 0, old.Length, now.Length));
-				AfterTextChanged?.Invoke(this, new TextChangedEventArgs(now, 0, old.Length, now.Length));
+				text = value ?? "";
+				TextChanged?.Invoke(this, new TextChangedEventArgs());
 			}
 		}
-
-		public string Hint { get; set; }
 
 		public InputTypes InputType { get; set; }
 
@@ -57,11 +50,7 @@ namespace Android.Widget
 
 		public int LineHeight { get { return (int)(TextSize * 1.5f); } }
 
-		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
-
 		public event EventHandler<TextChangedEventArgs> TextChanged;
-
-		public event EventHandler<TextChangedEventArgs> AfterTextChanged;
 
 		public event EventHandler<EditorActionEventArgs> EditorAction;
 
@@ -71,7 +60,7 @@ namespace Android.Widget
 
 		public void OnEditorAction(ImeAction actionCode)
 		{
-			EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode, null));
+			EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode));
 		}
 
 		public void SetTextSize(ComplexUnitType unit, float size) { TextSize = size; }
@@ -102,17 +91,15 @@ namespace Android.Widget
 			SetCompoundDrawables(left, top, right, bottom);
 		}
 
-		public enum BufferType { Normal = 0, Spannable = 1, Editable = 2 }
+		public enum BufferType { Normal = 0 }
 
 		public class EditorActionEventArgs : EventArgs
 		{
-			public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e) { Handled = handled; ActionId = actionId; Event = e; }
+			public EditorActionEventArgs(bool handled, ImeAction actionId) { Handled = handled; ActionId = actionId; }
 
 			public bool Handled { get; set; }
 
 			public ImeAction ActionId { get; }
-
-			public KeyEvent Event { get; }
 		}
 	}
 
@@ -143,7 +130,7 @@ namespace Android.Widget
 		void Toggle();
 	}
 
-	public class CompoundButton : Button, ICheckable
+	public class CompoundButton : Button
 	{
 		private bool isChecked;
 
@@ -159,16 +146,8 @@ namespace Android.Widget
 		public bool Checked
 		{
 			get { return isChecked; }
-			set
-			{
-				if (value == isChecked)
-					return;
-				isChecked = value;
-				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
-			}
+			set { isChecked = value; }
 		}
-
-		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
 		public void Toggle() { Checked = !Checked; }
 
@@ -180,19 +159,10 @@ namespace Android.Widget
 			base.PerformClick();
 			return true;
 		}
-
-		public class CheckedChangeEventArgs : EventArgs
-		{
-			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-
-			public bool IsChecked { get; }
-		}
 	}
 
 	public class CheckBox : CompoundButton
 	{
-		public CheckBox(Context context) : base(context) { }
-
 		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
@@ -217,15 +187,9 @@ namespace Android.Widget
 
 		public Drawable Drawable { get; private set; }
 
-		public int ImageResource { get; private set; }
-
-		public Bitmap ImageBitmap { get; private set; }
-
 		public void SetImageDrawable(Drawable drawable) { Drawable = drawable; }
 
-		public void SetImageResource(int resId) { ImageResource = resId; }
-
-		public void SetImageBitmap(Bitmap bm) { ImageBitmap = bm; }
+		public void SetImageResource(int resId) { }
 
 		public void SetAdjustViewBounds(bool adjustViewBounds) { }
 	}
@@ -233,11 +197,9 @@ namespace Android.Widget
 	public class ImageButton : ImageView
 	{
 		public ImageButton(Context context) : base(context) { }
-
-		public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
-	public enum Orientation { Horizontal = 0, Vertical = 1 }
+	public enum Orientation { Horizontal = 0 }
 
 	public class LinearLayout : ViewGroup
 	{
@@ -268,50 +230,32 @@ namespace Android.Widget
 
 	public class DatePicker : View
 	{
-		public DatePicker(Context context) : base(context) { }
-
 		public DatePicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public DateTime DateTime { get; set; } = DateTime.Today;
 
 		public bool CalendarViewShown { get; set; }
-
-		public void UpdateDate(int year, int month, int dayOfMonth) { DateTime = new DateTime(year, month + 1, dayOfMonth); }
 	}
 
 	public class TimePicker : View
 	{
-		public TimePicker(Context context) : base(context) { }
-
 		public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public Java.Lang.Integer CurrentHour { get; set; } = new Java.Lang.Integer(DateTime.Now.Hour);
 
 		public Java.Lang.Integer CurrentMinute { get; set; } = new Java.Lang.Integer(DateTime.Now.Minute);
 
-		public bool Is24HourView { get; private set; }
-
-		public void SetIs24HourView(Java.Lang.Boolean is24HourView) { Is24HourView = (bool)is24HourView.Value; }
+		public void SetIs24HourView(Java.Lang.Boolean is24HourView) { }
 	}
 
 	public class SearchView : View
 	{
 		public SearchView(Context context) : base(context) { }
 
-		public string Query { get; private set; } = "";
-
 		public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-
-		public void SetQuery(string query, bool submit)
-		{
-			Query = query ?? "";
-			QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, Query));
-		}
 
 		public class QueryTextChangeEventArgs : EventArgs
 		{
-			public QueryTextChangeEventArgs(bool handled, string newText) { Handled = handled; NewText = newText; }
-
 			public bool Handled { get; set; }
 
 			public string NewText { get; }
@@ -321,8 +265,6 @@ namespace Android.Widget
 	public interface IAdapter
 	{
 		int Count { get; }
-
-		bool HasStableIds { get; }
 
 		Java.Lang.Object GetItem(int position);
 
@@ -386,23 +328,11 @@ namespace Android.Widget
 	{
 		int GroupCount { get; }
 
-		bool HasStableIds { get; }
-
-		Java.Lang.Object GetGroup(int groupPosition);
-
-		long GetGroupId(int groupPosition);
-
 		View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
 
 		int GetChildrenCount(int groupPosition);
 
-		Java.Lang.Object GetChild(int groupPosition, int childPosition);
-
-		long GetChildId(int groupPosition, int childPosition);
-
 		View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
-
-		bool IsChildSelectable(int groupPosition, int childPosition);
 	}
 
 	public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
@@ -459,47 +389,29 @@ namespace Android.Widget
 		{
 			if (ItemClick == null)
 				return false;
-			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+			ItemClick(this, new ItemClickEventArgs(position));
 			return true;
-		}
-
-		public bool PerformItemLongClick(View view, int position, long id)
-		{
-			if (ItemLongClick == null)
-				return false;
-			ItemLongClickEventArgs e = new ItemLongClickEventArgs(true, this, view, position, id);
-			ItemLongClick(this, e);
-			return e.Handled;
 		}
 
 		internal void RaiseItemSelected(int position)
 		{
-			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+			ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
 		}
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-
-			public AdapterView Parent { get; }
-
-			public View View { get; }
+			public ItemClickEventArgs(int position) { Position = position; }
 
 			public int Position { get; }
-
-			public long Id { get; }
 		}
 
-		public class ItemLongClickEventArgs : ItemClickEventArgs
+		public class ItemLongClickEventArgs : EventArgs
 		{
-			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { Handled = handled; }
-
-			public bool Handled { get; set; }
 		}
 
 		public class ItemSelectedEventArgs : ItemClickEventArgs
 		{
-			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
+			public ItemSelectedEventArgs(int position) : base(position) { }
 		}
 	}
 
@@ -537,8 +449,6 @@ namespace Android.Widget
 
 	public class ExpandableListView : ListView
 	{
-		public ExpandableListView(Context context) : base(context) { }
-
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
 		public IExpandableListAdapter ExpandableListAdapter { get; private set; }
