@@ -118,7 +118,7 @@ namespace NorreRio.Events
                         }
                         ScannedResource.ActivityCode = activityCode;
                         Screen.FillResourceField(ScannedResource);
-                        Job precreatedJob = new Job();
+                        Job precreatedJob = null;
                         if (useActivity)
                             precreatedJob = mwService.Instance.GetJobByCode(BLRequestCtx, activityCode);
                         if (precreatedJob != null)
