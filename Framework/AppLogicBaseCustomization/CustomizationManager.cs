@@ -98,7 +98,7 @@ namespace AppLogicBaseCustomization
 		// A value from the server as the field takes it: typed by the page's custom field type, else by the type the server names.
 		private static object FieldValue(PageCustomizationInfo page, UserQueryNamedParameter field)
 		{
-			var custom = page == null ? null : page.CustomFields.FirstOrDefault(f => f.FieldName == field.Name);
+			var custom = page.CustomFields.FirstOrDefault(f => f.FieldName == field.Name);
 			string type = custom != null ? custom.FieldType : field.Type;
 			if (field.Value == null)
 				return null;

@@ -33,10 +33,11 @@ namespace BxServiceClientLib
 				byte[] request = Encoding.UTF8.GetBytes(Request);
 				udp.Send(request, request.Length, new IPEndPoint(broadcastAddress, Port));
 				DateTime end = DateTime.UtcNow.AddMilliseconds(TimeoutMilliseconds);
-				while (DateTime.UtcNow < end)
+				TimeSpan left;
+				while ((left = end - DateTime.UtcNow) > TimeSpan.Zero)
 				{
 					var receive = udp.ReceiveAsync();
-					if (!receive.Wait(end - DateTime.UtcNow > TimeSpan.Zero ? end - DateTime.UtcNow : TimeSpan.Zero))
+					if (!receive.Wait(left))
 						break;
 					try
 					{

@@ -14,9 +14,7 @@ namespace Device
 {
 	public class Phone
 	{
-		public string Start(string dataDir) { return Start(dataDir, Assembly.Load("FensanixOperator")); }
-
-		public string Start(string dataDir, Assembly app) { return Capture(() => AppHost.Start(app, dataDir)); }
+		public string Start(string dataDir) { return Capture(() => AppHost.Start(Assembly.Load("FensanixOperator"), dataDir)); }
 
 		public string Run(string commandLine) { return Capture(() => Execute(commandLine.Trim())); }
 
@@ -98,17 +96,6 @@ namespace Device
 
 		private static View Root { get { return AppHost.TopDialog != null ? AppHost.TopDialog.dialog?.view : AppHost.Top.Content; } }
 
-		private static IEnumerable<View> Shown(View view)
-		{
-			if (view == null || view.Visibility != ViewStates.Visible)
-				yield break;
-			yield return view;
-			ViewGroup group = view as ViewGroup;
-			for (int i = 0; group != null && i < group.ChildCount; i++)
-				foreach (View child in Shown(group.GetChildAt(i)))
-					yield return child;
-		}
-
 		private static View Find(string[] words, int count)
 		{
 			if (words.Length < count) {
@@ -116,7 +103,8 @@ namespace Device
 				return null;
 			}
 			int id = AppHost.IdOf("Id", words[1]);
-			View view = (id == -1 ? null : Shown(Root).FirstOrDefault(v => v.Id == id)) ?? Shown(Root).FirstOrDefault(v => v.Id <= 0 && v.ContentDescription == words[1]);
+			List<View> shown = AppHost.Views(Root, true).ToList();
+			View view = (id == -1 ? null : shown.FirstOrDefault(v => v.Id == id)) ?? shown.FirstOrDefault(v => v.Id <= 0 && v.ContentDescription == words[1]);
 			if (view == null)
 				Print("no view: " + words[1]);
 			else if (!view.Enabled)
@@ -144,7 +132,7 @@ namespace Device
 
 		private static void Item(View view, int position)
 		{
-			IAdapter adapter = (IAdapter)(view as ListView)?.Adapter ?? (view as Spinner)?.Adapter;
+			IAdapter adapter = (view as AdapterView)?.RawAdapter;
 			if (adapter == null || position < 0 || position >= adapter.Count)
 				Print("no row " + position);
 			else if (view is Spinner)
@@ -167,7 +155,7 @@ namespace Device
 
 		private static string Texts(View row)
 		{
-			return string.Join(" | ", Shown(row).OfType<TextView>().Select(t => (OneLine(t.Text) + (t is CompoundButton ? (((CompoundButton)t).Checked ? " on" : " off") : "")).Trim()).Where(t => t.Length > 0));
+			return string.Join(" | ", AppHost.Views(row, true).OfType<TextView>().Select(t => (OneLine(t.Text) + (t is CompoundButton ? (((CompoundButton)t).Checked ? " on" : " off") : "")).Trim()).Where(t => t.Length > 0));
 		}
 
 		private static string OneLine(string text) { return text.Replace("\r", "").Replace("\n", "\\n"); }
@@ -181,7 +169,7 @@ namespace Device
 				Print("menu: " + string.Join(" | ", top.menu.items.Select(i => i.Title)));
 			if (dialog == null && top.ActionBar.tabs.Count > 0)
 				Print("tabs: " + string.Join(" | ", top.ActionBar.tabs.Select(t => t.Text)));
-			foreach (View view in Shown(Root)) {
+			foreach (View view in AppHost.Views(Root, true)) {
 				string name = AppHost.NameOf("Id", view.Id) ?? (view.Id <= 0 ? view.ContentDescription : null);
 				if (name == null)
 					continue;
@@ -210,7 +198,7 @@ namespace Device
 				for (int c = 0; c < groups.GetChildrenCount(g); c++)
 					Print("    [" + g + "." + c + "] " + Texts(groups.GetChildView(g, c, c == groups.GetChildrenCount(g) - 1, null, tree)));
 			}
-			IAdapter adapter = groups != null ? null : (IAdapter)(view as ListView)?.Adapter ?? (view as Spinner)?.Adapter;
+			IAdapter adapter = groups != null ? null : (view as AdapterView)?.RawAdapter;
 			for (int i = 0; adapter != null && i < adapter.Count; i++)
 				Print("  [" + i + "] " + Texts(adapter.GetView(i, null, (ViewGroup)view)));
 		}

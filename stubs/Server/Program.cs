@@ -102,7 +102,7 @@ namespace StubServer
 		{
 			string controller = request.Path.Value.Trim('/').ToLowerInvariant();
 			var q = request.Query.ToDictionary(p => p.Key.ToLowerInvariant(), p => (string)p.Value);
-			Func<string[], bool> has = names => names.Length == q.Count && names.All(n => q.ContainsKey(n.ToLowerInvariant()));
+			bool has(params string[] names) { return names.Length == q.Count && names.All(n => q.ContainsKey(n.ToLowerInvariant())); }
 			Func<string, string> s = name => q[name.ToLowerInvariant()];
 			Func<string, int> i = name => int.Parse(s(name), NumberStyles.Integer, CultureInfo.InvariantCulture);
 			Func<string, decimal> d = name => decimal.Parse(s(name), NumberStyles.Number, CultureInfo.InvariantCulture);
@@ -115,60 +115,60 @@ namespace StubServer
 				switch (controller)
 				{
 					case "bxmwadmin":
-						if (has(new[] { "databases" })) return st.Companies();
+						if (has("databases")) return st.Companies();
 						break;
 					case "bxmwcommon":
 						if (q.Count == 0) return st.AdminInfo(company);
-						if (has(new[] { "configuration" })) return st.Configuration();
-						if (has(new[] { "serverTime" })) return new Variant<DateTime>(DateTime.UtcNow);
-						if (has(new[] { "dummyUser" })) return st.Quit();
+						if (has("configuration")) return st.Configuration();
+						if (has("serverTime")) return new Variant<DateTime>(DateTime.UtcNow);
+						if (has("dummyUser")) return st.Quit();
 						break;
 					case "bxmwemployee":
-						if (has(new[] { "workerID" })) return st.Employee(s("workerID"));
-						if (has(new[] { "mwEmployees" })) return st.TerminalEmployees();
-						if (has(new[] { "resourceIDToGetLaborCount" })) return new Variant<int>(st.Labors(s("resourceIDToGetLaborCount")).Count);
-						if (has(new[] { "resourceIDToGetLabors" })) return st.Labors(s("resourceIDToGetLabors"));
+						if (has("workerID")) return st.Employee(s("workerID"));
+						if (has("mwEmployees")) return st.TerminalEmployees();
+						if (has("resourceIDToGetLaborCount")) return new Variant<int>(st.Labors(s("resourceIDToGetLaborCount")).Count);
+						if (has("resourceIDToGetLabors")) return st.Labors(s("resourceIDToGetLabors"));
 						break;
 					case "bxmwitem":
-						if (has(new[] { "itemCode", "serialNumber", "warehouse" }))
+						if (has("itemCode", "serialNumber", "warehouse"))
 							return st.Serial(s("itemCode"), s("serialNumber"), s("warehouse"));
-						if (has(new[] { "itemCode", "warehouse" })) return st.Batches(s("itemCode"), s("warehouse"));
-						if (has(new[] { "itemCode" })) return st.Item(s("itemCode"));
-						if (has(new[] { "quantity" })) return st.NewBatch(d("quantity"));
-						if (has(new[] { "resourceIDToGetFixedAssetsCount" })) return new Variant<int>(st.FixedAssets(s("resourceIDToGetFixedAssetsCount")).Count);
-						if (has(new[] { "resourceIDToGetFixedAssets" })) return st.FixedAssets(s("resourceIDToGetFixedAssets"));
-						if (has(new[] { "whCodeForItems" })) return st.ItemsInWarehouse(s("whCodeForItems"));
+						if (has("itemCode", "warehouse")) return st.Batches(s("itemCode"), s("warehouse"));
+						if (has("itemCode")) return st.Item(s("itemCode"));
+						if (has("quantity")) return st.NewBatch(d("quantity"));
+						if (has("resourceIDToGetFixedAssetsCount")) return new Variant<int>(st.FixedAssets(s("resourceIDToGetFixedAssetsCount")).Count);
+						if (has("resourceIDToGetFixedAssets")) return st.FixedAssets(s("resourceIDToGetFixedAssets"));
+						if (has("whCodeForItems")) return st.ItemsInWarehouse(s("whCodeForItems"));
 						break;
 					case "bxmwjob":
-						if (has(new[] { "jobID" })) return st.JobByCode(i("jobID"));
-						if (has(new[] { "employeeID", "date" }))
+						if (has("jobID")) return st.JobByCode(i("jobID"));
+						if (has("employeeID", "date"))
 							return new Variant<int>(st.MinutesOn(i("employeeID"), DateTime.Parse(s("date"), CultureInfo.InvariantCulture, DateTimeStyles.None)));
-						if (has(new[] { "resourceID", "employeeID", "assetCode", "laborNumber" }))
+						if (has("resourceID", "employeeID", "assetCode", "laborNumber"))
 							return new Variant<bool>(st.IsJobAlreadyStarted(s("resourceID"), i("employeeID"), s("assetCode"), i("laborNumber")));
-						if (has(new[] { "resourceIDToCheckHasSetup" })) return new Variant<bool>(st.HasJobSetup(s("resourceIDToCheckHasSetup")));
-						if (has(new[] { "resourceIDToCheckHasSetupOpen", "assetCode", "laborNumber" }))
+						if (has("resourceIDToCheckHasSetup")) return new Variant<bool>(st.HasJobSetup(s("resourceIDToCheckHasSetup")));
+						if (has("resourceIDToCheckHasSetupOpen", "assetCode", "laborNumber"))
 							return new Variant<bool>(st.HasJobSetupOpen(s("resourceIDToCheckHasSetupOpen"), s("assetCode"), i("laborNumber")));
-						if (has(new[] { "operationID", "employeeID" })) return new Variant<bool>(st.HasPrecreatedJob(s("operationID"), i("employeeID")));
+						if (has("operationID", "employeeID")) return new Variant<bool>(st.HasPrecreatedJob(s("operationID"), i("employeeID")));
 						break;
 					case "bxmwproductionorderresource":
-						if (has(new[] { "resourceID" })) return st.Resource(s("resourceID"));
-						if (has(new[] { "employeeIDForActivePendingJobs" })) return st.RunningJobs(i("employeeIDForActivePendingJobs"));
-						if (has(new[] { "listForResource" })) return st.AvailableResources(request.Headers["X-BX-User"]);
+						if (has("resourceID")) return st.Resource(s("resourceID"));
+						if (has("employeeIDForActivePendingJobs")) return st.RunningJobs(i("employeeIDForActivePendingJobs"));
+						if (has("listForResource")) return st.AvailableResources(request.Headers["X-BX-User"]);
 						break;
 					case "bxmwproductionorder":
-						if (has(new[] { "resourceIDForMaterials", "jobType", "productQuantity" }))
+						if (has("resourceIDForMaterials", "jobType", "productQuantity"))
 							return st.Materials(s("resourceIDForMaterials"), t("jobType"), d("productQuantity"));
-						if (has(new[] { "resourceIDForByProducts", "jobType", "completedQuantity", "resourceQuantity" }))
+						if (has("resourceIDForByProducts", "jobType", "completedQuantity", "resourceQuantity"))
 							return st.ByProducts(s("resourceIDForByProducts"), t("jobType"), d("completedQuantity"));
-						if (has(new[] { "resourceIDForMainProduct", "jobType", "completedQuantity", "resourceQuantity" }))
+						if (has("resourceIDForMainProduct", "jobType", "completedQuantity", "resourceQuantity"))
 							return st.MainProduct(s("resourceIDForMainProduct"), t("jobType"), d("completedQuantity"));
 						break;
 					case "bxmwwarehouse":
-						if (has(new[] { "listForWarehouses" })) return st.Warehouses();
+						if (has("listForWarehouses")) return st.Warehouses();
 						break;
 					case "bxmwcustomization":
-						if (has(new[] { "sinceDate", "expandFileData" })) return st.Customization();
-						if (has(new[] { "tableAndFieldnames" })) return new List<CustomFieldDefintion>();
+						if (has("sinceDate", "expandFileData")) return st.Customization();
+						if (has("tableAndFieldnames")) return new List<CustomFieldDefintion>();
 						break;
 				}
 			}
@@ -193,7 +193,8 @@ namespace StubServer
 		// Answers DiscoveryClient's UDP request with this server's URL and name; on loopback also the loopback broadcast.
 		private void StartDiscoveryResponder()
 		{
-			var host = IPAddress.Parse(new Uri(Url).Host == "localhost" ? "127.0.0.1" : new Uri(Url).Host);
+			string name = new Uri(Url).Host;
+			var host = IPAddress.Parse(name == "localhost" ? "127.0.0.1" : name);
 			var addresses = IPAddress.IsLoopback(host) ? new[] { host, IPAddress.Parse("127.255.255.255") } : new[] { IPAddress.Any };
 			foreach (var address in addresses)
 			{

@@ -122,6 +122,7 @@ namespace StubServer
 		Operation OpOf(string id) { return Op(id) ?? throw Error("Operation {0} does not exist.", id); }
 		static bool Bookable(Operation op) { return op.IsJobBookingEnabled && !op.Finished; }
 		static int EffectiveLabor(int labor, int employee) { return labor != 0 ? labor : employee; }
+		static bool InWarehouse(string entry, string warehouse) { return string.IsNullOrEmpty(warehouse) || Same(entry, warehouse); }
 
 		// ---- common ----
 		public AdminInfo AdminInfo(string company)
@@ -177,12 +178,11 @@ namespace StubServer
 
 		decimal StockOf(Item item, string warehouse)
 		{
-			bool all = string.IsNullOrEmpty(warehouse);
 			if (item.IsSerial)
-				return Data.Serials.Count(s => s.Available && Same(s.Item, item.Code) && (all || Same(s.Warehouse, warehouse)));
+				return Data.Serials.Count(s => s.Available && Same(s.Item, item.Code) && InWarehouse(s.Warehouse, warehouse));
 			if (item.IsBatch)
-				return Data.Batches.Where(b => Same(b.Item, item.Code) && (all || Same(b.Warehouse, warehouse))).Sum(b => b.Quantity);
-			return Data.Stock.Where(s => Same(s.Item, item.Code) && (all || Same(s.Warehouse, warehouse))).Sum(s => s.Quantity);
+				return Data.Batches.Where(b => Same(b.Item, item.Code) && InWarehouse(b.Warehouse, warehouse)).Sum(b => b.Quantity);
+			return Data.Stock.Where(s => Same(s.Item, item.Code) && InWarehouse(s.Warehouse, warehouse)).Sum(s => s.Quantity);
 		}
 
 		Item ItemWithStock(Item item, string warehouse)
@@ -213,7 +213,7 @@ namespace StubServer
 		{
 			lock (this)
 			{
-				var s = Data.Serials.FirstOrDefault(x => x.Available && Same(x.Item, itemCode) && Same(x.Number, number) && (string.IsNullOrEmpty(warehouse) || Same(x.Warehouse, warehouse)));
+				var s = Data.Serials.FirstOrDefault(x => x.Available && Same(x.Item, itemCode) && Same(x.Number, number) && InWarehouse(x.Warehouse, warehouse));
 				return s == null ? null : new SerialBatchNumber() { Number = s.Number, Warehouse = s.Warehouse, AvailableQuantity = 1, SystemSerial = s.SystemSerial };
 			}
 		}
@@ -221,7 +221,7 @@ namespace StubServer
 		public List<SerialBatchNumber> Batches(string itemCode, string warehouse)
 		{
 			lock (this)
-				return Data.Batches.Where(b => b.Quantity > 0 && Same(b.Item, itemCode) && (string.IsNullOrEmpty(warehouse) || Same(b.Warehouse, warehouse)))
+				return Data.Batches.Where(b => b.Quantity > 0 && Same(b.Item, itemCode) && InWarehouse(b.Warehouse, warehouse))
 					.GroupBy(b => b.Number.ToUpperInvariant()).Select(g => g.First())
 					.Select(b => new SerialBatchNumber() { Number = b.Number, Warehouse = b.Warehouse, AvailableQuantity = b.Quantity }).ToList();
 		}
@@ -374,6 +374,13 @@ namespace StubServer
 			return Data.Jobs.Where(j => j.Status == "Running" && Same(j.ProductionOrderResourceID, resourceID));
 		}
 
+		// The running job of this employee on the operation with that machine and labor (labor 0: the employee).
+		StoredJob RunningFor(string resourceID, int employeeID, string assetCode, int laborNumber)
+		{
+			return Running(resourceID).FirstOrDefault(j => j.EmployeeID == employeeID && Same(j.MachineCode, assetCode)
+				&& EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == EffectiveLabor(laborNumber, employeeID));
+		}
+
 		public Job JobByCode(int id)
 		{
 			lock (this)
@@ -386,8 +393,7 @@ namespace StubServer
 		public bool IsJobAlreadyStarted(string resourceID, int employeeID, string assetCode, int laborNumber)
 		{
 			lock (this)
-				return Running(resourceID).Any(j => j.EmployeeID == employeeID && Same(j.MachineCode, assetCode)
-					&& EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == EffectiveLabor(laborNumber, employeeID));
+				return RunningFor(resourceID, employeeID, assetCode, laborNumber) != null;
 		}
 
 		public bool HasJobSetupOpen(string resourceID, string assetCode, int laborNumber)
@@ -434,9 +440,7 @@ namespace StubServer
 				try
 				{
 					var result = Post(job);
-					var posted = Clone<Job>(job);
-					posted.ID = result.ID;
-					Data.Postings.Add(posted);
+					Data.Postings.Add(result);
 					return result;
 				}
 				catch
@@ -460,8 +464,7 @@ namespace StubServer
 			if (start)
 				return Start(job, op, isSetup);
 			var running = Data.Jobs.FirstOrDefault(j => j.ID == job.ID && job.ID > 0 && j.Status == "Running")
-				?? Running(op.ID).FirstOrDefault(j => j.EmployeeID == job.EmployeeID && Same(j.MachineCode, job.MachineCode)
-					&& EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == EffectiveLabor(job.LaborEmpNum, job.EmployeeID));
+				?? RunningFor(op.ID, job.EmployeeID, job.MachineCode, job.LaborEmpNum);
 			if (running == null)
 				throw Error("No running job found for operation {0} and employee {1}.", op.ID, job.EmployeeID);
 			bool complete = known ? (type == JobTypes.CompletedSetup || type == JobTypes.CompletedJob) : job.IsFinished;
@@ -487,8 +490,11 @@ namespace StubServer
 			return result;
 		}
 
+		// The precreated activity the posted job names (none for a new job).
 		StoredJob Precreated(Job job, Operation op)
 		{
+			if (job.ID <= 0)
+				return null;
 			var pre = Data.Jobs.FirstOrDefault(j => j.ID == job.ID && j.Status == "Precreated" && Same(j.ProductionOrderResourceID, op.ID));
 			if (pre == null)
 				throw Error("Activity {0} was not found for operation {1}.", job.ID, op.ID);
@@ -501,41 +507,38 @@ namespace StubServer
 		{
 			if (!Bookable(op))
 				throw Error("Booking on operation {0} is not allowed.", op.ID);
-			if (Running(op.ID).Any(j => j.EmployeeID == job.EmployeeID && Same(j.MachineCode, job.MachineCode)
-				&& EffectiveLabor(j.LaborEmpNum, j.EmployeeID) == EffectiveLabor(job.LaborEmpNum, job.EmployeeID)))
+			if (IsJobAlreadyStarted(op.ID, job.EmployeeID, job.MachineCode, job.LaborEmpNum))
 				throw Error("A job on operation {0} is already running for employee {1}.", op.ID, job.EmployeeID);
-			if (!isSetup && Running(op.ID).Any(j => j.IsSetup && Same(j.MachineCode, job.MachineCode)))
+			if (!isSetup && HasJobSetupOpen(op.ID, job.MachineCode, 0))
 				throw Error("Please first close the setup job of operation {0}.", op.ID);
-			if (!isSetup && Data.Configuration.EnforcePlannedSetups && op.SetupPlannedQuantity > 0
-				&& !Data.Jobs.Any(j => j.IsSetup && j.Status != "Precreated" && Same(j.ProductionOrderResourceID, op.ID)))
+			if (!isSetup && Data.Configuration.EnforcePlannedSetups && op.SetupPlannedQuantity > 0 && !HasJobSetup(op.ID))
 				throw Error("A setup of operation {0} is required before starting the job.", op.ID);
-			StoredJob stored = job.ID > 0 ? Precreated(job, op) : new StoredJob() { ID = NewJobID() };
-			int id = stored.ID;
-			string comment = stored.Comment;
-			Data.Jobs.Remove(stored);
-			stored = Clone<StoredJob>(job);
-			stored.ID = id;
-			stored.Comment = string.IsNullOrEmpty(job.Comment) ? comment : job.Comment;
-			stored.Status = "Running";
+			StoredJob pre = Precreated(job, op), stored = Replace(pre, job, "Running");
+			if (string.IsNullOrEmpty(job.Comment))
+				stored.Comment = pre?.Comment;
 			stored.IsSetup = isSetup;
 			stored.LastJobType = isSetup ? JobTypes.StartSetup : JobTypes.StartJob;
 			stored.LastJobDate = job.Date;
 			stored.LastJobTime = job.Time;
+			return Result(job, stored.ID);
+		}
+
+		// Stores the posted job with that status in place of the precreated activity, or under a new id.
+		StoredJob Replace(StoredJob pre, Job job, string status)
+		{
+			var stored = Clone<StoredJob>(job);
+			stored.ID = pre?.ID ?? NewJobID();
+			stored.Status = status;
+			Data.Jobs.Remove(pre);
 			Data.Jobs.Add(stored);
-			return Result(job, id);
+			return stored;
 		}
 
 		Job BookHours(Job job, Operation op)
 		{
 			if (!Bookable(op))
 				throw Error("Booking on operation {0} is not allowed.", op.ID);
-			StoredJob stored = job.ID > 0 ? Precreated(job, op) : new StoredJob() { ID = NewJobID() };
-			int id = stored.ID;
-			Data.Jobs.Remove(stored);
-			stored = Clone<StoredJob>(job);
-			stored.ID = id;
-			stored.Status = "Closed";
-			Data.Jobs.Add(stored);
+			StoredJob stored = Replace(Precreated(job, op), job, "Closed");
 			PostQuantities(job, op, false);
 			DateTime from = job.DateFrom.Date + job.TimeFrom, to = job.DateTo.Date + job.TimeTo;
 			int minutes = to > from ? (int)Math.Round((to - from).TotalMinutes)
@@ -543,7 +546,7 @@ namespace StubServer
 			AddBooking(stored, job.DateFrom.Date, minutes);
 			if (job.IsFinished)
 				op.Finished = true;
-			return Result(job, id);
+			return Result(job, stored.ID);
 		}
 
 		void AddBooking(StoredJob job, DateTime day, int minutes)
@@ -626,7 +629,7 @@ namespace StubServer
 					throw Error("The batch quantities ({0}) do not match the quantity {1} of {2}.", rows.Sum(r => r.Quantity), quantity, item.Code);
 				foreach (var row in rows)
 				{
-					var batch = Data.Batches.FirstOrDefault(b => Same(b.Item, item.Code) && Same(b.Warehouse, warehouse) && Same(b.Number, row.SerialBatchNumber));
+					var batch = Batch(item, warehouse, row.SerialBatchNumber);
 					if (batch == null)
 						Data.Batches.Add(batch = new BatchEntry() { Item = item.Code, Warehouse = warehouse, Number = row.SerialBatchNumber });
 					batch.Quantity += row.Quantity;
@@ -634,6 +637,11 @@ namespace StubServer
 			}
 			else
 				AddStock(item, warehouse, quantity);
+		}
+
+		BatchEntry Batch(Item item, string warehouse, string number)
+		{
+			return Data.Batches.FirstOrDefault(b => Same(b.Item, item.Code) && Same(b.Warehouse, warehouse) && Same(b.Number, number));
 		}
 
 		void AddStock(Item item, string warehouse, decimal quantity)
@@ -650,13 +658,14 @@ namespace StubServer
 			if (item.IsSerial)
 			{
 				int count = WholeCount(item, quantity);
+				var available = Data.Serials.Where(s => s.Available && Same(s.Item, item.Code) && Same(s.Warehouse, warehouse)).ToList();
 				var serials = rows.Count == 0
-					? Data.Serials.Where(s => s.Available && Same(s.Item, item.Code) && Same(s.Warehouse, warehouse)).OrderBy(s => s.SystemSerial).Take(count).ToList()
-					: rows.Select(r => Data.Serials.FirstOrDefault(s => s.Available && Same(s.Item, item.Code) && Same(s.Warehouse, warehouse)
-						&& (r.SystemSerial > 0 ? s.SystemSerial == r.SystemSerial : Same(s.Number, r.SerialBatchNumber)))
+					? available.OrderBy(s => s.SystemSerial).Take(count).ToList()
+					: rows.Select(r => available.FirstOrDefault(s => r.SystemSerial > 0 ? s.SystemSerial == r.SystemSerial : Same(s.Number, r.SerialBatchNumber))
 						?? throw Error("Serial number {0} of item {1} is not available in warehouse {2}.", r.SerialBatchNumber, item.Code, warehouse)).ToList();
-				if (serials.Count != count || serials.Distinct().Count() != count)
-					throw Error("{0} serial numbers were given for {1} pieces of {2} in warehouse {3}.", serials.Distinct().Count(), count, item.Code, warehouse);
+				int distinct = serials.Distinct().Count();
+				if (serials.Count != count || distinct != count)
+					throw Error("{0} serial numbers were given for {1} pieces of {2} in warehouse {3}.", distinct, count, item.Code, warehouse);
 				serials.ForEach(s => s.Available = false);
 			}
 			else if (item.IsBatch)
@@ -676,7 +685,7 @@ namespace StubServer
 					throw Error("The batch quantities ({0}) do not match the quantity {1} of {2} in warehouse {3}.", rows.Sum(r => r.Quantity), quantity, item.Code, warehouse);
 				foreach (var row in rows)
 				{
-					var batch = Data.Batches.FirstOrDefault(b => Same(b.Item, item.Code) && Same(b.Warehouse, warehouse) && Same(b.Number, row.SerialBatchNumber));
+					var batch = Batch(item, warehouse, row.SerialBatchNumber);
 					if (batch == null || batch.Quantity < row.Quantity)
 						throw Error("Batch {0} of item {1} has not enough quantity in warehouse {2}.", row.SerialBatchNumber, item.Code, warehouse);
 					batch.Quantity -= row.Quantity;

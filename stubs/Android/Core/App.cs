@@ -37,10 +37,7 @@ namespace Android.App
 
 	public class Activity : Context
 	{
-		internal enum State { New, Resumed, Paused, Stopped, Destroyed }
-
-		internal State state;
-		internal bool finishing, menuCreated;
+		internal bool resumed, finishing;
 		internal Activity resultTo;
 		internal int requestCode = -1;
 		internal Menu menu;
@@ -111,10 +108,9 @@ namespace Android.App
 
 		internal void Resume()
 		{
-			state = State.Resumed;
+			resumed = true;
 			OnResume();
-			if (!menuCreated) {
-				menuCreated = true;
+			if (menu == null) {
 				menu = new Menu(this);
 				OnCreateOptionsMenu(menu);
 			}
@@ -132,16 +128,15 @@ namespace Android.App
 
 		internal void Pause()
 		{
-			if (state != State.Resumed)
+			if (!resumed)
 				return;
-			state = State.Paused;
+			resumed = false;
 			OnPause();
 		}
 
 		internal void Destroy()
 		{
 			Pause();
-			state = State.Destroyed;
 			if (fragmentManager != null)
 				foreach (DialogFragment dialog in fragmentManager.dialogs.ToArray())
 					dialog.Dismiss();
@@ -236,24 +231,20 @@ namespace Android.App
 		internal FragmentManager(Activity activity) { this.activity = activity; }
 	}
 
-	public class Fragment : Java.Lang.Object
-	{
-		public Activity Activity { get; internal set; }
-
-		public virtual void OnDestroy() { }
-	}
-
-	public class DialogFragment : Fragment
+	public class DialogFragment : Java.Lang.Object
 	{
 		internal Dialog dialog;
 		private FragmentManager manager;
+
+		public Activity Activity { get { return manager?.activity; } }
+
+		public virtual void OnDestroy() { }
 
 		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(); }
 
 		public void Show(FragmentManager manager, string tag)
 		{
 			this.manager = manager;
-			Activity = manager.activity;
 			dialog = OnCreateDialog(null);
 			manager.dialogs.Add(this);
 			AppHost.DialogShown(this);

@@ -24,12 +24,12 @@ namespace Android.App
 		private static readonly Dictionary<string, Dictionary<int, string>> names = new Dictionary<string, Dictionary<int, string>>();
 		private static readonly Dictionary<string, XElement> layouts = new Dictionary<string, XElement>();
 		private static Dictionary<string, string> strings;
-		private static Type resourceType;
 		private static string packageName;
 		private static long seq;
 
 		internal static Action<string> Output = Console.WriteLine;
 		internal static Assembly AppAssembly;
+		internal static Type ResourceType;
 		internal static string DataDir = Path.GetFullPath("device-data");
 		internal static Application Application = new Application();
 		internal static Resources Resources = new Resources();
@@ -42,7 +42,7 @@ namespace Android.App
 			get
 			{
 				if (packageName == null)
-					using (Stream manifest = App?.GetManifestResourceStream("AndroidManifest.xml"))
+					using (Stream manifest = AppAssembly?.GetManifestResourceStream("AndroidManifest.xml"))
 						packageName = manifest != null ? (string)XDocument.Load(manifest).Root.Attribute("package") : "app";
 				return packageName;
 			}
@@ -55,18 +55,9 @@ namespace Android.App
 		internal static void Start(Assembly app, string dataDir)
 		{
 			AppAssembly = app;
-			resourceType = null;
-			packageName = null;
-			strings = null;
-			names.Clear();
-			layouts.Clear();
-			Stack.Clear();
-			lock (queue)
-				queue.Clear();
-			Now = 0;
+			ResourceDesignerAttribute designer = app.GetCustomAttribute<ResourceDesignerAttribute>();
+			ResourceType = designer != null && designer.IsApplication ? app.GetType(designer.FullName, true) : null;
 			DataDir = Directory.CreateDirectory(dataDir).FullName;
-			Application = new Application();
-			Resources = new Resources();
 			ResourceIdManager.UpdateIdValues();
 			Type main = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 			if (main == null)
@@ -99,9 +90,9 @@ namespace Android.App
 		{
 			(long Due, long Seq, Action Run) next;
 			lock (queue) {
-				if (!queue.Any(q => q.Due <= until))
+				next = queue.Where(q => q.Due <= until).OrderBy(q => q.Due).ThenBy(q => q.Seq).FirstOrDefault();
+				if (next.Run == null)
 					return false;
-				next = queue.Where(q => q.Due <= until).OrderBy(q => q.Due).ThenBy(q => q.Seq).First();
 				queue.Remove(next);
 			}
 			Now = Math.Max(Now, next.Due);
@@ -109,11 +100,7 @@ namespace Android.App
 			return true;
 		}
 
-		internal static void RunIdle()
-		{
-			for (int n = 0; n < 10000 && RunNext(Now); n++) {
-			}
-		}
+		internal static void RunIdle() { Advance(0); }
 
 		internal static void Advance(long millis)
 		{
@@ -121,7 +108,6 @@ namespace Android.App
 			for (int n = 0; n < 10000 && RunNext(until); n++) {
 			}
 			Now = Math.Max(Now, until);
-			RunIdle();
 		}
 
 		internal static void StartActivity(Context from, Intent intent, int requestCode)
@@ -168,7 +154,6 @@ namespace Android.App
 			next.Resume();
 			if (top == null)
 				return;
-			top.state = Activity.State.Stopped;
 			if (top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) {
 				top.finishing = true;
 				Stack.Remove(top);
@@ -191,46 +176,28 @@ namespace Android.App
 			activity.Pause();
 			Stack.Remove(activity);
 			Activity below = Top;
-			if (below != null && below.state != Activity.State.Resumed)
+			if (below != null && !below.resumed)
 				below.Restart(activity);
 			activity.Destroy();
 		}
 
 		internal static void DialogShown(DialogFragment fragment)
 		{
-			TextView message = Views(fragment.dialog?.view).OfType<TextView>().FirstOrDefault(v => NameOf("Id", v.Id) == "TextMessage");
+			TextView message = Views(fragment.dialog?.view, false).OfType<TextView>().FirstOrDefault(v => NameOf("Id", v.Id) == "TextMessage");
 			if (message != null)
 				Print("message: " + message.Text);
 		}
 
-		internal static IEnumerable<View> Views(View view)
+		// The view and the views under it; shownOnly leaves out views that are not visible, with all under them.
+		internal static IEnumerable<View> Views(View view, bool shownOnly)
 		{
-			if (view == null)
+			if (view == null || shownOnly && view.Visibility != ViewStates.Visible)
 				yield break;
 			yield return view;
 			ViewGroup group = view as ViewGroup;
 			for (int i = 0; group != null && i < group.ChildCount; i++)
-				foreach (View child in Views(group.GetChildAt(i)))
+				foreach (View child in Views(group.GetChildAt(i), shownOnly))
 					yield return child;
-		}
-
-		private static Assembly App { get { return ResourceType?.Assembly ?? AppAssembly; } }
-
-		internal static Type ResourceType
-		{
-			get
-			{
-				if (resourceType != null)
-					return resourceType;
-				foreach (Assembly a in AppAssembly != null ? new[] { AppAssembly } : AppDomain.CurrentDomain.GetAssemblies()) {
-					ResourceDesignerAttribute designer = a.GetCustomAttribute<ResourceDesignerAttribute>();
-					if (designer != null && designer.IsApplication) {
-						AppAssembly = a;
-						return resourceType = a.GetType(designer.FullName, true);
-					}
-				}
-				return null;
-			}
 		}
 
 		internal static string NameOf(string kind, int id)
@@ -264,8 +231,8 @@ namespace Android.App
 		{
 			if (strings == null) {
 				strings = new Dictionary<string, string>();
-				foreach (string file in App.GetManifestResourceNames().Where(n => n.StartsWith("Resources/values/") && n.EndsWith(".xml")))
-					using (Stream stream = App.GetManifestResourceStream(file))
+				foreach (string file in AppAssembly.GetManifestResourceNames().Where(n => n.StartsWith("Resources/values/") && n.EndsWith(".xml")))
+					using (Stream stream = AppAssembly.GetManifestResourceStream(file))
 						foreach (XElement e in XDocument.Load(stream).Root.Elements("string"))
 							strings[(string)e.Attribute("name")] = Unescape(e.Value);
 			}
@@ -299,10 +266,10 @@ namespace Android.App
 				throw new KeyNotFoundException("Layout resource ID #0x" + id.ToString("x") + " not found");
 			XElement layout;
 			if (!layouts.TryGetValue(name, out layout)) {
-				string file = App.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n, "Resources/layout/" + name + ".xml", StringComparison.OrdinalIgnoreCase));
+				string file = AppAssembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n, "Resources/layout/" + name + ".xml", StringComparison.OrdinalIgnoreCase));
 				if (file == null)
 					throw new FileNotFoundException("layout " + name + ".xml is not embedded");
-				using (Stream stream = App.GetManifestResourceStream(file))
+				using (Stream stream = AppAssembly.GetManifestResourceStream(file))
 					layouts[name] = layout = XDocument.Load(stream).Root;
 			}
 			return layout;

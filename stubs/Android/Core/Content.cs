@@ -25,7 +25,6 @@ namespace Android.Content
 	{
 		public const string ConnectivityService = "connectivity";
 		public const string InputMethodService = "input_method";
-		public const string LocationService = "location";
 		public const string WifiService = "wifi";
 
 		public Context ApplicationContext { get { return AppHost.Application; } }
@@ -44,7 +43,7 @@ namespace Android.Content
 				case WifiService: return new WifiManager();
 				case ConnectivityService: return new ConnectivityManager();
 				case InputMethodService: return new InputMethodManager();
-				case LocationService: return new LocationManager();
+				case "location": return new LocationManager();
 				default: return null;
 			}
 		}
@@ -84,7 +83,7 @@ namespace Android.Content
 
 		public Android.Net.Uri Data { get; }
 
-		public ActivityFlags Flags { get; private set; }
+		internal ActivityFlags Flags { get; private set; }
 
 		public Intent AddFlags(ActivityFlags flags)
 		{

@@ -68,7 +68,7 @@ namespace Android.Views
 				return a == null ? null : Resolve(a.Value);
 			}
 
-			private static string Resolve(string value) { return value.StartsWith("@string/") ? AppHost.GetString(AppHost.IdOf("String", value.Substring(8))) : value; }
+			private static string Resolve(string value) { return value.StartsWith("@string/") ? AppHost.StringNamed(value.Substring(8)) : value; }
 		}
 	}
 

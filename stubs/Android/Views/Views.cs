@@ -213,14 +213,14 @@ namespace Android.Views
 			AdoptFocus(child);
 		}
 
-		public void RemoveView(View child)
+		internal void RemoveView(View child)
 		{
 			if (children.Remove(child))
 				child.Parent = null;
 			DropLostFocus();
 		}
 
-		public void RemoveAllViews()
+		internal void RemoveAllViews()
 		{
 			foreach (View child in children)
 				child.Parent = null;

@@ -15,16 +15,12 @@ namespace Android.Widget
 	public class TextView : View
 	{
 		private string text = "";
+		private float textSize = 14;
 		private Drawable[] compoundDrawables = new Drawable[4];
 
 		public TextView(Context context) : base(context) { }
 
-		public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
-		{
-			if (attrs == null)
-				return;
-			text = attrs.GetAttributeValue(null, "text") ?? "";
-		}
+		public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { text = attrs?.GetAttributeValue(null, "text") ?? ""; }
 
 		public TextView(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
 
@@ -46,9 +42,7 @@ namespace Android.Widget
 
 		public GravityFlags Gravity { get; set; }
 
-		public float TextSize { get; private set; } = 14;
-
-		public int LineHeight { get { return (int)(TextSize * 1.5f); } }
+		public int LineHeight { get { return (int)(textSize * 1.5f); } }
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
 
@@ -63,7 +57,7 @@ namespace Android.Widget
 			EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode));
 		}
 
-		public void SetTextSize(ComplexUnitType unit, float size) { TextSize = size; }
+		public void SetTextSize(ComplexUnitType unit, float size) { textSize = size; }
 
 		public void SetTextAppearance(Context context, int resId) { }
 
@@ -132,22 +126,16 @@ namespace Android.Widget
 
 	public class CompoundButton : Button
 	{
-		private bool isChecked;
-
 		public CompoundButton(Context context) : base(context) { }
 
 		public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
-			isChecked = attrs != null && attrs.GetAttributeValue(null, "checked") == "true";
+			Checked = attrs != null && attrs.GetAttributeValue(null, "checked") == "true";
 		}
 
 		public CompoundButton(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
 
-		public bool Checked
-		{
-			get { return isChecked; }
-			set { isChecked = value; }
-		}
+		public bool Checked { get; set; }
 
 		public void Toggle() { Checked = !Checked; }
 
@@ -368,7 +356,7 @@ namespace Android.Widget
 
 		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public int SelectedItemPosition { get; internal set; } = -1;
+		internal int SelectedItemPosition { get; set; } = -1;
 
 		public Java.Lang.Object SelectedItem { get { return GetItemAtPosition(SelectedItemPosition); } }
 
