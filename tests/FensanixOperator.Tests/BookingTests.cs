@@ -97,7 +97,7 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			Started(t, "101-2", "MC-PRESS-1", false, 10);
-			string[] login = { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "item ListResources 0", "click ButtonStop", "wait 1" };
+			string[] login = Again.Concat(new[] { "item ListResources 0", "click ButtonStop", "wait 1" }).ToArray();
 			string[] next = { "click ButtonNext", "wait 1", "screen" };
 			Assert.Contains("ByProductsScreen", t.Run(t.Configure().Concat(login).Concat(next).ToArray()));
 			Assert.Contains("ProductSerialNumbersScreen", t.Run(login.Append("type TextProductQty 2").Concat(next).ToArray()));

@@ -13,8 +13,12 @@ namespace FensanixOperator.Tests
 		public void StartConnectsAndLoginShowsVersionsAndCompany()
 		{
 			using var t = new Terminal();
+			string output = t.Run("wait 3", "screen", "type TextServerURL http://127.0.0.1:9/", "click ButtonApply");
+			Assert.StartsWith("ConfigurationSubScreen \"Configuration\"", output);
+			Assert.Equal(new[] { "Connection could not be established to the Service Broker. Either it is not running or the application is not configured. "
+				+ "Please run the configuration tool and/or check if the Service Broker has been started." }, Toasts(output));
 			t.Run(t.Configure());
-			string output = t.Run("screen", "wait 3", "screen");
+			output = t.Run("screen", "wait 3", "screen");
 			Assert.StartsWith("SplashScreen", output);
 			Assert.Contains("LoginScreen \"Login\" \"Fensanix Manufacturing Ltd.\"", output);
 			Assert.Contains("TextVersions TextView \"Client: 01.00.00000\\nServer: 01.00.00003.0\"", output);
@@ -48,7 +52,7 @@ namespace FensanixOperator.Tests
 			Assert.Contains("StartJobScreen", output);
 
 			t.Server.Store.Data.Jobs.Single(j => j.ID == 500).Status = "Running";
-			output = t.Run("wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "screen");
+			output = t.Run(Again.Append("screen").ToArray());
 			Assert.Contains("RunningJobsScreen", output);
 			Assert.DoesNotContain("StartJobScreen", output);
 		}

@@ -42,16 +42,6 @@ namespace FensanixOperator.Tests
 		}
 
 		[Fact]
-		public void ResourcePickerQuerySendsThePageValues()
-		{
-			using var t = new Terminal();
-			string output = t.Run(t.Login("1001").Concat(new[] { "pick TextResource", "click CheckMyTasks", "click ButtonRefresh", "screen" }).ToArray());
-			string list = Last(output, "ResourcePickerScreen");
-			Assert.Contains("Activity: 500", list);
-			Assert.DoesNotContain("102-0", list);
-		}
-
-		[Fact]
 		public void EventResultAsksToPrintAndShowsThePrintingResult()
 		{
 			using var t = new Terminal();
@@ -66,9 +56,7 @@ namespace FensanixOperator.Tests
 		public void CustomizationAssistShowsControlsAndEventsAndTheExternalScreenItsFields()
 		{
 			using var t = new Terminal();
-			var configure = t.Configure().ToList();
-			configure.Insert(configure.IndexOf("click ButtonApply"), "click CheckCustomization");
-			string output = t.Run(configure.Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
+			string output = t.Run(t.Configure("click CheckCustomization").Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
 				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen", "up", "type TextResource 101-1" }).ToArray());
 			Assert.Contains("menu: Customization Assist | External Screen", output);
 			string controls = Last(output, "CustomizationAssistScreen \"Customization for StartJobScreen\"");

@@ -8,17 +8,12 @@ namespace FensanixOperator.Tests
 	// Consumed materials (J14), the material picker (J15) and the material serial and batch pickers (J16, J17).
 	public class MaterialTests
 	{
-		// Log in (configuring the terminal first), start the operation (with the asset if given), stop it with that product quantity, go on to Materials.
-		static IEnumerable<string> ToMaterials(Terminal t, string operation, string asset, int productQty, bool first = true)
+		// Stop the operation with the product details skipped: Next goes on to Materials.
+		static string[] ToMaterials(Terminal t, string operation, string asset, int productQty, bool first = true)
 		{
 			t.Server.Store.Data.Configuration.SkipProductSerialBatchQuantitiesScreen = true;
-			var login = first ? t.Login("1001") : new[] { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
-			return login.Concat(new[] { "type TextResource " + operation }).Concat(asset == null ? new string[0] : new[] { "type TextAsset " + asset })
-				.Concat(new[] { "click ButtonStartJob", "wait 1", "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty,
-					"click ButtonNext", "wait 1" });
+			return t.Stop(operation, asset, productQty, first);
 		}
-
-
 
 		static decimal Stock(Store s, string item, string warehouse) => s.Data.Stock.Single(x => x.Item == item && x.Warehouse == warehouse).Quantity;
 

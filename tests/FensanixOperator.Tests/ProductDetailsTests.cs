@@ -10,12 +10,6 @@ namespace FensanixOperator.Tests
 	public class ProductDetailsTests
 	{
 
-		// Log in (configuring first), start the operation on the asset, stop it with that product quantity and press Next.
-		static IEnumerable<string> Stop(Terminal t, string operation, string asset, string productQty) =>
-			t.Login("1001").Concat(new[] { "type TextResource " + operation, "type TextAsset " + asset, "click ButtonStartJob", "wait 1",
-				"item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty, "click ButtonNext", "wait 1" });
-
-
 		static List<string> Numbers(JobProduct p) => p.SerialBatchNumbers.Select(r => r.SerialBatchNumber + ":" + r.Quantity.ToString("0.##")).ToList();
 
 		// Operation 101-2 gets a serial (B-CORE) and a batch (B-DUST) by-product beside B-SCRAP.
@@ -31,7 +25,7 @@ namespace FensanixOperator.Tests
 		public void ProductSerialNumbersArePostedWithTheJob()
 		{
 			using var t = new Terminal();
-			string output = t.Run(Stop(t, "101-2", "MC-PRESS-1", "2").Concat(new[] { "screen", "click ButtonDelete", "type TextSerial SN-1", "type TextSerial SN-9",
+			string output = t.Run(t.Stop("101-2", "MC-PRESS-1", 2).Concat(new[] { "screen", "click ButtonDelete", "type TextSerial SN-1", "type TextSerial SN-9",
 				"type TextSerial SN-2", "type TextSerial SN-9", "click ButtonDelete", "screen", "item ListSerials 0", "click ButtonDelete",
 				"click ButtonNext", "screen", "type TextSerial SN-3", "click ButtonNext", "screen", "click ButtonNext" }).Concat(Book).ToArray());
 			Assert.Contains("ProductSerialNumbersScreen \"Product serial numbers\"", output);
@@ -52,7 +46,7 @@ namespace FensanixOperator.Tests
 		public void ProductBatchNumbersArePostedWithTheJob()
 		{
 			using var t = new Terminal();
-			string output = t.Run(Stop(t, "102-0", "MC-MIXER-1", "50").Concat(new[] { "type TextBatch LOT-A", "type TextBatchQuantity 20", "click ButtonAdd",
+			string output = t.Run(t.Stop("102-0", "MC-MIXER-1", 50).Concat(new[] { "type TextBatch LOT-A", "type TextBatchQuantity 20", "click ButtonAdd",
 				"type TextBatchQuantity 10", "click ButtonAdd", "type TextBatch LOT-B", "type TextBatchQuantity 15", "click ButtonAdd", "screen", "click ButtonNext",
 				"type TextBatch LOT-B", "type TextBatchQuantity 20", "click ButtonUpdate", "screen", "click ButtonNext", "screen" }).Concat(Book).ToArray());
 			Assert.Contains("  [0] LOT-A | 30\n  [1] LOT-B | 15\nTextCompletedQty TextView \"45 l\"\nTextCompletedTotalQty TextView \"50 l\"", output);
@@ -70,7 +64,7 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			AddSerialAndBatchByProducts(t.Server.Store);
-			string output = t.Run(Stop(t, "101-2", "MC-PRESS-1", "1").Concat(new[] { "type TextSerial SN-1", "click ButtonNext", "screen",
+			string output = t.Run(t.Stop("101-2", "MC-PRESS-1", 1).Concat(new[] { "type TextSerial SN-1", "click ButtonNext", "screen",
 				"type TextProduct B-SCRAP", "type TextQuantity 0.4", "click ButtonAdd", "type TextQuantity 0.1", "click ButtonAdd",
 				"item ListByProducts 2", "type TextQuantity 0.3", "click ButtonUpdate", "screen", "type TextBatch D-1", "type TextBatchQuantity 0.3", "click ButtonAdd", "click ButtonNext",
 				"item ListByProducts 1", "click ButtonSerialBatch", "type TextSerial C-1", "type TextSerial C-2", "click ButtonNext", "click Button1", "screen", "click ButtonNext" })
@@ -97,7 +91,7 @@ namespace FensanixOperator.Tests
 			using var t = new Terminal();
 			AddSerialAndBatchByProducts(t.Server.Store);
 			t.Server.Store.Data.Configuration.SkipProductSerialBatchQuantitiesScreen = true;
-			string output = t.Run(Stop(t, "101-2", "MC-PRESS-1", "1").Concat(new[] { "click ButtonUpdate", "click ButtonSerialBatch", "type TextProduct XX",
+			string output = t.Run(t.Stop("101-2", "MC-PRESS-1", 1).Concat(new[] { "click ButtonUpdate", "click ButtonSerialBatch", "type TextProduct XX",
 				"type TextProduct B-SCRAP", "click ButtonSerialBatch", "type TextQuantity 2", "click ButtonAdd", "type TextQuantity -3", "click ButtonAdd", "type TextProduct B-CORE", "click ButtonSerialBatch", "screen" }).ToArray());
 			Assert.DoesNotContain("SerialNumbersScreen", output);
 			Assert.Equal(2, output.Split("toast: Please select a product first.").Length - 1);
@@ -110,7 +104,7 @@ namespace FensanixOperator.Tests
 		public void MismatchQuestionTakesTheEnteredNumbersAsTheProducedQuantity()
 		{
 			using var t = new Terminal();
-			t.Run(t.Configure().SelectMany(c => c == "click ButtonApply" ? new[] { "click CheckSimpleWorkTimeMode", c } : new[] { c }).ToArray());
+			t.Run(t.Configure("click CheckSimpleWorkTimeMode"));
 			string output = t.Run(Again.Concat(new[] { "type TextResource 101-2", "type TextAsset MC-PRESS-1", "click ButtonBookHours", "wait 1", "click ButtonNext",
 				"type TextSerial Z-1", "type TextSerial Z-2", "click ButtonNext", "click Button2", "screen", "click ButtonNext", "click Button1", "screen",
 				"click ButtonNext", "click ButtonNext", "wait 1", "click ButtonBook", "wait 1",

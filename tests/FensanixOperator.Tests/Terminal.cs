@@ -23,9 +23,9 @@ namespace FensanixOperator.Tests
 			return output + error.Result;
 		}
 
-		// The first start: the splash, then the configuration screen pointed at the server and its first company.
-		public string[] Configure() =>
-			new[] { "wait 3", "type TextServerURL " + Server.Url, "click SelectorCompany", "item ListItems 0", "click ButtonApply", "wait 1" };
+		// The first start: the splash, then the configuration screen pointed at the server and its first company (with those switches clicked).
+		public string[] Configure(params string[] switches) =>
+			new[] { "wait 3", "type TextServerURL " + Server.Url, "click SelectorCompany", "item ListItems 0" }.Concat(switches).Concat(new[] { "click ButtonApply", "wait 1" }).ToArray();
 
 		// Configure, then log in as the employee with that worker id.
 		public string[] Login(string workerID) =>
@@ -34,6 +34,11 @@ namespace FensanixOperator.Tests
 		// Logs in again on a device that is configured already; Next to the confirmation and Book.
 		public static readonly string[] Again = { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1" };
 		public static readonly string[] Book = { "click ButtonNext", "wait 1", "click ButtonBook", "wait 1" };
+
+		// Log in (configuring first, or again), start the operation (on the asset if given), stop it with that product quantity and press Next.
+		public string[] Stop(string operation, string asset, int productQty, bool first = true) =>
+			(first ? Login("1001") : Again).Concat(new[] { "type TextResource " + operation }).Concat(asset == null ? new string[0] : new[] { "type TextAsset " + asset })
+				.Concat(new[] { "click ButtonStartJob", "wait 1", "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty " + productQty, "click ButtonNext", "wait 1" }).ToArray();
 
 		// What the device printed from the last time the marker (e.g. a screen's class) showed; the toasts' texts.
 		public static string Last(string output, string marker) => output.Substring(output.LastIndexOf(marker));

@@ -8,8 +8,8 @@ namespace FensanixOperator.Tests
 		// Switches simple work-time mode on in the configuration, restarts the app, logs in and opens Book Hours for 101-1.
 		private static string[] BookHoursFor(Terminal t, params string[] more)
 		{
-			t.Run(t.Configure().SkipLast(2).Concat(new[] { "click CheckSimpleWorkTimeMode", "click ButtonApply" }).ToArray());
-			return new[] { "wait 3", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "screen", "type TextResource 101-1", "click ButtonBookHours" }.Concat(more).ToArray();
+			t.Run(t.Configure("click CheckSimpleWorkTimeMode"));
+			return Terminal.Again.Concat(new[] { "screen", "type TextResource 101-1", "click ButtonBookHours" }).Concat(more).ToArray();
 		}
 
 		private static string[] Time(string selector, string value) =>
