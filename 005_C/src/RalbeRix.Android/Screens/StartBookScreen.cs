@@ -69,7 +69,7 @@ namespace RalbeRix.Screens
             ButtonBookHours.Click += ButtonBookHours_Click;
             ButtonLogout.Click += ButtonLogout_Click;
             TextAsset.CFLClicked += TextAsset_CFLClick;
-            TextAsset.Validate += (sender, e) => ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
+            TextAsset.Validate += TextAsset_Validate;
 
             ScreenEvents.OnLoad();
         }
@@ -83,6 +83,10 @@ namespace RalbeRix.Screens
         protected override void OnDestroy() {
             base.OnDestroy();
             ScreenEvents.OnUnload();
+        }
+
+        private void TextAsset_Validate(object sender, EventArgs e) {
+            ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
         }
 
         private void TextAsset_CFLClick(object sender, EventArgs e) {

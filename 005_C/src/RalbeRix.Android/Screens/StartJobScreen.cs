@@ -74,7 +74,7 @@ namespace RalbeRix.Screens
             ButtonStartJob.Click += ButtonStartJob_Click;
             ButtonLogout.Click += ButtonLogout_Click;
             TextAsset.CFLClicked += TextAsset_CFLClicked;
-            TextAsset.Validate += (sender, e) => ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
+            TextAsset.Validate += TextAsset_Validate;
 
             if (!string.IsNullOrEmpty(Intent.GetStringExtra("resourceID")))
                 ScreenEvents.OnResourceIDScanned(Intent.GetStringExtra("resourceID"));
@@ -91,6 +91,10 @@ namespace RalbeRix.Screens
         protected override void OnDestroy() {
             base.OnDestroy();
             ScreenEvents.OnUnload();
+        }
+
+        private void TextAsset_Validate(object sender, EventArgs e) {
+            ScreenEvents.OnAssetCodeScanned(TextAsset.Text);
         }
 
         private void TextAsset_CFLClicked(object sender, EventArgs e) {

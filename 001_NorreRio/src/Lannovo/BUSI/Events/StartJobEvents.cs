@@ -138,7 +138,9 @@ namespace NorreRio.Events
 						//we need the original for other calls.
 						ScannedResource.ActivityCode = acCode;
 						Screen.FillResourceField(ScannedResource);
-						AvailableAssets = null; AvailableLabors = null; Screen.FillAssetField(null);
+						AvailableAssets = null;
+						AvailableLabors = null;
+						Screen.FillAssetField(null);
 
 						BradeRex.Job job = null;
 						if (acAvailable)

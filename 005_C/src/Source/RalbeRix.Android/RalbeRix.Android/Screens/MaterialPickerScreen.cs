@@ -44,7 +44,7 @@ namespace RalbeRix.Screens
             this.ButtonBack = this.FindViewById<BXButton>(Resource.Id.ButtonBack);
 
             this.TextWarehouse.CFLClicked += new EventHandler(TextWarehouse_CFLClicked);
-            this.TextWarehouse.Validate += (sender, e) => this.ScreenEvents.OnTextWarehouseScanned(this.TextWarehouse.Text);
+            this.TextWarehouse.Validate += new EventHandler(TextWarehouse_Validate);
             this.ButtonBack.Click += new EventHandler(ButtonBack_Click);
             this.ListMaterials.SelectedChanged += new EventHandler<Android.Widget.AdapterView.ItemClickEventArgs>(ListMaterials_SelectedChanged);
             this.ListHeader.IndicatorClick += new EventHandler(this.ListHeader_SortingChanged);
@@ -96,6 +96,11 @@ namespace RalbeRix.Screens
         private void TextWarehouse_CFLClicked(object sender, EventArgs e)
         {
             this.ScreenEvents.OnWarehouseCFLClicked();
+        }
+
+        private void TextWarehouse_Validate(object sender, EventArgs e)
+        {
+            this.ScreenEvents.OnTextWarehouseScanned(this.TextWarehouse.Text);
         }
 
         private void ButtonBack_Click(object sender, EventArgs e)
