@@ -13,7 +13,6 @@ namespace BXMWServices
 		Variant<System.DateTime> GetServerTime(BLRequestContext request);
 		bool Quit(BLRequestContext request);
 		Employee GetEmployee(BLRequestContext request, string workerID);
-		List<Employee> QueryAllMWEmployees(BLRequestContext request);
 		Variant<int> GetLaborCount(BLRequestContext request, string resourceIDToGetLaborCount);
 		List<Employee> QueryLaborsForResource(BLRequestContext request, string resourceIDToGetLabors);
 		SerialBatchNumber GetSerialNumberForItem(BLRequestContext request, string itemCode, string serialNumber, string warehouse);
@@ -32,7 +31,6 @@ namespace BXMWServices
 		Variant<bool> HasPrecreatedJob(BLRequestContext request, string operationID, int employeeID);
 		ProductionOrderResource GetProductionOrderResourceByID(BLRequestContext request, string resourceID);
 		List<ProductionOrderResource> QueryActivePendingJobs(BLRequestContext request, int employeeIDForActivePendingJobs);
-		List<ProductionOrderResource> QueryAvailableResources(BLRequestContext request);
 		List<ProductionOrderResource> QueryResourcesByManyParameters(BLRequestContext request, UserQueryRequest uqRequestForFilteredResources);
 		List<JobMaterial> QueryMaterialsForResource(BLRequestContext request, string resourceIDForMaterials, BradeRex.JobTypes jobType, decimal productQuantity);
 		List<JobProduct> QueryByProductsForResource(BLRequestContext request, string resourceIDForByProducts, BradeRex.JobTypes jobType, decimal completedQuantity, decimal resourceQuantity);
@@ -40,7 +38,6 @@ namespace BXMWServices
 		List<Warehouse> QueryAvailableWarehouses(BLRequestContext request);
 		CustomizationData GetCustomizationData(BLRequestContext request);
 		UserQueryResults Customization_ExecuteUserQuery(BLRequestContext request, UserQueryRequest uqparams);
-		List<CustomFieldDefintion> Customization_ResolveFieldDefinition(BLRequestContext request, List<string> fieldNames);
 		UserPrintingResults UserPrinting(BLRequestContext request, UserPrintingRequest printingRequest);
 	}
 }

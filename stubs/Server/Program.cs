@@ -125,7 +125,6 @@ namespace StubServer
 						break;
 					case "bxmwemployee":
 						if (has("workerID")) return st.Employee(s("workerID"));
-						if (has("mwEmployees")) return st.TerminalEmployees();
 						if (has("resourceIDToGetLaborCount")) return new Variant<int>(st.Labors(s("resourceIDToGetLaborCount")).Count);
 						if (has("resourceIDToGetLabors")) return st.Labors(s("resourceIDToGetLabors"));
 						break;
@@ -153,7 +152,6 @@ namespace StubServer
 					case "bxmwproductionorderresource":
 						if (has("resourceID")) return st.Resource(s("resourceID"));
 						if (has("employeeIDForActivePendingJobs")) return st.RunningJobs(i("employeeIDForActivePendingJobs"));
-						if (has("listForResource")) return st.AvailableResources(request.Headers["X-BX-User"]);
 						break;
 					case "bxmwproductionorder":
 						if (has("resourceIDForMaterials", "jobType", "productQuantity"))
@@ -168,7 +166,6 @@ namespace StubServer
 						break;
 					case "bxmwcustomization":
 						if (has("sinceDate", "expandFileData")) return st.Customization();
-						if (has("tableAndFieldnames")) return new List<CustomFieldDefintion>();
 						break;
 				}
 			}

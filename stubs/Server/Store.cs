@@ -118,7 +118,9 @@ namespace StubServer
 		ProductionOrder Order(ProductionOrderResource op) { return Data.ProductionOrders.First(p => p.DocEntry == op.ProductionOrderDocEntry); }
 		Item ItemOrNull(string code) { return Data.Items.FirstOrDefault(i => Same(i.Code, code)); }
 		Item ItemOf(string code) { return ItemOrNull(code) ?? throw Error("Item {0} does not exist.", code); }
-		Operation Op(string id) { return Data.Operations.FirstOrDefault(o => Same(o.ID, id)); }
+		// A resource id names the operation by its first two parts (DocEntry-LineNum); a third part is the picked activity.
+		static string OperationID(string resourceID) { return string.Join("-", (resourceID ?? "").Split('-').Take(2)); }
+		Operation Op(string id) { return Data.Operations.FirstOrDefault(o => Same(o.ID, OperationID(id))); }
 		Operation OpOf(string id) { return Op(id) ?? throw Error("Operation {0} does not exist.", id); }
 		static bool Bookable(Operation op) { return op.IsJobBookingEnabled && !op.Finished; }
 		static int EffectiveLabor(int labor, int employee) { return labor != 0 ? labor : employee; }
@@ -150,8 +152,6 @@ namespace StubServer
 				return e == null ? null : Clone<Employee>(e);
 			}
 		}
-
-		public List<Employee> TerminalEmployees() { lock (this) return Clone<List<Employee>>(Data.Employees.Where(e => e.CanUseMWTerminal)); }
 
 		public List<Employee> Labors(string resourceID)
 		{
@@ -246,7 +246,7 @@ namespace StubServer
 		{
 			lock (this)
 			{
-				var op = Op(string.Join("-", (resourceID ?? "").Split('-').Take(2)));
+				var op = Op(resourceID);
 				if (op == null)
 					return null;
 				var r = Clone<ProductionOrderResource>(op);
@@ -371,7 +371,7 @@ namespace StubServer
 		// ---- jobs ----
 		IEnumerable<StoredJob> Running(string resourceID)
 		{
-			return Data.Jobs.Where(j => j.Status == "Running" && Same(j.ProductionOrderResourceID, resourceID));
+			return Data.Jobs.Where(j => j.Status == "Running" && Same(j.ProductionOrderResourceID, OperationID(resourceID)));
 		}
 
 		// The running job of this employee on the operation with that machine and labor (labor 0: the employee).
@@ -406,7 +406,7 @@ namespace StubServer
 		public bool HasJobSetup(string resourceID)
 		{
 			lock (this)
-				return Data.Jobs.Any(j => j.IsSetup && j.Status != "Precreated" && Same(j.ProductionOrderResourceID, resourceID));
+				return Data.Jobs.Any(j => j.IsSetup && j.Status != "Precreated" && Same(j.ProductionOrderResourceID, OperationID(resourceID)));
 		}
 
 		public bool HasPrecreatedJob(string operationID, int employeeID)

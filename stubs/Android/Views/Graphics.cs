@@ -1,4 +1,4 @@
-// Stands in for the Android platform's Android.Graphics and Android.Graphics.Drawables (blank placeholders).
+// Stands in for the Android platform's Android.Graphics and Android.Graphics.Drawables (blank placeholders; a decoded bitmap keeps its file's bytes).
 using System.IO;
 
 namespace Android.Graphics
@@ -15,9 +15,11 @@ namespace Android.Graphics
 
 	public class Bitmap : Java.Lang.Object
 	{
+		internal byte[] Bytes = new byte[0];
+
 		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(); }
 
-		public bool Compress(CompressFormat format, int quality, Stream stream) { return true; }
+		public bool Compress(CompressFormat format, int quality, Stream stream) { stream.Write(Bytes, 0, Bytes.Length); return true; }
 
 		public class CompressFormat : Java.Lang.Object
 		{
@@ -29,7 +31,7 @@ namespace Android.Graphics
 	{
 		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return new Bitmap(); }
 
-		public static Bitmap DecodeFile(string pathName) { return File.Exists(pathName) ? new Bitmap() : null; }
+		public static Bitmap DecodeFile(string pathName) { return File.Exists(pathName) ? new Bitmap() { Bytes = File.ReadAllBytes(pathName) } : null; }
 	}
 }
 

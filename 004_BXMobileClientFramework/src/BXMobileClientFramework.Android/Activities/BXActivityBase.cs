@@ -141,7 +141,7 @@ namespace BXMobileClientFramework
         protected override void OnResume()
         {
             base.OnResume();
-            if (ActionBar != null) ActionBar.Subtitle = CompanyName;
+            if (ActionBar != null) ActionBar.Subtitle = string.IsNullOrEmpty(EmployeeName) ? CompanyName : EmployeeName + " - " + CompanyName;
 
             if (IsFirstActivate)
             {
@@ -405,20 +405,41 @@ namespace BXMobileClientFramework
 
         public void CustomEventLoad()
         {
-            if (CustomizationEvents != null)
-                CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Load", this, null);
+            try
+            {
+                if (CustomizationEvents != null)
+                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Load", this, null);
+            }
+            catch (Exception ex)
+            {
+                UIConnectorBase.Me.ShowWarningMessage("Customization error: " + ex.Message);
+            }
         }
 
         public void CustomEventActivate()
         {
-            if (CustomizationEvents != null)
-                CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Activate", this, null);
+            try
+            {
+                if (CustomizationEvents != null)
+                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Activate", this, null);
+            }
+            catch (Exception ex)
+            {
+                UIConnectorBase.Me.ShowWarningMessage("Customization error: " + ex.Message);
+            }
         }
 
         public void CustomEventReActivate()
         {
-            if (CustomizationEvents != null)
-                CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "ReActivate", this, null);
+            try
+            {
+                if (CustomizationEvents != null)
+                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "ReActivate", this, null);
+            }
+            catch (Exception ex)
+            {
+                UIConnectorBase.Me.ShowWarningMessage("Customization error: " + ex.Message);
+            }
         }
 
         #region Options Menu

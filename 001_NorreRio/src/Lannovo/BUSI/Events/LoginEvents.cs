@@ -79,6 +79,11 @@ namespace NorreRio.Events
 		{
 			try
 			{
+				if (!AL.CustomScreens.ContainsKey(Screen.Id))
+				{
+					OnLoad();
+					Customization_Event(Screen.Id, "Load", Screen);
+				}
 				Screen.FillEmployee(AL.Employee);
 			}
 			catch (Exception ex)

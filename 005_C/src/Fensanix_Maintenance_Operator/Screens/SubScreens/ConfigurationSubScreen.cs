@@ -137,6 +137,8 @@ namespace RalbeRix.Screens.SubScreens
         {
             Configuration.Change(TextEmployeeID.Text, "", TextServerURL.Text, SelectedDatabaseName, 
                 false, CheckCustomization.Checked, CheckSimpleWorkTimeMode.Checked);
+            UI.SimpleWorkTimeMode = Configuration.IsSimpleWorkTimeMode;
+            UI.IsCustomizationDebugMode = Configuration.IsCustomizationAssistEnabled;
             
             try
             {

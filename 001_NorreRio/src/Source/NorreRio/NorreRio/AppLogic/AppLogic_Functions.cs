@@ -26,6 +26,7 @@ namespace NorreRio
             }
 
             this.Employee = null;
+            this.UIConnector.Reset();
             this.UIConnector.GoBackToScreen(LoginScreen);
         }
 
