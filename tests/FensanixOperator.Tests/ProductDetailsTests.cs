@@ -71,7 +71,7 @@ namespace FensanixOperator.Tests
 				.Concat(Book).ToArray());
 			Assert.Contains("  [0] B-SCRAP | Steel Scrap | 0 of 0.1 kg\n  [1] B-CORE | Core | 0 of 1 pcs\n  [2] B-DUST | Dust | 0 of 0.2 kg", output);
 			Assert.Contains("TextCompletedQty TextView \"0 kg\"\nTextCompletedTotalQty TextView \"0.3 kg\"", Last(output, "ProductBatchNumbersScreen"));
-			Assert.Contains("message: The serial/batch number quantity does not match for Gear Housing.", output);
+			Assert.Contains("message: The serial/batch number quantity does not match for Core.", output);
 			Assert.Contains("  [0] B-SCRAP | Steel Scrap | 0.5 of 0.1 kg\n  [1] B-CORE | Core | 2 of 1 pcs\n  [2] B-DUST | Dust | 0.3 of 0.2 kg", Last(output, "ByProductsScreen"));
 			Assert.Contains("toast: Booking has been modified.", output);
 			var posted = t.Server.Store.Postings.Last();

@@ -185,8 +185,8 @@ namespace NorreRio.Events
 					{
 					    s.Instance.CreateOrUpdateJob(BLRequestCtx, newPartialJob);
 					}
-                    UI.GoBackToScreen(CallerScreen);
 				}
+				UI.GoBackToScreen(CallerScreen);
 			}
 			catch (Exception e)
 			{

@@ -146,7 +146,7 @@ namespace NorreRio.Events
 			        {
 			            UI.NewMessageBoxScreen(
                             Screen, MessageType.Info, 
-                            UI.TranslateText("SerialBatchNumberQuantityDoesNotMatch", AL.CurrentJob.ProductName), 
+                            UI.TranslateText("SerialBatchNumberQuantityDoesNotMatch", AL.SerialBatchPickerCurrentProduct.ProductName), 
                             "Yes", "No", null, null);
 			            return;
 			        }
@@ -196,6 +196,7 @@ namespace NorreRio.Events
                     OnDonePressed();
                     return;
                 }
+                Job job = AL.CurrentJob;
 		        AL.CurrentJob = AL.CreateNewJob(
 		            AL.SelectedResource,
 		            serialNumbersQuantity,
@@ -205,6 +206,7 @@ namespace NorreRio.Events
 		            AL.SelectedResource.SetupPlannedQuantity,
 		            AL.CurrentJob.IsNew,
 		            AL.CurrentJob.IsFinished);
+                AL.KeepBookedTimes(job);
                 AL.CurrentJob.MainProduct.SerialBatchNumbers = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers;
                 OnDonePressed();
             }

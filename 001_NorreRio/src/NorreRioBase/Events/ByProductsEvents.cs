@@ -149,6 +149,9 @@ namespace NorreRio.Events {
         }
 
         void HandleSerialBatchAdjusting() {
+            if (!SelectedProduct.IsSerial && !SelectedProduct.IsBatch) {
+                return;
+            }
             AL.SerialBatchPickerCurrentProduct = SelectedProduct;
             AL.SerialBatchPickerCurrentProductQuantity = SelectedProduct.CompletedQuantity;
 

@@ -180,7 +180,7 @@ namespace NorreRio.Events {
                     if ((selectedBatchQuantity > 0) && (AL.SerialBatchPickerCurrentProductQuantity == 0)) {
                         UI.NewMessageBoxScreen(Screen, MessageType.Info,
                             UI.TranslateText("SerialBatchNumberQuantityDoesNotMatch",
-                                AL.CurrentJob.ProductName), "Yes", "No", null, null);
+                                AL.SerialBatchPickerCurrentProduct.ProductName), "Yes", "No", null, null);
                         return;
                     }
                     if (selectedBatchQuantity != AL.SerialBatchPickerCurrentProductQuantity) {
@@ -237,9 +237,11 @@ namespace NorreRio.Events {
                         OnDonePressed();
                         return;
                     }
+                    Job job = AL.CurrentJob;
                     AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, quantity, AL.CurrentJob.CompletedResourceQty,
                         true, AL.SelectedResource.JobPlannedQuantity,
                         AL.SelectedResource.SetupPlannedQuantity, AL.CurrentJob.IsNew, AL.CurrentJob.IsFinished);
+                    AL.KeepBookedTimes(job);
                     AL.CurrentJob.MainProduct.SerialBatchNumbers = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers;
                     OnDonePressed();
                 }

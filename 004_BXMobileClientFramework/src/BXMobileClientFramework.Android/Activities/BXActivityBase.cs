@@ -201,14 +201,14 @@ namespace BXMobileClientFramework
 
         private int idleTimeOuts, screenTimeOuts;
 
-        // Restarts the idle time-out (and the screen time-out when the screen is shown); OnTimeOut runs when one passes.
+        // Restarts the idle time-out (and the screen time-out when the screen is shown); OnTimeOut runs once, when the first passes.
         private void RestartTimeOut(bool shown)
         {
             int idle = ++idleTimeOuts, screen = shown ? ++screenTimeOuts : -1;
             if (IdleTimeoutInSeconds > 0)
-                new Handler().PostDelayed(() => { if (idle == idleTimeOuts) OnTimeOut(); }, IdleTimeoutInSeconds * 1000L);
+                new Handler().PostDelayed(() => { if (idle == idleTimeOuts) { screenTimeOuts++; OnTimeOut(); } }, IdleTimeoutInSeconds * 1000L);
             if (shown && ScreenTimeoutInSeconds > 0)
-                new Handler().PostDelayed(() => { if (screen == screenTimeOuts) OnTimeOut(); }, ScreenTimeoutInSeconds * 1000L);
+                new Handler().PostDelayed(() => { if (screen == screenTimeOuts) { idleTimeOuts++; OnTimeOut(); } }, ScreenTimeoutInSeconds * 1000L);
         }
 
         public override bool DispatchTouchEvent(MotionEvent e)

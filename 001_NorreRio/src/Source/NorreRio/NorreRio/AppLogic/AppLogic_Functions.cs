@@ -129,6 +129,17 @@ namespace NorreRio
 
         #endregion
 
+        // Keeps the hours, completion and comment booked on a job that is re-created as the current job.
+        internal void KeepBookedTimes(Job job)
+        {
+            this.CurrentJob.DateFrom = job.DateFrom;
+            this.CurrentJob.TimeFrom = job.TimeFrom;
+            this.CurrentJob.DateTo = job.DateTo;
+            this.CurrentJob.TimeTo = job.TimeTo;
+            this.CurrentJob.CompletionRatio = job.CompletionRatio;
+            this.CurrentJob.Comment = job.Comment;
+        }
+
         internal Job CreateNewJob(ProductionOrderResource resource, decimal productQuantity, decimal resourceQuantity, bool setupMaterialsAndProducts, decimal plannedQuantity, decimal resourceAdditionalQuantity, bool isNew, bool isFinished)
         {
             Job job = new Job();
