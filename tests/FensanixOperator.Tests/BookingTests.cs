@@ -72,23 +72,31 @@ namespace FensanixOperator.Tests
 			Assert.Equal(30, t.Server.Store.MinutesOn(1, DateTime.UtcNow));
 		}
 
-		[Fact]
-		public void CompletingSetupStartsTheJobPart()
+		// "You have just finished the setup." answered Yes starts the job part; No goes back to Start job.
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void CompletingSetupStartsTheJobPart(bool yes)
 		{
 			using var t = new Terminal();
 			t.Server.Store.Data.Configuration.PreFillPlannedByProductQuantities = true;
 			Started(t, "101-0", "MC-LASER-1", true, 20);
 			string output = t.Run(t.Login("1001").Concat(new[] { "item ListResources 0", "click ButtonStop", "wait 1", "click ButtonNext", "wait 1",
-				"screen", "click ButtonBook", "wait 1", "click Button1", "wait 1", "screen" }).ToArray());
+				"screen", "click ButtonBook", "wait 1", yes ? "click Button1" : "click Button2", "wait 1", "screen" }).ToArray());
 			Assert.Contains("\"Complete setup confirmation\"", output);
-			Assert.Contains("message: You have just finished the setup.", output);
-			string running = Last(output, "RunningJobsScreen");
-			Assert.Contains("101-0 (LASER - Laser cutting)", running);
-			Assert.Contains("Start job", running);
+			string answered = Last(output, "message: You have just finished the setup.");
+			Assert.Contains(yes ? "RunningJobsScreen" : "StartJobScreen \"Start job\"", answered);
+			Assert.DoesNotContain("JobConfirmationScreen", answered);
 			var jobs = t.Server.Store.Jobs;
 			Assert.Equal("Closed", jobs.Single(j => j.IsSetup).Status);
-			Assert.Equal("MC-LASER-1", jobs.Single(j => !j.IsSetup && j.Status == "Running").MachineCode);
+			Assert.Equal(yes ? new[] { "MC-LASER-1" } : new string[0], jobs.Where(j => !j.IsSetup && j.Status == "Running").Select(j => j.MachineCode));
 			Assert.Equal(0, t.Server.Store.Data.ProductionOrders.Single(p => p.DocEntry == 101).CompletedQuantity);
+			if (yes)
+			{
+				string running = Last(output, "RunningJobsScreen");
+				Assert.Contains("101-0 (LASER - Laser cutting)", running);
+				Assert.Contains("Start job", running);
+			}
 		}
 
 		// Which screen Next opens by quantity and skip flags; Back on the confirmation posts nothing; with LogoutAfterBooking, Book ends on Login.
@@ -138,8 +146,9 @@ namespace FensanixOperator.Tests
 			Started(t, "101-2", "MC-PRESS-1", false, 10);
 			string output = t.Run(t.Login("1001").Concat(new[] { "screen", "click ButtonLogout", "wait 1", "screen",
 				"type TextEmployeeID 1002", "click ButtonLogin", "wait 1", "screen", "click ButtonLogout", "wait 1", "screen" }).ToArray());
+			Assert.Contains("RunningJobsScreen \"Running jobs\" \"Anna Berger - Fensanix Manufacturing Ltd.\"", output);
 			Assert.Contains("toast: Goodbye, Anna Berger!", Last(output, "RunningJobsScreen"));
-			Assert.Contains("LoginScreen", Last(output, "toast: Goodbye, Anna Berger!"));
+			Assert.Contains("LoginScreen \"Login\" \"Fensanix Manufacturing Ltd.\"\n", Last(output, "toast: Goodbye, Anna Berger!"));
 			Assert.Contains("toast: Goodbye, Jonas Keller!", Last(output, "StartJobScreen"));
 			Assert.Contains("LoginScreen", Last(output, "toast: Goodbye, Jonas Keller!"));
 		}

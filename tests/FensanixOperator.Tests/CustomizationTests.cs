@@ -1,3 +1,5 @@
+using BxServiceCommon.Data;
+using StubServer;
 using Xunit;
 
 using static FensanixOperator.Tests.Terminal;
@@ -56,8 +58,21 @@ namespace FensanixOperator.Tests
 		public void CustomizationAssistShowsControlsAndEventsAndTheExternalScreenItsFields()
 		{
 			using var t = new Terminal();
-			string output = t.Run(t.Configure("click CheckCustomization").Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
-				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen", "up", "type TextResource 101-1" }).ToArray());
+			var data = t.Server.Store.Data;
+			data.Customization.Pages.Add(new CustomizationPage { PageID = "LoginScreen", CustomFields = { new CustomScreenField { FieldName = "U_Shift", Label = "Shift", FieldType = "String" } },
+				Events = { new CustomizedEvent { EventName = "Load" }, new CustomizedEvent { EventName = "ButtonLogin_click" } } });
+			data.Customization.Pages.Single(p => p.PageID == "StartJobScreen").Events.Add(new CustomizedEvent { EventName = "Activate" });
+			data.UserQueries.Add(new UserQuery { ID = "FensanixOperator_LoginScreen_Load", Rules = { new UserQueryRule { Set = { ["U_Shift"] = "Early shift" } } } });
+			data.UserQueries.Add(new UserQuery { ID = "FensanixOperator_LoginScreen_ButtonLogin_click", Rules = { new UserQueryRule { Result = "INFORMATION", Message = "{U_Shift}: {Employee.FirstName} checked in." } } });
+			data.UserQueries.Single(q => q.ID == "FensanixOperator_StartJobScreen_TextResource_validate").Rules.Last().Message += " {U_Photo}";
+			string output = t.Run(t.Configure("click CheckCustomization").Concat(new[] { "screen", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
+				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen", "up",
+				"type TextResource 101-1", "click ButtonLogout", "wait 1", "screen" }).ToArray());
+			Assert.Contains("U_Shift BXEditText \"Early shift\"", output.Substring(0, output.IndexOf("toast: Welcome")));
+			Assert.Contains("toast: Early shift: Anna checked in.\ntoast: Welcome, Anna Berger!", output);
+			Assert.Contains("toast: Customization error: User query FensanixOperator_StartJobScreen_Activate is not defined.", output);
+			Assert.Contains("LoginScreen", Last(output, "toast: Goodbye, Anna Berger!"));
+			Assert.DoesNotContain("Object reference", output);
 			Assert.Contains("menu: Customization Assist | External Screen", output);
 			string controls = Last(output, "CustomizationAssistScreen \"Customization for StartJobScreen\"");
 			Assert.Contains("U_Pieces | Int32 | 3", output);
@@ -70,7 +85,8 @@ namespace FensanixOperator.Tests
 			Assert.Contains("U_Signature BXSignature", external);
 			Assert.Contains("U_Photo BXPhoto", external);
 			Assert.Contains("camera: photo_", output);
-			Assert.Contains("toast: Assembly: 3 of 10 open, checked . Night shift", output);
+			Assert.Contains("toast: Assembly: 3 of 10 open, checked . Night shift {\"FileName\":", output);
+			Assert.Contains("\"File\":\"/9j/2Q==\"", output);
 		}
 	}
 }

@@ -27,12 +27,14 @@ namespace FensanixOperator.Tests
 			using var t = new Terminal();
 			string output = t.Run(t.Stop("101-2", "MC-PRESS-1", 2).Concat(new[] { "screen", "click ButtonDelete", "type TextSerial SN-1", "type TextSerial SN-9",
 				"type TextSerial SN-2", "type TextSerial SN-9", "click ButtonDelete", "screen", "item ListSerials 0", "click ButtonDelete",
-				"click ButtonNext", "screen", "type TextSerial SN-3", "click ButtonNext", "screen", "click ButtonNext" }).Concat(Book).ToArray());
+				"click ButtonNext", "screen", "type TextSerial SN-3", "click ButtonNext", "screen",
+				"type TextProduct B-SCRAP", "type TextQuantity 0.4", "click ButtonUpdate", "click ButtonBack", "click ButtonNext", "click ButtonNext" }).Concat(Book).ToArray());
 			Assert.Contains("ProductSerialNumbersScreen \"Product serial numbers\"", output);
 			Assert.Contains("TextCompletedQty TextView \"0 pcs\"\nTextCompletedTotalQty TextView \"2 pcs\"", output);
 			Assert.Contains("  [0] SN-1\n  [1] SN-2\nTextCompletedQty TextView \"2 pcs\"", output);
 			Assert.Contains("toast: You should pick a serial number first.", output);
 			Assert.Contains("toast: Serial/batch quantity error for P-100.", output);
+			Assert.DoesNotContain("Serial/batch quantity error for B-SCRAP.", output);
 			Assert.Contains("  [0] SN-2\nTextCompletedQty TextView \"1 pcs\"", Last(output, "toast: Serial/batch"));
 			Assert.Contains("ByProductsScreen \"By-products\"", output);
 			Assert.Contains("toast: Booking has been modified.", output);
@@ -105,7 +107,8 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			t.Run(t.Configure("click CheckSimpleWorkTimeMode"));
-			string output = t.Run(Again.Concat(new[] { "type TextResource 101-2", "type TextAsset MC-PRESS-1", "click ButtonBookHours", "wait 1", "click ButtonNext",
+			string output = t.Run(Again.Concat(new[] { "type TextResource 101-2", "type TextAsset MC-PRESS-1", "click ButtonBookHours", "wait 1" })
+				.Concat(WorkTimeAndTimeoutTests.Time("SelectorTimeFrom", "8:00")).Concat(WorkTimeAndTimeoutTests.Time("SelectorTimeTo", "10:30")).Concat(new[] { "click ButtonNext",
 				"type TextSerial Z-1", "type TextSerial Z-2", "click ButtonNext", "click Button2", "screen", "click ButtonNext", "click Button1", "screen",
 				"click ButtonNext", "click ButtonNext", "wait 1", "click ButtonBook", "wait 1",
 				"type TextResource 102-0", "type TextAsset MC-MIXER-1", "click ButtonBookHours", "wait 1", "click ButtonNext", "click ButtonAdd",
@@ -122,6 +125,7 @@ namespace FensanixOperator.Tests
 			Assert.Equal(2, postings.Count);
 			Assert.Equal(new[] { "Z-1:1", "Z-2:1" }, Numbers(postings[0].MainProduct));
 			Assert.Equal(2, postings[0].MainProduct.CompletedQuantity);
+			Assert.Equal((DateTime.Today, TimeSpan.FromHours(8), TimeSpan.FromHours(10.5)), (postings[0].DateFrom, postings[0].TimeFrom, postings[0].TimeTo));
 			Assert.Equal(new[] { "LOT-Q:25.5" }, Numbers(postings[1].MainProduct));
 			Assert.Equal(25.5m, postings[1].MainProduct.CompletedQuantity);
 		}

@@ -84,8 +84,10 @@ namespace FensanixOperator.Tests
 		public void AssetChooserOffersTheMachinesOrEmployeesOfTheResource()
 		{
 			using var t = new Terminal();
-			string output = t.Run(t.Login("1001").Concat(new[] { "type TextResource 101-0", "pick TextAsset", "screen", "item ListItems 1", "screen",
-				"type TextAsset MC-PRESS-1", "screen", "type TextResource 101-1", "pick TextAsset", "screen", "item ListItems 1", "screen", "click ButtonStartJob", "wait 1" }).ToArray());
+			string output = t.Run(t.Login("1001").Concat(new[] { "pick TextResource", "item ListResources 2", "screen", "type TextResource", "pick TextResource", "item ListResources 0",
+				"pick TextAsset", "screen", "item ListItems 1", "screen", "type TextAsset MC-PRESS-1", "screen",
+				"type TextResource", "pick TextResource", "item ListResources 1", "pick TextAsset", "screen", "item ListItems 1", "screen", "click ButtonStartJob", "wait 1" }).ToArray());
+			Assert.Contains("LabelAsset TextView \"Machine\"\nTextAsset BXEditText \"MC-PRESS-1\"", output.Substring(0, output.IndexOf("ListItems BXListView")));
 			Assert.Contains("ListItems BXListView\n  [0] MC-LASER-1 | Laser Cutter 1\n  [1] MC-LASER-2 | Laser Cutter 2\n", output);
 			Assert.Contains("LabelAsset TextView \"Machine\"\nTextAsset BXEditText \"MC-LASER-2\"\nTextAssetDetails TextView \"Laser Cutter 2\"", output);
 			Assert.Contains("toast: Please select a valid asset code first.", output);

@@ -1,18 +1,18 @@
 // Jobs J19 (simple work-time mode: Start Book, Book Hours) and J21 (automatic logout on idle time-out) through the device.
 using Xunit;
 
+using static FensanixOperator.Tests.Terminal;
+
 namespace FensanixOperator.Tests
 {
 	public class WorkTimeAndTimeoutTests
 	{
-		// Switches simple work-time mode on in the configuration, restarts the app, logs in and opens Book Hours for 101-1.
-		private static string[] BookHoursFor(Terminal t, params string[] more)
-		{
-			t.Run(t.Configure("click CheckSimpleWorkTimeMode"));
-			return Terminal.Again.Concat(new[] { "screen", "type TextResource 101-1", "click ButtonBookHours" }).Concat(more).ToArray();
-		}
+		// Switches simple work-time mode on in the configuration, logs in (no restart), picks 101-1 from the list and opens Book Hours.
+		private static string[] BookHoursFor(Terminal t, params string[] more) =>
+			t.Configure("click CheckSimpleWorkTimeMode").Concat(new[] { "type TextEmployeeID 1001", "click ButtonLogin", "wait 1",
+				"pick TextResource", "item ListResources 1", "screen", "click ButtonBookHours" }).Concat(more).ToArray();
 
-		private static string[] Time(string selector, string value) =>
+		internal static string[] Time(string selector, string value) =>
 			new[] { "click " + selector, "type " + (selector.Contains("Date") ? "DatePicker " : "TimePicker ") + value, "click ButtonOK" };
 
 		[Fact]
@@ -22,7 +22,10 @@ namespace FensanixOperator.Tests
 			string output = t.Run(BookHoursFor(t, Time("SelectorTimeFrom", "8:00").Concat(Time("SelectorTimeTo", "10:30")).Concat(new[] {
 				"type TextComment rework", "screen", "click ButtonNext", "click ButtonNext", "click ButtonNext", "screen", "click ButtonBook", "wait 1", "screen",
 				"type TextResource 101-1", "click ButtonBookHours", "screen" }).ToArray()));
-			Assert.Contains("StartBookScreen", output.Substring(0, output.IndexOf("BookHoursScreen")));
+			string picked = output.Split("BookHoursScreen")[0];
+			Assert.Contains("StartBookScreen \"Book hours\"", picked);
+			Assert.Contains("TextResource BXEditText \"101-1\"", picked);
+			Assert.Contains("LabelAsset TextView \"Employee\"", picked);
 			Assert.Contains("TextJobTime BXEditText \"2.5 h\"", output);
 			Assert.Contains("JobConfirmationScreen", output);
 			Assert.Contains("toast: 1 booking has been created.", output);
@@ -64,6 +67,11 @@ namespace FensanixOperator.Tests
 			Assert.Contains("toast: Anna Berger, your session time expired; you have been logged out.", screens[^1]);
 			Assert.Contains("LoginScreen", screens[^1]);
 			Assert.Contains("TextEmployeeID BXEditText \"\"", screens[^1]);
+			// With a screen time-out of the same length both fall due together: one logout.
+			t.Server.Store.Data.Configuration.GlobalScreenTimeout = 60;
+			output = t.Run(Again.Concat(new[] { "wait 65", "screen" }).ToArray());
+			Assert.Equal(new[] { "Welcome, Anna Berger!", "Anna Berger, your session time expired; you have been logged out." }, Toasts(output));
+			Assert.Contains("LoginScreen", Last(output, "session time expired"));
 		}
 	}
 }
