@@ -206,7 +206,7 @@ namespace NorreRio.Events
 		            AL.SelectedResource.SetupPlannedQuantity,
 		            AL.CurrentJob.IsNew,
 		            AL.CurrentJob.IsFinished);
-                AL.KeepBookedTimes(job);
+                AL.TakeBookedTimes(job);
                 AL.CurrentJob.MainProduct.SerialBatchNumbers = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers;
                 OnDonePressed();
             }

@@ -346,12 +346,7 @@ namespace NorreRio.Events
                     else
                     {
                         var activity = mwService.Instance.GetJobByCode(BLRequestCtx, ScannedResource.ActivityCode);
-                        AL.CurrentJob.TimeFrom = activity.TimeFrom;
-                        AL.CurrentJob.DateFrom = activity.DateFrom;
-                        AL.CurrentJob.TimeTo = activity.TimeTo;
-                        AL.CurrentJob.DateTo = activity.DateTo;
-                        AL.CurrentJob.Comment = activity.Comment;
-                        AL.CurrentJob.CompletionRatio = activity.CompletionRatio;
+                        AL.TakeBookedTimes(activity);
                         AL.CurrentJob.IsFinished = activity.IsFinished;
                     }
                     UI.NewBookHoursScreen();

@@ -241,7 +241,7 @@ namespace NorreRio.Events {
                     AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, quantity, AL.CurrentJob.CompletedResourceQty,
                         true, AL.SelectedResource.JobPlannedQuantity,
                         AL.SelectedResource.SetupPlannedQuantity, AL.CurrentJob.IsNew, AL.CurrentJob.IsFinished);
-                    AL.KeepBookedTimes(job);
+                    AL.TakeBookedTimes(job);
                     AL.CurrentJob.MainProduct.SerialBatchNumbers = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers;
                     OnDonePressed();
                 }

@@ -405,36 +405,25 @@ namespace BXMobileClientFramework
 
         public void CustomEventLoad()
         {
-            try
-            {
-                if (CustomizationEvents != null)
-                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Load", this, null);
-            }
-            catch (Exception ex)
-            {
-                UIConnectorBase.Me.ShowWarningMessage("Customization error: " + ex.Message);
-            }
+            CustomPageEvent("Load");
         }
 
         public void CustomEventActivate()
         {
-            try
-            {
-                if (CustomizationEvents != null)
-                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "Activate", this, null);
-            }
-            catch (Exception ex)
-            {
-                UIConnectorBase.Me.ShowWarningMessage("Customization error: " + ex.Message);
-            }
+            CustomPageEvent("Activate");
         }
 
         public void CustomEventReActivate()
         {
+            CustomPageEvent("ReActivate");
+        }
+
+        private void CustomPageEvent(string eventName)
+        {
             try
             {
                 if (CustomizationEvents != null)
-                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, "ReActivate", this, null);
+                    CustomizationEvents.Customization_Event(PageCustomizationInfo.PageID, eventName, this, null);
             }
             catch (Exception ex)
             {

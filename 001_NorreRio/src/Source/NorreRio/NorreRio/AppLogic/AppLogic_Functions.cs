@@ -129,8 +129,8 @@ namespace NorreRio
 
         #endregion
 
-        // Keeps the hours, completion and comment booked on a job that is re-created as the current job.
-        internal void KeepBookedTimes(Job job)
+        // Gives the current job the hours, completion and comment booked on that job.
+        internal void TakeBookedTimes(Job job)
         {
             this.CurrentJob.DateFrom = job.DateFrom;
             this.CurrentJob.TimeFrom = job.TimeFrom;
