@@ -21,6 +21,7 @@ namespace FensanixOperator.Tests
 			using var t = new Terminal();
 			string output = t.Run(BookHoursFor(t, Time("SelectorTimeFrom", "8:00").Concat(Time("SelectorTimeTo", "10:30")).Concat(new[] {
 				"type TextComment rework", "screen", "click ButtonNext", "click ButtonNext", "click ButtonNext", "screen", "click ButtonBook", "wait 1", "screen",
+				"type TextResource 101-2", "type TextResource 101-0", "screen", "pick TextAsset", "screen", "up", "type TextAsset MC-LASER-1", "screen",
 				"type TextResource 101-1", "click ButtonBookHours", "screen" }).ToArray()));
 			string picked = output.Split("BookHoursScreen")[0];
 			Assert.Contains("StartBookScreen \"Book hours\"", picked);
@@ -33,6 +34,11 @@ namespace FensanixOperator.Tests
 			Assert.Contains("TextThisDay TextView \"0 h\"", output.Substring(0, output.IndexOf("toast: 1 booking")));
 			Assert.Contains("StartBookScreen", after);
 			Assert.Contains("TextThisDay TextView \"2.5 h\"", after);
+			// A new operation drops the previous one's machines: 101-0 lists and takes its own lasers, not 101-2's press.
+			string laser = after.Substring(after.IndexOf("\"101-0\""));
+			Assert.Contains("TextAsset BXEditText \"\"", laser.Split("SimpleChooserScreen")[0]);
+			Assert.Contains("[0] MC-LASER-1 | Laser Cutter 1\n  [1] MC-LASER-2 | Laser Cutter 2\n", laser);
+			Assert.Contains("TextAssetDetails TextView \"Laser Cutter 1\"", laser);
 			var job = Assert.Single(t.Server.Store.Jobs, j => j.Status == "Closed");
 			Assert.Equal(("101-1", TimeSpan.FromHours(8), TimeSpan.FromHours(10.5), "rework"), (job.ProductionOrderResourceID, job.TimeFrom, job.TimeTo, job.Comment));
 			Assert.Equal(150, t.Server.Store.Data.Bookings.Single().Minutes);

@@ -118,6 +118,9 @@ namespace NorreRio.Events
                         }
                         ScannedResource.ActivityCode = activityCode;
                         Screen.FillResourceField(ScannedResource);
+                        AvailableAssets = null;
+                        AvailableLabors = null;
+                        Screen.FillAssetField(null);
                         Job precreatedJob = null;
                         if (useActivity)
                             precreatedJob = mwService.Instance.GetJobByCode(BLRequestCtx, activityCode);
