@@ -63,6 +63,7 @@ namespace Device
 				case "pick":
 					if ((view = Find(words, 2)) != null) {
 						view.RequestFocus();
+						view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, view.Width - view.PaddingRight - 1));
 						view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, view.Width - view.PaddingRight - 1));
 					}
 					break;

@@ -1,4 +1,5 @@
 using BradeRex;
+using BxServiceCommon.Data;
 using StubServer;
 using Xunit;
 
@@ -31,8 +32,9 @@ namespace FensanixOperator.Tests
 			SkipAllDetails(t);
 			Started(t, "101-2", "MC-PRESS-1", false, 90);
 			t.Server.Store.Data.Bookings.Add(new Booking() { EmployeeID = 1, Day = DateTime.UtcNow.Date, Minutes = 90 });
+			t.Server.Store.Data.Customization.Pages.Add(new CustomizationPage { PageID = "StopJobScreen", CustomFields = { new CustomScreenField { FieldName = "U_Scrap", Label = "Scrap", FieldType = "Integer" } } });
 			string output = t.Run(t.Login("1001").Concat(new[] { "item ListResources 0", "click ButtonStop", "wait 1", "type TextProductQty 2",
-				"type TextComment done", "screen", "click ButtonNext", "wait 1", "screen", "click ButtonBook", "wait 1", "screen" }).ToArray());
+				"type TextComment done", "type U_Scrap 3", "screen", "click ButtonNext", "wait 1", "screen", "click ButtonBook", "wait 1", "screen" }).ToArray());
 			string stop = Last(output, "StopJobScreen");
 			Assert.Contains("StopJobScreen \"Complete job\"", stop);
 			Assert.Contains("TextMinutes TextView \"90 min\"", stop);
@@ -50,6 +52,7 @@ namespace FensanixOperator.Tests
 			Assert.Equal(2, posted.MainProduct.CompletedQuantity);
 			Assert.Equal(1.5m, posted.CompletedResourceQty);
 			Assert.Equal("done", posted.Comment);
+			Assert.Equal("3", posted.UserFields.Values[posted.UserFields.Names.IndexOf("U_Scrap")].ToString());
 			Assert.Equal(180, t.Server.Store.MinutesOn(1, DateTime.UtcNow));
 		}
 

@@ -30,12 +30,14 @@ namespace FensanixOperator.Tests
 		{
 			using var t = new Terminal();
 			string output = t.Run("wait 3", "menu Discover", "screen", "item ListItems 0", "screen",
-				"type TextServerURL " + t.Server.Url, "click SelectorCompany", "screen", "item ListItems 1", "click ButtonApply", "wait 3", "screen");
+				"type TextServerURL " + t.Server.Url, "click SelectorCompany", "screen", "item ListItems 1", "menu Send log to support", "click ButtonApply", "wait 3", "screen");
 			Assert.Contains("] " + t.Server.Url + " | Fensanix Service Broker", output);
 			string first = Regex.Match(output, @"\[0\] (\S+) \| Fensanix Service Broker").Groups[1].Value;
 			Assert.Contains("TextServerURL BXEditText \"" + first + "\"", output);
 			Assert.Contains("[1] SBO_FENSANIX_TEST | Fensanix Test Company", output);
 			Assert.Contains("LoginScreen \"Login\" \"Fensanix Test Company\"", output);
+			Assert.Contains("intent: android.intent.action.SEND", output);
+			Assert.StartsWith("Fensanix Operator Error Log", File.ReadAllText(Path.Combine(t.Data, "files", "FensanixOperator.log")));
 
 			string restart = t.Run("wait 3", "type TextEmployeeID 1002", "screen");
 			Assert.Contains("LoginScreen \"Login\" \"Fensanix Test Company\"", restart);

@@ -23,8 +23,9 @@ namespace FensanixOperator.Tests
 			Assert.DoesNotContain("U_ShiftNote", screen);
 			Assert.DoesNotContain("Customization Assist", screen);
 			Assert.Contains("toast: Assembly: 4 of 10 open, checked 2026-03-02T00:00:00.", output);
-			Assert.Contains("intent: android.intent.action.SEND qa@fensanix.example", output);
-			Assert.Contains("intent: android.intent.action.VIEW tel:+43 732 555 0100", output);
+			// One tap (down and up) opens the mail and the dialer once each.
+			Assert.Equal(2, output.Split("intent: android.intent.action.SEND qa@fensanix.example").Length);
+			Assert.Equal(2, output.Split("intent: android.intent.action.VIEW tel:+43 732 555 0100").Length);
 		}
 
 		[Fact]
@@ -66,7 +67,8 @@ namespace FensanixOperator.Tests
 			data.UserQueries.Add(new UserQuery { ID = "FensanixOperator_LoginScreen_ButtonLogin_click", Rules = { new UserQueryRule { Result = "INFORMATION", Message = "{U_Shift}: {Employee.FirstName} checked in." } } });
 			data.UserQueries.Single(q => q.ID == "FensanixOperator_StartJobScreen_TextResource_validate").Rules.Last().Message += " {U_Photo}";
 			string output = t.Run(t.Configure("click CheckCustomization").Concat(new[] { "screen", "type TextEmployeeID 1001", "click ButtonLogin", "wait 1", "type U_Pieces 3", "screen",
-				"menu Customization Assist", "screen", "menu Events", "screen", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen", "up",
+				"menu Customization Assist", "screen", "menu Events", "screen", "menu Send log to support", "up", "menu External Screen", "type U_ShiftNote Night shift", "screen", "menu Evidence", "pick U_Photo", "screen",
+				"menu General", "menu Evidence", "up",
 				"type TextResource 101-1", "click ButtonLogout", "wait 1", "screen" }).ToArray());
 			Assert.Contains("U_Shift BXEditText \"Early shift\"", output.Substring(0, output.IndexOf("toast: Welcome")));
 			Assert.Contains("toast: Early shift: Anna checked in.\ntoast: Welcome, Anna Berger!", output);
@@ -80,6 +82,8 @@ namespace FensanixOperator.Tests
 			Assert.Contains("FensanixOperator_StartJobScreen_ButtonStartJob_click | on", controls);
 			Assert.Contains("FensanixOperator_StartJobScreen_ButtonLogout_click | off", controls);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(controls, "_TextResource_validate \\|"));
+			Assert.Contains("intent: android.intent.action.SEND support@mailhost.example", output);
+			Assert.StartsWith("Customizable controls:", File.ReadAllText(Path.Combine(t.Data, "files", "customizationassist.log")));
 			string external = Last(output, "CustomizationExternalDataScreen \"External Screen\"\ntabs: General | Evidence");
 			Assert.Contains("U_ShiftNote BXEditText", output);
 			Assert.Contains("U_Signature BXSignature", external);

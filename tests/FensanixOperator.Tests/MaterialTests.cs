@@ -79,14 +79,16 @@ namespace FensanixOperator.Tests
 			using var t = new Terminal();
 			string output = t.Run(ToMaterials(t, "101-1", null, 2).Concat(new[] { "pick TextItem", "type TextWarehouse 09", "pick TextWarehouse", "screen",
 				"item ListItems 0", "screen", "item ListMaterials 2", "screen", "pick TextItem", "type TextWarehouse 02", "screen", "item ListMaterials 3",
-				"back", "item ListMaterials 2", "type TextQuantity 3", "click ButtonUpdate" }).Concat(Book).ToArray());
+				"type TextWarehouse", "item ListMaterials 2", "back", "item ListMaterials 2", "type TextQuantity 3", "click ButtonUpdate" }).Concat(Book).ToArray());
 			Assert.Contains("MaterialPickerScreen \"Item picker\"", output);
-			Assert.Contains("toast: Please select a valid warehouse first.", output);
+			// An emptied warehouse field takes no item from the list still shown.
+			Assert.Equal(2, output.Split("toast: Please select a valid warehouse first.").Length - 1);
 			Assert.Contains("[1] 02 | Production Warehouse", output);
 			Assert.Contains("[2] M-STEEL | Steel Sheet 2mm | 500 kg", output);
 			Assert.Contains("[2] M-STEEL | Steel Sheet 2mm | 0 of 0 kg | Warehouse: 01", output);
 			Assert.Contains("[3] M-SCREW | Screw M6x20 | 5000 pcs", output);
 			Assert.Contains("toast: Item is already added.", output);
+			Assert.DoesNotContain(t.Server.Store.Postings.Last().Materials, m => m.ItemCode == "M-RESIN");
 			var steel = t.Server.Store.Postings.Last().Materials.Single(m => m.ItemCode == "M-STEEL");
 			Assert.True(steel.IsNew);
 			Assert.Equal(3, steel.Quantity);

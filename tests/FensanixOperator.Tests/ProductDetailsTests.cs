@@ -94,12 +94,15 @@ namespace FensanixOperator.Tests
 			AddSerialAndBatchByProducts(t.Server.Store);
 			t.Server.Store.Data.Configuration.SkipProductSerialBatchQuantitiesScreen = true;
 			string output = t.Run(t.Stop("101-2", "MC-PRESS-1", 1).Concat(new[] { "click ButtonUpdate", "click ButtonSerialBatch", "type TextProduct XX",
-				"type TextProduct B-SCRAP", "click ButtonSerialBatch", "type TextQuantity 2", "click ButtonAdd", "type TextQuantity -3", "click ButtonAdd", "type TextProduct B-CORE", "click ButtonSerialBatch", "screen" }).ToArray());
-			Assert.DoesNotContain("SerialNumbersScreen", output);
+				"type TextProduct B-SCRAP", "click ButtonSerialBatch", "type TextQuantity 2", "click ButtonAdd", "type TextQuantity -3", "click ButtonAdd", "type TextProduct B-CORE", "type TextQuantity 1", "click ButtonAdd", "screen",
+				"type TextProduct B-CORE", "click ButtonSerialBatch", "screen" }).ToArray());
+			// The skip setting keeps the serial screen from opening on a quantity; the button still opens it.
+			Assert.DoesNotContain("SerialNumbersScreen", output.Substring(0, output.LastIndexOf("ByProductsScreen")));
+			Assert.Contains("ProductSerialNumbersScreen", Last(output, "ByProductsScreen"));
 			Assert.Equal(2, output.Split("toast: Please select a product first.").Length - 1);
 			Assert.Contains("toast: Invalid product code: XX", output);
 			Assert.Contains("toast: This product is not a serial neither a batch item.", output);
-			Assert.Contains("[0] B-SCRAP | Steel Scrap | 0 of 0.1 kg", Last(output, "ByProductsScreen"));
+			Assert.Contains("[0] B-SCRAP | Steel Scrap | 0 of 0.1 kg\n  [1] B-CORE | Core | 1 of 1 pcs", Last(output, "ByProductsScreen"));
 		}
 
 		[Fact]

@@ -86,6 +86,12 @@ namespace Android.App
 				queue.Add((Now + Math.Max(0, delayMillis), seq++, action));
 		}
 
+		internal static void Unpost(Action action)
+		{
+			lock (queue)
+				queue.RemoveAll(q => q.Run == action);
+		}
+
 		private static bool RunNext(long until)
 		{
 			(long Due, long Seq, Action Run) next;

@@ -56,7 +56,13 @@ namespace Android.Content
 
 		public Stream OpenFileInput(string name) { return File.OpenRead(System.IO.Path.Combine(AppHost.FilesDir, name)); }
 
-		public Stream OpenFileOutput(string name, FileCreationMode mode) { return File.Create(System.IO.Path.Combine(AppHost.FilesDir, name)); }
+		// As on current Android versions, files can no longer be created readable by every other app.
+		public Stream OpenFileOutput(string name, FileCreationMode mode)
+		{
+			if (mode == FileCreationMode.WorldReadable)
+				throw new System.Security.SecurityException("World-readable files are no longer supported.");
+			return File.Create(System.IO.Path.Combine(AppHost.FilesDir, name));
+		}
 	}
 
 	public class Intent : Java.Lang.Object

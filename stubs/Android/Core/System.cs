@@ -68,6 +68,8 @@ namespace Android.OS
 			AppHost.Post(action, delayMillis);
 			return true;
 		}
+
+		public void RemoveCallbacks(Action action) { AppHost.Unpost(action); }
 	}
 }
 

@@ -19,6 +19,8 @@ namespace Android.Graphics
 
 		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap(); }
 
+		public void Recycle() { Bytes = new byte[0]; }
+
 		public bool Compress(CompressFormat format, int quality, Stream stream) { stream.Write(Bytes, 0, Bytes.Length); return true; }
 
 		public class CompressFormat : Java.Lang.Object

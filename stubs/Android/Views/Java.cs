@@ -32,6 +32,8 @@ namespace Java.Lang
 	public class Process : Object
 	{
 		public Stream InputStream { get; } = new MemoryStream();
+
+		public void Destroy() { InputStream.Dispose(); }
 	}
 
 	public class Runtime : Object
@@ -72,5 +74,11 @@ namespace Java.IO
 		public BufferedReader(Reader reader) { Inner = reader.Inner; }
 
 		public string ReadLine() { return Inner.ReadLine(); }
+
+		public void Close() { Inner.Dispose(); }
+	}
+
+	public class IOException : System.Exception
+	{
 	}
 }

@@ -32,6 +32,8 @@ namespace SignaturePad
 
 		public Color StrokeColor { get; set; }
 
+		public bool IsBlank { get { return true; } }
+
 		public Bitmap GetImage(bool shouldCrop) { return new Bitmap(); }
 	}
 }

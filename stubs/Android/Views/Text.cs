@@ -8,6 +8,7 @@ namespace Android.Text
 	{
 		ClassText = 0x1,
 		ClassNumber = 0x2,
+		ClassPhone = 0x3,
 		TextVariationUri = 0x10,
 		TextVariationWebEmailAddress = 0xd0,
 		TextVariationPostalAddress = 0x70,

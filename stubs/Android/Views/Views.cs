@@ -213,7 +213,7 @@ namespace Android.Views
 			AdoptFocus(child);
 		}
 
-		internal void RemoveView(View child)
+		public void RemoveView(View child)
 		{
 			if (children.Remove(child))
 				child.Parent = null;

@@ -135,9 +135,30 @@ namespace Android.Widget
 
 		public CompoundButton(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs) { }
 
-		public bool Checked { get; set; }
+		private bool isChecked;
+
+		public bool Checked
+		{
+			get { return isChecked; }
+			set
+			{
+				if (isChecked == value)
+					return;
+				isChecked = value;
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+			}
+		}
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
 		public void Toggle() { Checked = !Checked; }
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+
+			public bool IsChecked { get; }
+		}
 
 		public override bool PerformClick()
 		{

@@ -258,6 +258,7 @@ namespace NorreRio.Events
                                 }
                                 if (!found)
                                 {
+                                    ScannedResource.MachineCode = null;
                                     Screen.FillAssetField(null);
                                     Screen.FocusOnAssetField();
                                     ShowErrorMessage("PleaseSelectAValidAssetCodeFirst");
@@ -279,6 +280,7 @@ namespace NorreRio.Events
                                 }
                                 if (!found)
                                 {
+                                    ScannedResource.LaborEmpNum = 0;
                                     Screen.FillAssetField(null);
                                     Screen.FocusOnAssetField();
                                     ShowErrorMessage("PleaseSelectAValidAssetCodeFirst");

@@ -200,6 +200,7 @@ namespace NorreRio.Events
                     AL.CurrentJob = AL.CreateNewJob(AL.SelectedResource, productQuantity, resourceQuantity, true, AL.SelectedResource.JobPlannedQuantity, AL.SelectedResource.SetupPlannedQuantity, false, isFinished);
                     AL.CurrentJob.CompletionRatio = completion;
                     AL.CurrentJob.Comment = comment;
+                    SaveBookingCustomFieldValues();
                     AL.PerformJobBookingForCurrentProduct();
                 }
             }

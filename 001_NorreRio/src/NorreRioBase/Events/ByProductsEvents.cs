@@ -70,7 +70,9 @@ namespace NorreRio.Events {
                 Screen.RefreshByProductQuantity(SelectedProduct);
                 Screen.UpdateProductsOnScreen();
 
-                HandleSerialBatchAdjusting();
+                if (!AL.Configuration.SkipProductSerialBatchQuantitiesScreen) {
+                    HandleSerialBatchAdjusting();
+                }
 
                 //Clear all info of the screen and put the focus on the product code field
                 Screen.ClearProductCodeField();
@@ -140,9 +142,7 @@ namespace NorreRio.Events {
                     Screen.FocusOnProductCodeField();
                     return;
                 }
-                if (!AL.Configuration.SkipProductSerialBatchQuantitiesScreen) {
-                    HandleSerialBatchAdjusting();
-                }
+                HandleSerialBatchAdjusting();
             } catch (Exception e) {
                 UI.HandleException(e);
             }

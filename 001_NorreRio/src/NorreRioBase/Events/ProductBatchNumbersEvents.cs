@@ -130,11 +130,11 @@ namespace NorreRio.Events {
 
         public void OnAutopickPressed() {
             List<SerialBatchNumber> result;
-            using (var mw = new MWService()) {
-                result = mw.Instance.QueryBatchNumbersAutomatically(BLRequestCtx,
-                    AL.CurrentJob.MainProduct.PlannedQuantity);
-            }
             try {
+                using (var mw = new MWService()) {
+                    result = mw.Instance.QueryBatchNumbersAutomatically(BLRequestCtx,
+                        AL.CurrentJob.MainProduct.PlannedQuantity);
+                }
                 if (result == null || result.Count <= 0) {
                     ShowErrorMessage("NoBatchNumberFoundForProduct", AL.CurrentJob.ProductName);
                 } else {

@@ -858,7 +858,7 @@ namespace BXMobileClientFramework
                     else
                     {
                         var keyValuePair = new KeyValuePair<string, object>(customView.CustomFieldName, customView.CustomValue);
-                        if (!fieldValues.Contains(keyValuePair))
+                        if (!fieldValues.ContainsKey(keyValuePair.Key))
                         {
                             fieldValues.Add(keyValuePair.Key, keyValuePair.Value);
                         }

@@ -157,10 +157,9 @@ namespace BXMobileClientFramework.Widgets {
 						UIConnectorBase.Me.NewPhoneDialerScreen(Text);
 						break;
 					case DisplayTypes.LinkToWeb:
-						if (Text.StartsWith("http://"))
-							UIConnectorBase.Me.NewWebScreen(Text);
-						else
+						if (!Text.StartsWith("http://") && !Text.StartsWith("https://"))
 							SetText(Text.Insert(0, "http://"), TextView.BufferType.Normal);
+						UIConnectorBase.Me.NewWebScreen(Text);
 						break;
 				}
 			}
@@ -204,13 +203,20 @@ namespace BXMobileClientFramework.Widgets {
 
 		private string GetGeoLocation(Location location) {
 			Geocoder geocoder = new Geocoder(Context);
-			IList<Android.Locations.Address> possibleAddresses = geocoder.GetFromLocation(location.Latitude, location.Longitude, 5);
+			IList<Android.Locations.Address> possibleAddresses;
+			try {
+				possibleAddresses = geocoder.GetFromLocation(location.Latitude, location.Longitude, 5);
+			}
+			catch (Java.IO.IOException ex) {
+				UIConnectorBase.Me.HandleException(ex);
+				return string.Empty;
+			}
 
 			Android.Locations.Address address = possibleAddresses.FirstOrDefault();
 			if (address != null) {
 				StringBuilder deviceAddress = new StringBuilder();
 				for (int i = 0; i <= address.MaxAddressLineIndex; i++)
-					deviceAddress.Append(address.GetAddressLine(i)).AppendLine(",");
+					deviceAddress.Append(i > 0 ? ", " : "").Append(address.GetAddressLine(i));
 				return deviceAddress.ToString();
 			}
 			return string.Empty;
@@ -280,7 +286,8 @@ namespace BXMobileClientFramework.Widgets {
 					}
 				}
 			}
-			catch (Exception) {
+			catch (Exception ex) {
+				UIConnectorBase.Me.HandleException(ex);
 			}
 			return base.OnTouchEvent(e);
 		}
@@ -302,7 +309,7 @@ namespace BXMobileClientFramework.Widgets {
 					break;
 				case DisplayTypes.GPSCoordinate:
 					myImgCFLButton = this.Resources.GetDrawable(Resource.Drawable.icon_location);
-					this.InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+					this.InputType = InputTypes.ClassText;
 					break;
 				case DisplayTypes.Address:
 					myImgCFLButton = this.Resources.GetDrawable(Resource.Drawable.icon_location);
@@ -318,7 +325,7 @@ namespace BXMobileClientFramework.Widgets {
 					break;
 				case DisplayTypes.Telephone:
 					myImgCFLButton = this.Resources.GetDrawable(Resource.Drawable.icon_telephone);
-					this.InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+					this.InputType = InputTypes.ClassPhone;
 					break;
 				default:
 					break;

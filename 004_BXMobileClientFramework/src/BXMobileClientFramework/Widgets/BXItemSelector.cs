@@ -102,12 +102,11 @@ namespace BXMobileClientFramework.Widgets {
 				// Cancel clicked, show defaults
 				if (myValue != null && AllowDelete && e.Event.GetX() > this.Width - this.PaddingRight - myImgClearButton.Bounds.Right) {
 					Clear();
-					if (ClearClick != null) {
+					if (ClearClick != null)
 						ClearClick(this, new EventArgs());
-						Pressed = false;
-						e.Handled = true;
-						return;
-					}
+					Pressed = false;
+					e.Handled = true;
+					return;
 				}
 				// DatePicker or TimePicker
 				if (myValueType == Types.Date && IsCustomControl) {

@@ -472,6 +472,8 @@ namespace BXMobileClientFramework
                         skippingFirstLine = false;
                 }
             }
+            bufferedReader.Close();
+            process.Destroy();
 
             return text + lineOfInput;
         }

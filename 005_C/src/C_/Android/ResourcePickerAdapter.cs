@@ -65,7 +65,7 @@ namespace RalbeRix.Screens
 			string strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": -";
 			if (productionOrderResource.ActivityCode > 0)
 			{
-				strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": -" +
+				strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": " +
 					productionOrderResource.StartDate.ToUIString() + " " +
 						productionOrderResource.StartTime.ToUIString() + " " +
 						Convert.ToDecimal(productionOrderResource.Duration).ToUIString(Types.Value, UoMAlignment.PostFixWithSpace, Context.Resources.GetString(Resource.String.MinuteAbbreviation));

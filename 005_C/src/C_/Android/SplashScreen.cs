@@ -35,6 +35,7 @@ namespace RalbeRix.Screens
 		}
 
 		private Action CloseIt;
+		private Handler CloseHandler = new Handler();
 
 		protected void CloseSplash()
 		{
@@ -78,9 +79,15 @@ namespace RalbeRix.Screens
 			
 			UI.SetServerNotification(AL);
 			CloseIt  = () => CloseSplash();
-			new Handler().PostDelayed(CloseIt, 
+			CloseHandler.PostDelayed(CloseIt, 
 			                          System.Diagnostics.Debugger.IsAttached ? 1000 : 2500
 			                         );
+		}
+
+		protected override void OnPause()
+		{
+			base.OnPause();
+			CloseHandler.RemoveCallbacks(CloseIt);
 		}
 
 		protected override void OnDestroy()

@@ -443,6 +443,7 @@ namespace NorreRio.Events
 
 								if (!found)
 								{
+									ScannedResource.MachineCode = null;
 									Screen.FillAssetField(null);
 									Screen.FocusOnAssetField();
 									ShowErrorMessage("PleaseSelectAValidAssetCodeFirst");
@@ -471,6 +472,7 @@ namespace NorreRio.Events
 
 								if (!found)
 								{
+									ScannedResource.LaborEmpNum = 0;
 									Screen.FillAssetField(null);
 									Screen.FocusOnAssetField();
 									ShowErrorMessage("PleaseSelectAValidAssetCodeFirst");

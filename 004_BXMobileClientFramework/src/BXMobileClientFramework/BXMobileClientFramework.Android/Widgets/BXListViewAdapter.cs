@@ -177,7 +177,7 @@ namespace BXMobileClientFramework.Widgets
 
         public override bool HasStableIds {
             get {
-                return true;
+                return false;
             }
         }
 	}

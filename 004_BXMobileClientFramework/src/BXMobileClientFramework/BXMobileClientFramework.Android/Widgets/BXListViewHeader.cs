@@ -137,6 +137,8 @@ namespace BXMobileClientFramework.Widgets
 				}
 				mySortingHeader.Adapter = new ArrayAdapter(Context, Resource.Drawable.spinner_item_custom, items);
 
+				RemoveView(mySelectedIndicator);
+				RemoveView(mySortingHeader);
 				AddView(mySelectedIndicator);
 				AddView(mySortingHeader);
 				SetPadding(1, 1, 1, 1);

@@ -88,6 +88,7 @@ namespace BXMobileClientFramework.Widgets
 			SetBackgroundResource(Resource.Drawable.text_background);
 			SetCompoundDrawablesWithIntrinsicBounds(null, null, myPhotoButton, null);
 			myImage = null;
+			myFile = null;
 			myIsClear = true;
 		}
 
@@ -129,7 +130,10 @@ namespace BXMobileClientFramework.Widgets
 		public void OnPhotoResult()
 		{
 			var bitmap = BitmapFactory.DecodeFile(myImage.AbsolutePath);
-			var dr = new BitmapDrawable(Bitmap.CreateScaledBitmap(bitmap, Width, Height, false));
+			var scaled = Bitmap.CreateScaledBitmap(bitmap, Width, Height, false);
+			if (scaled != bitmap)
+				bitmap.Recycle();
+			var dr = new BitmapDrawable(scaled);
 			SetBackgroundDrawable(dr);
 
 			myIsClear = false;
@@ -167,13 +171,21 @@ namespace BXMobileClientFramework.Widgets
 		{
 			get
 			{
-				GetValue();
+				if (myImage != null || myFile == null)
+					GetValue();
 				return myFile;
 			}
 
 			set
 			{
 				myFile = (FileData)value;
+				myImage = null;
+				if (myFile != null && !string.IsNullOrEmpty(myFile.File))
+				{
+					SetBackgroundDrawable(new BitmapDrawable(Utility.ToBitmap(myFile.File)));
+					myIsClear = false;
+					SetCompoundDrawablesWithIntrinsicBounds(null, null, myClearButton, null);
+				}
 			}
 		}
 

@@ -54,6 +54,7 @@ namespace BXMobileClientFramework.Widgets
 
 			Drawable dr = Resources.GetDrawable(Resource.Drawable.icon_cancel);
 			ClearLabel.SetCompoundDrawablesWithIntrinsicBounds(dr, null, null, null);
+			ClearLabel.Click += (sender, e) => myFile = null;
 
 			StrokeColor = Color.Black;
 
@@ -85,7 +86,8 @@ namespace BXMobileClientFramework.Widgets
 		{
 			get
 			{
-				GetValue();
+				if (myFile == null || !IsBlank)
+					GetValue();
 				return myFile;
 			}
 

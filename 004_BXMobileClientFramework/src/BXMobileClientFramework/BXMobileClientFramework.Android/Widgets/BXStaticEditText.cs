@@ -95,9 +95,9 @@ namespace BXMobileClientFramework.Widgets
 
 		#region Event Handler
 
-		void BXStaticEditText_Touch(object sender, EventArgs e)
+		void BXStaticEditText_Touch(object sender, TouchEventArgs e)
 		{
-			if (IsCFLEnabled)
+			if (IsCFLEnabled && e.Event.Action == Android.Views.MotionEventActions.Up)
 			{
 				YellowArrowClicked.Invoke(this, new EventArgs());
 			}

@@ -50,7 +50,7 @@ namespace BXMobileClientFramework.Widgets
 			this.SetBackgroundResource(Resource.Drawable.label_background);
 			TextOn = UIConnectorBase.Me.TranslateText("Yes");
 			TextOff = UIConnectorBase.Me.TranslateText("No");
-			this.Click += BXSwitch_Click;
+			this.CheckedChange += BXSwitch_Click;
 		}
 
 		void BXSwitch_Click(object sender, EventArgs e)

@@ -358,25 +358,25 @@ namespace BXMobileClientFramework
 				if (text.StartsWith("+"))
 				{
 					value = ParseRelativeDate(text, false, 1);
-					return true;
+					return value != null;
 				}
 				
 				if (text.StartsWith("-"))
 				{
 					value = ParseRelativeDate(text, false, -1);
-					return true;
+					return value != null;
 				}
 				
 				if (text.StartsWith("*"))
 				{
 					value = ParseRelativeDate(text, true, 1);
-					return true;
+					return value != null;
 				}
 	
 				if (text.StartsWith("/"))
 				{
 					value = ParseRelativeDate(text, true, -1);
-					return true;
+					return value != null;
 				}
 
 
@@ -526,7 +526,7 @@ namespace BXMobileClientFramework
 						if (isPM) h += 12;
 						
 					}
-					m = int.Parse(comps[1]);					
+					m = comps.Length > 1 ? int.Parse(comps[1]) : 0;					
 				}
 				
 				if (h < 0 || h > 23) return false;
@@ -611,7 +611,7 @@ namespace BXMobileClientFramework
         
         public static string RemoveDetailsFromText(string textWithDetails)
         {
-        	return textWithDetails.Contains(" - ")? textWithDetails.Substring(0, textWithDetails.IndexOf(" - ")): textWithDetails;
+        	return textWithDetails.Contains(" (")? textWithDetails.Substring(0, textWithDetails.IndexOf(" (")): textWithDetails;
 		}
         
 		/// <summary>

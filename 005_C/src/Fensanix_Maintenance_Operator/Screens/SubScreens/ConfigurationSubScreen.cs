@@ -96,13 +96,17 @@ namespace RalbeRix.Screens.SubScreens
             string log = UI.GetErrorLog("Fensanix Operator", UI.ClientVersion, UI.AdminInfo, AL.Configuration);
             try
             {
-                using (StreamWriter sw = new StreamWriter(OpenFileOutput(fn, FileCreationMode.WorldReadable)))
+                using (StreamWriter sw = new StreamWriter(OpenFileOutput(fn, FileCreationMode.Private)))
                 {
                     sw.WriteLine(log);
                     sw.Close();
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                UI.HandleException(ex);
+                return;
+            }
             fn = System.IO.Path.Combine(this.ApplicationContext.FilesDir.AbsolutePath, fn);
             UI.NewEmailScreen(AL.Configuration.SupportEmailAddress, "Fensanix Operator error log", "", fn);
         }

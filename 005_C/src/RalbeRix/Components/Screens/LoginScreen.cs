@@ -216,7 +216,7 @@ namespace RalbeRix.Screens
 
         public void SetLoginTextToPasswordProtected()
         {
-            TextEmployeeID.InputType = InputTypes.TextVariationPassword;
+            TextEmployeeID.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
         }
 
 

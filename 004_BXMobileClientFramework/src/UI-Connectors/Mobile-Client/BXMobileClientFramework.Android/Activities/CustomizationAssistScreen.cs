@@ -112,7 +112,7 @@ namespace BXMobileClientFramework.Activities
                 string fileName = "customizationassist.log";
                 try
                 {
-                    using (StreamWriter sw = new StreamWriter(OpenFileOutput(fileName, FileCreationMode.WorldReadable)))
+                    using (StreamWriter sw = new StreamWriter(OpenFileOutput(fileName, FileCreationMode.Private)))
                     {
                         if (myCustomizationControls.Count > 0)
                         {
@@ -148,7 +148,11 @@ namespace BXMobileClientFramework.Activities
                         }
                     }
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    UIConnectorBase.Me.HandleException(ex);
+                    return;
+                }
 
                 fileName = System.IO.Path.Combine(this.ApplicationContext.FilesDir.AbsolutePath, fileName);
                 UIConnectorBase.Me.NewEmailScreen("support@mailhost.example", "Customization log for " +  PostActivity.CallerBXActivity.Id, "", fileName);

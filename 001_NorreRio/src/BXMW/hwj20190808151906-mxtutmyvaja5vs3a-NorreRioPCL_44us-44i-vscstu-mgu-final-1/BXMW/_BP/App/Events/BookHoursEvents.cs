@@ -89,7 +89,7 @@ namespace NorreRio.Events
         {
             try
             {
-                TimeSpan timeTo = timeFrom.Add(new TimeSpan(0, jobTime, 0));
+                TimeSpan timeTo = (dateFrom + timeFrom).AddMinutes(jobTime).TimeOfDay;
                 DateTime dateTo = (dateFrom + timeFrom).AddMinutes(jobTime).Date;
 
                 Screen.SetDateTimes(dateFrom, dateTo, timeFrom, timeTo);

@@ -76,6 +76,7 @@ namespace NorreRio.Events
 
                 if (string.IsNullOrEmpty(whCode))
                 {
+                    this.SelectedWarehouse = null;
                     this.Screen.FillWarehouseField(null);
                 }
                 else
@@ -100,6 +101,7 @@ namespace NorreRio.Events
 
                         if (!foundWarehouse)
                         {
+                            this.SelectedWarehouse = null;
                             this.Screen.FillWarehouseField(null);
                             this.Screen.SetListDataSource(new List<Item>());
                             this.Screen.FocusOnWarehouseField();
@@ -184,6 +186,12 @@ namespace NorreRio.Events
 
                     if (AL.Configuration.CanInsertNewMaterialsIntoPOs)
                     {
+                        if (this.SelectedWarehouse == null)
+                        {
+                            this.ShowErrorMessage(NorreRio.LR.PleaseSelectAValidWarehouseFirst);
+                            return;
+                        }
+
                         using (MWService service = new MWService())
                         {
                             Item item = service.Instance.GetItemByItemCode(BLRequestCtx, itemCode);

@@ -9,8 +9,8 @@ namespace NorreRio
 
         public MWService()
         {
-            AppLogic.Me.UIConnector.SuspendUI();
             Instance = BLServicesFactory.GetCurrentService(AppLogic.Me.BLServerCfg, AppLogic.Me.UIConnector.DemoMode);
+            AppLogic.Me.UIConnector.SuspendUI();
 
         }
 
