@@ -24,8 +24,8 @@ namespace FensanixOperator.Tests
 			Assert.DoesNotContain("Customization Assist", screen);
 			Assert.Contains("toast: Assembly: 4 of 10 open, checked 2026-03-02T00:00:00.", output);
 			// One tap (down and up) opens the mail and the dialer once each.
-			Assert.Equal(2, output.Split("intent: android.intent.action.SEND qa@fensanix.example").Length);
-			Assert.Equal(2, output.Split("intent: android.intent.action.VIEW tel:+43 732 555 0100").Length);
+			Assert.Equal(1, output.Split("intent: android.intent.action.SEND qa@fensanix.example").Length - 1);
+			Assert.Equal(1, output.Split("intent: android.intent.action.VIEW tel:+43 732 555 0100").Length - 1);
 		}
 
 		[Fact]

@@ -102,8 +102,9 @@ namespace BXMobileClientFramework.Widgets {
 				// Cancel clicked, show defaults
 				if (myValue != null && AllowDelete && e.Event.GetX() > this.Width - this.PaddingRight - myImgClearButton.Bounds.Right) {
 					Clear();
-					if (ClearClick != null)
+					if (ClearClick != null) {
 						ClearClick(this, new EventArgs());
+					}
 					Pressed = false;
 					e.Handled = true;
 					return;
