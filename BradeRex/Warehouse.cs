@@ -1,5 +1,3 @@
-using VelvaRia.Data;
-
 namespace BradeRex
 {
 	public class Warehouse : ISimpleChooserItem
