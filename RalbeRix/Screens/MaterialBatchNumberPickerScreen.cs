@@ -110,7 +110,6 @@ namespace RalbeRix.Screens
             TextBatch =             FindViewById<BXEditText>(Resource.Id.TextBatch);
             TextBatchQuantity =     FindViewById<BXEditText>(Resource.Id.TextBatchQuantity);
             TextBatchQuantity.ValueType = Types.Quantity;
-            TextBatchQuantity.ValueType = Types.Quantity;
             ButtonAdd =             FindViewById<BXButton>(Resource.Id.ButtonAdd);
             ButtonUpdate =          FindViewById<BXButton>(Resource.Id.ButtonUpdate);
             ListHeader =            FindViewById<BXListViewHeader>(Resource.Id.ListHeader);

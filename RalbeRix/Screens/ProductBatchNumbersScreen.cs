@@ -59,8 +59,6 @@ namespace RalbeRix.Screens
 			TextBatch = FindViewById<BXEditText>(Resource.Id.TextBatch);
 			TextBatchQuantity = FindViewById<BXEditText>(Resource.Id.TextBatchQuantity);
 			TextBatchQuantity.ValueType = Types.Quantity;
-			
-			((BXEditText)TextBatchQuantity).ValueType = Types.Quantity;
 
 			ButtonAdd = FindViewById<BXButton>(Resource.Id.ButtonAdd);
 			ButtonUpdate = FindViewById<BXButton>(Resource.Id.ButtonUpdate);
