@@ -28,7 +28,7 @@ namespace RalbeRix.Screens
 
             SetContentView(Resource.Layout.Screen_BookHours);
 
-            ScreenEvents = (IBookHoursEvents) AL.GetBookHoursEvents(this);
+            ScreenEvents = AL.GetBookHoursEvents(this);
 
             TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
             

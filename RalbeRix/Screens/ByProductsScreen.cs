@@ -106,7 +106,7 @@ namespace RalbeRix.Screens
 
         void ListHeader_SortingChanged(object sender, EventArgs e)
         {
-            ((ListByProducts.Adapter as ByProductsAdapter)).SortItems(ListByProducts.IsAscending, ListByProducts.SelectedSortingMethod);
+            (ListByProducts.Adapter as ByProductsAdapter).SortItems(ListByProducts.IsAscending, ListByProducts.SelectedSortingMethod);
         }
 
         void ButtonSerialBatch_Click(object sender, EventArgs e)

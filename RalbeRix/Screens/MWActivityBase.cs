@@ -66,7 +66,7 @@ namespace RalbeRix.Screens
 
         public override bool IsCustomizationAssistEnabled
         {
-            get { return (new Configuration(this).IsCustomizationAssistEnabled); }
+            get { return new Configuration(this).IsCustomizationAssistEnabled; }
         }
 
         public override ViewGroup CustomizationView

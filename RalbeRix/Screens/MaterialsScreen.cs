@@ -188,7 +188,7 @@ namespace RalbeRix.Screens
 
         public void ClearQuantityField()
         {
-            this.TextQuantity.ValueAsDecimal = new Nullable<Decimal>(Decimal.Zero);
+            this.TextQuantity.ValueAsDecimal = 0;
         }
 
         public void FocusOnQuantityfield()

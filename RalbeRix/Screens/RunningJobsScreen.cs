@@ -92,7 +92,7 @@ namespace RalbeRix.Screens
 
 	    private void ListHeader_SortingChanged(object sender, EventArgs e)
 		{
-			((ListRunningJobs.Adapter as RunningJobsAdapter)).SortItems(ListRunningJobs.IsAscending, ListRunningJobs.SelectedSortingMethod);
+			(ListRunningJobs.Adapter as RunningJobsAdapter).SortItems(ListRunningJobs.IsAscending, ListRunningJobs.SelectedSortingMethod);
 		}
 
 		protected override void OnResume()

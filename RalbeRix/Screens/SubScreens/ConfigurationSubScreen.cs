@@ -58,7 +58,7 @@ namespace RalbeRix.Screens.SubScreens
 
             Configuration = new Services.Configuration(this);
 
-            TextEmployeeID.Text = Configuration.DefaultEmployee; ;
+            TextEmployeeID.Text = Configuration.DefaultEmployee;
             TextServerURL.Text = Configuration.ServerURL;
             CheckCustomization.Checked = Configuration.IsCustomizationAssistEnabled;
             CheckSimpleWorkTimeMode.Checked = Configuration.IsSimpleWorkTimeMode;
