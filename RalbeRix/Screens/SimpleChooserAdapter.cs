@@ -25,7 +25,7 @@ namespace RalbeRix.Screens
 		public override Android.Views.View GetListView (int position, View convertView, ViewGroup parent)
 		{
 			View view = convertView;
-			ISimpleChooserItem admin = Items[position];
+			ISimpleChooserItem item = Items[position];
 			
 			if (view == null)
 			{
@@ -62,10 +62,10 @@ namespace RalbeRix.Screens
 			picture.SetImageResource(resourceId);
 			
 			TextView code = view.FindViewById<TextView>(Resource.Id.LabelCode);
-			code.Text = admin.UICode;
+			code.Text = item.UICode;
 			
 			TextView name = view.FindViewById<TextView>(Resource.Id.LabelName);
-			name.Text = admin.UIName;
+			name.Text = item.UIName;
 			
 			return view;
 		}
