@@ -61,24 +61,24 @@ namespace RalbeRix.Screens
 			                                              );
 			withTaskText.Text = planText;
 			
-			TextView notEmptyText = view.FindViewById<TextView>(Resource.Id.TextStartTimeInfo);
-			string strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": -";
+			TextView startTimeText = view.FindViewById<TextView>(Resource.Id.TextStartTimeInfo);
+			string startTimeStr = Context.Resources.GetString(Resource.String.Started) + ": -";
 			if (productionOrderResource.ActivityCode > 0)
 			{
-				strNotEmpty = Context.Resources.GetString(Resource.String.Started) + ": " +
+				startTimeStr = Context.Resources.GetString(Resource.String.Started) + ": " +
 					productionOrderResource.StartDate.ToUIString() + " " +
 						productionOrderResource.StartTime.ToUIString() + " " +
 						Convert.ToDecimal(productionOrderResource.Duration).ToUIString(Types.Value, UoMAlignment.PostFixWithSpace, Context.Resources.GetString(Resource.String.MinuteAbbreviation));
 			}
-			notEmptyText.Text = strNotEmpty;
+			startTimeText.Text = startTimeStr;
 			
-			TextView missingText = view.FindViewById<TextView>(Resource.Id.TextCommentInfo);
-			string missingStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, "-");
+			TextView commentText = view.FindViewById<TextView>(Resource.Id.TextCommentInfo);
+			string commentStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, "-");
 			if(!string.IsNullOrEmpty(productionOrderResource.Notes))
 			{
-				missingStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, productionOrderResource.Notes);
+				commentStr = UIConnector.Me.TranslateText(Resource.String.CommentInfo, productionOrderResource.Notes);
 			}
-			missingText.Text = missingStr;
+			commentText.Text = commentStr;
 			
 			return view;
 		}
