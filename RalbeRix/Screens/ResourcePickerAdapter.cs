@@ -53,13 +53,13 @@ namespace RalbeRix.Screens
 			TextView orderText = view.FindViewById<TextView>(Resource.Id.TextProductInfo);
 			orderText.Text = "#" + productionOrderResource.ProductionOrderDocNum.ToUIString() + " " + productionOrderResource.MainProductCode.AddDetailsToText(productionOrderResource.MainProductName);
 			
-			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
+			TextView quantityText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
 			string planText = UIConnector.Me.TranslateText(Resource.String.QuantityOpenAndPlanned,
 			                                               productionOrderResource.OpenQuantity.ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM),
 			                                               productionOrderResource.JobPlannedQuantity.ToUIString(),
 			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM)
 			                                              );
-			withTaskText.Text = planText;
+			quantityText.Text = planText;
 			
 			TextView startTimeText = view.FindViewById<TextView>(Resource.Id.TextStartTimeInfo);
 			string startTimeStr = Context.Resources.GetString(Resource.String.Started) + ": -";

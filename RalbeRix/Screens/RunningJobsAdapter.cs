@@ -96,13 +96,13 @@ namespace RalbeRix.Screens
 					break;
 			}
 				
-			TextView withTaskText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
+			TextView quantityText = view.FindViewById<TextView>(Resource.Id.TextQuantityInfo);
 			string planText = UIConnector.Me.TranslateText(Resource.String.QuantityOpenAndPlanned,
 			                                               productionOrderResource.OpenQuantity.ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM),
 			                                               productionOrderResource.JobPlannedQuantity.ToUIString(),
 			                                               (productionOrderResource.PlannedQuantity-productionOrderResource.JobPlannedQuantity).ToUIString(Types.Quantity, UoMAlignment.PostFixWithSpace, productionOrderResource.UoM)
 			                                              );
-			withTaskText.Text = planText;
+			quantityText.Text = planText;
 			
 			return view;
 		}
