@@ -31,12 +31,12 @@ namespace RalbeRix.Screens
             return view;
          }
 
-         public int IndexOf(JobProduct material)
+         public int IndexOf(JobProduct product)
          {
             int count = 0;
             foreach (JobProduct p in Items)
             { 
-                if(p.ProductCode == material.ProductCode)
+                if(p.ProductCode == product.ProductCode)
                     return count;
                count++;
             }

@@ -83,12 +83,12 @@ namespace RalbeRix.Screens
 			return view;
 		}
 		
-		public int IndexOf(ProductionOrderResource job)
+		public int IndexOf(ProductionOrderResource resource)
 		{
 			int index = 0;
-			foreach (ProductionOrderResource productionOrderJob in Items)
+			foreach (ProductionOrderResource productionOrderResource in Items)
 			{
-				if(job.ID == productionOrderJob.ID)
+				if(resource.ID == productionOrderResource.ID)
 				{
 					return index;
 				}
