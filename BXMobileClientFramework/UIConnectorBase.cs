@@ -691,7 +691,7 @@ namespace BXMobileClientFramework
             Intent intent = new Intent(Intent.ActionPick, Android.Provider.ContactsContract.Contacts.ContentUri);
             if (TopMostActivity.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly).Count > 0)
             {
-                TopMostActivity.StartActivityForResult(intent, 2);
+                TopMostActivity.StartActivityForResult(intent, BXActivityBase.REQ_PHONENUMBER);
             }
         }
         /// <summary>
@@ -705,7 +705,7 @@ namespace BXMobileClientFramework
             Intent intent = new Intent(Intent.ActionPick, Android.Provider.ContactsContract.CommonDataKinds.Email.ContentUri);
             if (TopMostActivity.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly).Count > 0)
             {
-                TopMostActivity.StartActivityForResult(intent, 3);
+                TopMostActivity.StartActivityForResult(intent, BXActivityBase.REQ_EMAIL);
             }
         }
         #endregion

@@ -224,13 +224,13 @@ namespace BXMobileClientFramework.Widgets {
 
 		public void ShowInformation(int reqCode, object info) {
 			switch (reqCode) {
-				case 3:
+				case BXActivityBase.REQ_EMAIL:
 					Text = info.ToString();
 					break;
-				case 2:
+				case BXActivityBase.REQ_PHONENUMBER:
 					Text = info.ToString();
 					break;
-				case 4:
+				case BXActivityBase.REQ_LOCATION:
 					if (DisplayType == DisplayTypes.GPSCoordinate)
 						Text = (info as Location).Latitude + "," + (info as Location).Longitude;
 					if (DisplayType == DisplayTypes.Address) {

@@ -119,7 +119,7 @@ namespace BXMobileClientFramework.Widgets
                 myImage = new Java.IO.File(myDirectory, myFileName);
                 intent.PutExtra(Android.Provider.MediaStore.ExtraOutput,
                         Android.Net.Uri.FromFile(myImage));
-				(Context as Android.App.Activity).StartActivityForResult(intent, 1);
+				(Context as Android.App.Activity).StartActivityForResult(intent, BXActivityBase.REQ_PHOTO);
 			}
 			else
 			{
