@@ -36,7 +36,7 @@ namespace BXMobileClientFramework
 			adminInfo.DecimalSeparator				= currentCulture.NumberFormat.NumberDecimalSeparator;
 			adminInfo.Language						= currentCulture.Name;
 			adminInfo.SystemCurrency				= currentCulture.NumberFormat.CurrencySymbol;
-			adminInfo.SystemCurrencyPosition		= new int[] { 1, 3, 2, 4 }[currentCulture.NumberFormat.CurrencyPositivePattern];
+			adminInfo.SystemCurrencyPosition		= new int[] { (int)UoMAlignment.Prefix, (int)UoMAlignment.PostFix, (int)UoMAlignment.PrefixWithSpace, (int)UoMAlignment.PostFixWithSpace }[currentCulture.NumberFormat.CurrencyPositivePattern];
 			adminInfo.ThousandSeparator				= currentCulture.NumberFormat.NumberGroupSeparator;
 			adminInfo.TimeFromatString				= currentCulture.DateTimeFormat.ShortTimePattern;
 			adminInfo.TimeSeparator					= currentCulture.DateTimeFormat.TimeSeparator;
