@@ -850,7 +850,7 @@ namespace BXMobileClientFramework
 
                     if (value is IDictionary)
                     {
-                        foreach (var key in (IEnumerable)((IDictionary)value).Keys)
+                        foreach (var key in ((IDictionary)value).Keys)
                         {
                             fieldValues.Add((string)key, ((IDictionary)value)[key]);
                         }

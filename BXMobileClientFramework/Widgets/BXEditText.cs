@@ -112,7 +112,7 @@ namespace BXMobileClientFramework.Widgets {
 		private void Init() {
 			this.SetBackgroundResource(Resource.Drawable.text_background);
 			this.SetTextAppearance(this.Context, 16973892);
-			this.SetTextSize(Android.Util.ComplexUnitType.Sp, (int)18);
+			this.SetTextSize(Android.Util.ComplexUnitType.Sp, 18);
 			this.SetSingleLine();
 			this.SetSelectAllOnFocus(true);
 			myValueType = Types.String;
@@ -195,7 +195,7 @@ namespace BXMobileClientFramework.Widgets {
 			IList<string> acceptableLocationProviders = locationManager.GetProviders(new Criteria { Accuracy = Accuracy.NoRequirement }, true);
 			if (acceptableLocationProviders.Any()) {
 				towers = acceptableLocationProviders.First();
-				locationManager.RequestSingleUpdate(towers, (ILocationListener)(BXActivityBase)UIConnectorBase.Me.TopMostActivity, null);
+				locationManager.RequestSingleUpdate(towers, (BXActivityBase)UIConnectorBase.Me.TopMostActivity, null);
 			}
 			else
 				UIConnectorBase.Me.ShowWarningMessage("No location provider turned on or available on device.");
