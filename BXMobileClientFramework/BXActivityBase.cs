@@ -576,7 +576,6 @@ namespace BXMobileClientFramework
             bool returnValue = true;
             if (sender is View)
             {
-                var control = (View)sender;
                 try
                 {
                     if (innerDelegate != null)

@@ -670,8 +670,6 @@ namespace BXMobileClientFramework
            {
                if (pi.CanRead)
                {
-               	object o2 = pi.GetValue(o, null);
-                
 					s += indent + string.Format("{0} = {1}",pi.Name, Utility.ToUIString(pi.GetValue(o,null))) + "\r\n";
                }
            }

@@ -23,8 +23,7 @@ namespace BXMobileClientFramework.Dialogs
       public override Dialog OnCreateDialog(Bundle savedInstanceState)
       {
          AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
-         View view = null;
-         view = Activity.LayoutInflater.Inflate(Resource.Layout.Dialog_MessageBox_Framework, null);
+         View view = Activity.LayoutInflater.Inflate(Resource.Layout.Dialog_MessageBox_Framework, null);
          builder.SetView(view);
 
          TextView TextHeader = view.FindViewById<TextView>(Resource.Id.TextHeader);
