@@ -34,7 +34,7 @@ namespace NorreRio
             return new StartJobEvents(screen);
         }
 
-        public IStopJobEvents GetStopJobSEvents(IStopJobScreen screen)
+        public IStopJobEvents GetStopJobEvents(IStopJobScreen screen)
         {
             return new StopJobEvents(screen);
         }

@@ -48,7 +48,7 @@ namespace RalbeRix.Screens
 
             SetContentView(Resource.Layout.Screen_StopJob);
 
-            ScreenEvents = AL.GetStopJobSEvents(this);
+            ScreenEvents = AL.GetStopJobEvents(this);
 
             TextProductionOrder = FindViewById<TextView>(Resource.Id.TextProductionOrder);
             TextResource = FindViewById<TextView>(Resource.Id.TextResource);
