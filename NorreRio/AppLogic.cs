@@ -66,7 +66,7 @@ namespace NorreRio
         public ProductionOrderResource SelectedResource { get; set; }
         internal bool RunningJobsForceStopScreen { get; set; }
         internal bool StartJobScreenComesFromRunningJobs { get; set; }
-        internal BookingMode CurrenJobBookingMode { get; set; }
+        internal BookingMode CurrentJobBookingMode { get; set; }
         internal DateTime RunningJobsPostingDateTime { get; set; }
         [CustomExposedProperty("CurrentJob")]
         public Job CurrentJob { get; set; }

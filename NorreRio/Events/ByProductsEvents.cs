@@ -21,7 +21,7 @@ namespace NorreRio.Events {
         public override void OnLoad() {
             try {
                 base.OnLoad();
-                if (AL.CurrenJobBookingMode == BookingMode.View) {
+                if (AL.CurrentJobBookingMode == BookingMode.View) {
                     Screen.DisableControlsInViewMode();
                 }
                 Screen.SetListDataSource(AL.CurrentJob.ByProducts);

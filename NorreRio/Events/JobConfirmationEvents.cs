@@ -32,7 +32,7 @@ namespace NorreRio.Events
 			{
 				base.OnLoad();
 
-				switch (AL.CurrenJobBookingMode)
+				switch (AL.CurrentJobBookingMode)
 				{
 					case BookingMode.Partial:
                         if (AL.CurrentJob.JobType.ToString().Contains("Setup"))
@@ -118,7 +118,7 @@ namespace NorreRio.Events
 			try
 			{
                 DateTime serverDateTime = AL.ServerTime;
-					switch (AL.CurrenJobBookingMode)
+					switch (AL.CurrentJobBookingMode)
 					{
 						case BookingMode.Partial:
                             OnProcessCreatedJob();

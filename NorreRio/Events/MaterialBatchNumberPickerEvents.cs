@@ -28,7 +28,7 @@ namespace NorreRio.Events {
                     AL.SerialBatchPickerCurrentMaterial.InventoryUoM);
                 Screen.SetListDataSource(AL.SerialBatchItems, AL.SerialBatchPickerCurrentMaterial.SerialBatchNumbers);
                 Screen.SetInformationTextBoxes(AL.SerialBatchPickerCurrentMaterial);
-                if (AL.CurrenJobBookingMode == BookingMode.View) {
+                if (AL.CurrentJobBookingMode == BookingMode.View) {
                     Screen.DisableControlsInViewMode();
                 }
             } catch (Exception e) {
@@ -46,7 +46,7 @@ namespace NorreRio.Events {
 
         public void OnProcessSelectedNumbers() {
             try {
-                if (AL.CurrenJobBookingMode != BookingMode.View) {
+                if (AL.CurrentJobBookingMode != BookingMode.View) {
                     if (OnSelectedBatchItemsQuantity != AL.SerialBatchPickerCurrentMaterial.Quantity &&
                         AL.SerialBatchPickerCurrentMaterial.Quantity != 0) {
                         ShowErrorMessage("SerialBatchQuantityError", AL.SerialBatchPickerCurrentMaterial.ItemCode);

@@ -27,7 +27,7 @@ namespace NorreRio.Events {
                     AL.SerialBatchItems.Count,
                     (int) AL.SerialBatchPickerCurrentMaterial.Quantity,
                     AL.SerialBatchPickerCurrentMaterial.InventoryUoM);
-                if (AL.CurrenJobBookingMode == BookingMode.View) {
+                if (AL.CurrentJobBookingMode == BookingMode.View) {
                     Screen.DisableControlsInViewMode();
                 }
                 Screen.SetListDataSource(AL.SerialBatchItems);
@@ -96,7 +96,7 @@ namespace NorreRio.Events {
         public void OnProcessSelectedNumbers() {
             try {
                 //put all the new ones, if they don't exist yet
-                if (AL.CurrenJobBookingMode != BookingMode.View) {
+                if (AL.CurrentJobBookingMode != BookingMode.View) {
                     if (AL.SerialBatchPickerCurrentMaterial.Quantity != AL.SerialBatchItems.Count &&
                         AL.SerialBatchPickerCurrentMaterial.Quantity != 0) {
                         ShowErrorMessage("SerialBatchQuantityError", AL.SerialBatchPickerCurrentMaterial.ItemCode);

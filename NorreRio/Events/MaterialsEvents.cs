@@ -29,7 +29,7 @@ namespace NorreRio.Events
             try
             {
                 base.OnLoad();
-                if (AL.CurrenJobBookingMode == BookingMode.View)
+                if (AL.CurrentJobBookingMode == BookingMode.View)
                 {
                     Screen.DisableControlsInViewMode();
                 }
@@ -258,7 +258,7 @@ namespace NorreRio.Events
         {
             try
             {
-                if (AL.CurrenJobBookingMode == BookingMode.View)
+                if (AL.CurrentJobBookingMode == BookingMode.View)
                 {
                     UI.NewJobConfirmationScreen();
                 }

@@ -25,7 +25,7 @@ namespace NorreRio.Events {
             try {
                 base.OnLoad();
                 UpdateQuantities();
-                if (AL.CurrenJobBookingMode == BookingMode.View) {
+                if (AL.CurrentJobBookingMode == BookingMode.View) {
                     Screen.DisableControlsInViewMode();
                 }
                 Screen.SetListDataSource(AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers);
@@ -172,7 +172,7 @@ namespace NorreRio.Events {
 
         public void OnDonePressed() {
             try {
-                if (AL.CurrenJobBookingMode != BookingMode.View) {
+                if (AL.CurrentJobBookingMode != BookingMode.View) {
                     decimal selectedBatchQuantity = 0;
                     foreach (var item in AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers) {
                         selectedBatchQuantity += item.Quantity;

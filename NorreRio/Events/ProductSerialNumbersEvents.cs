@@ -30,7 +30,7 @@ namespace NorreRio.Events
 
 				UpdateQuantities();
 
-				if (AL.CurrenJobBookingMode == BookingMode.View)
+				if (AL.CurrentJobBookingMode == BookingMode.View)
 				{
 					Screen.DisableControlsInViewMode();
 				}
@@ -138,7 +138,7 @@ namespace NorreRio.Events
             {
                 // This screen is for serial numbers only so no batches
 
-			    if (AL.CurrenJobBookingMode != BookingMode.View)
+			    if (AL.CurrentJobBookingMode != BookingMode.View)
 			    {
 			        int serialQuantity = AL.SerialBatchPickerCurrentProduct.SerialBatchNumbers.Count;
 

@@ -204,7 +204,7 @@ namespace NorreRio.Events
 					return;
 				}
 
-				AL.CurrenJobBookingMode = BookingMode.Stop;
+				AL.CurrentJobBookingMode = BookingMode.Stop;
 				AL.RunningJobsPostingDateTime = AL.ServerTime;
 				UI.NewStopJobScreen();
 				
@@ -228,7 +228,7 @@ namespace NorreRio.Events
 					return;
 				}
 
-				AL.CurrenJobBookingMode = BookingMode.Partial;
+				AL.CurrentJobBookingMode = BookingMode.Partial;
 				AL.RunningJobsPostingDateTime = AL.ServerTime;
 				UI.NewStopJobScreen();
 

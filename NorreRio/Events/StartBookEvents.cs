@@ -334,7 +334,7 @@ namespace NorreRio.Events
                         ShowErrorMessage("PleaseFirstCloseTheSetupJobForThisResource");
                         return;
                     }
-                    AL.CurrenJobBookingMode = BookingMode.Stop;
+                    AL.CurrentJobBookingMode = BookingMode.Stop;
                     AL.CurrentJobType = JobTypes.CompletedJob;
                     AL.RunningJobsPostingDateTime = AL.ServerTime;
                     var useStartingActivity = ScannedResource.ActivityCode <= 0;

@@ -308,7 +308,7 @@ namespace NorreRio.Events
 						return;
 					}
 
-					AL.CurrenJobBookingMode = BookingMode.Start;
+					AL.CurrentJobBookingMode = BookingMode.Start;
 					AL.CurrentJobType = JobTypes.StartJob;
 					AL.RunningJobsPostingDateTime = AL.ServerTime;
 					var isNewJob = (ScannedResource.ActivityCode <= 0);

@@ -32,7 +32,7 @@ namespace NorreRio.Events
                 if (AL.CurrentJob == null)
                     AL.CurrentJob = new Job();
 
-                var bookingMode = AL.CurrenJobBookingMode;
+                var bookingMode = AL.CurrentJobBookingMode;
                 switch (bookingMode)
                 {
                     case BookingMode.Partial:
@@ -170,7 +170,7 @@ namespace NorreRio.Events
         {
             try
             {
-                if (AL.CurrenJobBookingMode == BookingMode.Partial || AL.CurrenJobBookingMode == BookingMode.Stop)
+                if (AL.CurrentJobBookingMode == BookingMode.Partial || AL.CurrentJobBookingMode == BookingMode.Stop)
                 {
                     UI.NewMessageBoxScreen(Screen, MessageType.Warning, UI.TranslateText("ThisWillCancelAllOfYourWork"),
                                            "Yes", "No", null, null);
@@ -193,7 +193,7 @@ namespace NorreRio.Events
                     ShowErrorMessage("QuantityMustBeNonNegative");
                     return;
                 }
-                if (AL.CurrenJobBookingMode == BookingMode.View)
+                if (AL.CurrentJobBookingMode == BookingMode.View)
                     AL.PerformJobBookingForCurrentProduct();
                 else
                 {
