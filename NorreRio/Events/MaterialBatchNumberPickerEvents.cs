@@ -23,7 +23,7 @@ namespace NorreRio.Events {
             try {
                 base.OnLoad();
                 Screen.UpdateQuantityFields(
-                    OnSelectedBatchItemsQuantity,
+                    SelectedBatchItemsQuantity,
                     AL.SerialBatchPickerCurrentMaterial.Quantity,
                     AL.SerialBatchPickerCurrentMaterial.InventoryUoM);
                 Screen.SetListDataSource(AL.SerialBatchItems, AL.SerialBatchPickerCurrentMaterial.SerialBatchNumbers);
@@ -47,14 +47,14 @@ namespace NorreRio.Events {
         public void OnProcessSelectedNumbers() {
             try {
                 if (AL.CurrentJobBookingMode != BookingMode.View) {
-                    if (OnSelectedBatchItemsQuantity != AL.SerialBatchPickerCurrentMaterial.Quantity &&
+                    if (SelectedBatchItemsQuantity != AL.SerialBatchPickerCurrentMaterial.Quantity &&
                         AL.SerialBatchPickerCurrentMaterial.Quantity != 0) {
                         ShowErrorMessage("SerialBatchQuantityError", AL.SerialBatchPickerCurrentMaterial.ItemCode);
                         return;
                     }
 
                     if (AL.SerialBatchPickerCurrentMaterial.Quantity == 0) {
-                        AL.SerialBatchPickerCurrentMaterial.Quantity = OnSelectedBatchItemsQuantity;
+                        AL.SerialBatchPickerCurrentMaterial.Quantity = SelectedBatchItemsQuantity;
                     }
 
                     var itemsInMaterial = AL.SerialBatchPickerCurrentMaterial.SerialBatchNumbers.ToList();
@@ -113,7 +113,7 @@ namespace NorreRio.Events {
             }
         }
 
-        decimal OnSelectedBatchItemsQuantity {
+        decimal SelectedBatchItemsQuantity {
             get {
                 decimal selectedBatchQuantity = 0;
                 foreach (var item in AL.SerialBatchItems) {
@@ -172,7 +172,7 @@ namespace NorreRio.Events {
                 }
 
                 Screen.UpdateQuantityFields(
-                    OnSelectedBatchItemsQuantity,
+                    SelectedBatchItemsQuantity,
                     AL.SerialBatchPickerCurrentMaterial.Quantity,
                     AL.SerialBatchPickerCurrentMaterial.InventoryUoM);
                 
