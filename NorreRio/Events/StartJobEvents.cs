@@ -99,16 +99,16 @@ namespace NorreRio.Events
 				}
 				else
 				{
-					var tmp = operationID;
-					var acCode = tmp.Split('-').Count() > 2 ? Convert.ToInt32(tmp.Split('-')[2]) : -1;
-					var acAvailable = tmp.Split('-').Count() > 2 && acCode > 0;
+					var resID = operationID;
+					var acCode = resID.Split('-').Count() > 2 ? Convert.ToInt32(resID.Split('-')[2]) : -1;
+					var acAvailable = resID.Split('-').Count() > 2 && acCode > 0;
 
 					if (acAvailable)
-						tmp = tmp.Substring(0, tmp.LastIndexOf('-'));
+						resID = resID.Substring(0, resID.LastIndexOf('-'));
 
 					using (var svc = new MWService())
 					{
-						ScannedResource = svc.Instance.GetProductionOrderResourceByID(BLRequestCtx, tmp);
+						ScannedResource = svc.Instance.GetProductionOrderResourceByID(BLRequestCtx, resID);
 						if (ScannedResource == null || !ScannedResource.IsJobBookingEnabled)
 						{
 							var found = ScannedResource != null;
@@ -118,9 +118,9 @@ namespace NorreRio.Events
 							Screen.FocusOnResourceField();
 
 							if (found)
-								ShowErrorMessage("BookingOnResourceIsNotAllowed", tmp);
+								ShowErrorMessage("BookingOnResourceIsNotAllowed", resID);
 							else
-								ShowErrorMessage("NoOperationFound", tmp);
+								ShowErrorMessage("NoOperationFound", resID);
 							return;
 						}
 
@@ -168,7 +168,7 @@ namespace NorreRio.Events
 						{
 							case ResourceTypes.Labor:
 							{
-								int count = svc.Instance.GetLaborCount(BLRequestCtx, tmp).Value;
+								int count = svc.Instance.GetLaborCount(BLRequestCtx, resID).Value;
 								if (count > 0)
 								{
 									Screen.EnableAssetField(ScannedResource.ResourceType);
@@ -176,7 +176,7 @@ namespace NorreRio.Events
 
 								if (count == 1)
 								{
-									AvailableLabors = svc.Instance.QueryLaborsForResource(BLRequestCtx, tmp);
+									AvailableLabors = svc.Instance.QueryLaborsForResource(BLRequestCtx, resID);
 									Screen.FillAssetField(AvailableLabors[0]);
 									ScannedResource.LaborEmpNum = AvailableLabors[0].EmpNumber;
 								}
@@ -184,7 +184,7 @@ namespace NorreRio.Events
 							}
 							case ResourceTypes.Machine:
 							{
-								int count = svc.Instance.GetFixedAssetsCount(BLRequestCtx, tmp).Value;
+								int count = svc.Instance.GetFixedAssetsCount(BLRequestCtx, resID).Value;
 								if (count > 0)
 								{
 									Screen.EnableAssetField(ScannedResource.ResourceType);
@@ -192,7 +192,7 @@ namespace NorreRio.Events
 
 								if (count == 1)
 								{
-									AvailableAssets = svc.Instance.QueryFixedAssetsForResource(BLRequestCtx, tmp);
+									AvailableAssets = svc.Instance.QueryFixedAssetsForResource(BLRequestCtx, resID);
 									Screen.FillAssetField(AvailableAssets[0]);
 									ScannedResource.MachineCode = AvailableAssets[0].Code;
 								}
