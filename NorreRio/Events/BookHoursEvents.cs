@@ -167,14 +167,14 @@ namespace NorreRio.Events
                 if (AL.SelectedResource.TimePerResUnit == 1 || AL.SelectedResource.TimePerResUnit == 60 ||
                     AL.SelectedResource.TimePerResUnit == 3600)
                 {
-                    Screen.SetResourceQty(((decimal) seconds)/(decimal) AL.SelectedResource.TimePerResUnit);
+                    Screen.SetResourceQty(((decimal) seconds)/AL.SelectedResource.TimePerResUnit);
                     Screen.DisableResourceQtyField();
                     return;
                 }
             }            
     
-	        Screen.SetResourceQty( ((decimal)seconds)/(decimal)AL.SelectedResource.TimePerResUnit 
-                * (decimal)AL.SelectedResource.ResUnitPerTime);
+	        Screen.SetResourceQty( ((decimal)seconds)/AL.SelectedResource.TimePerResUnit 
+                * AL.SelectedResource.ResUnitPerTime);
 	    }
 
 	    public void OnProductQtyValidating(decimal productQty)

@@ -134,7 +134,7 @@ namespace NorreRio.Events
 
 
             Screen.SetResourceQty((timeSinceLastJob / (decimal)AL.SelectedResource.TimePerResUnit) *
-                                  (decimal)AL.SelectedResource.ResUnitPerTime);
+                                  AL.SelectedResource.ResUnitPerTime);
         }
 
         public void OnProductQtyValidating(decimal productQty)
@@ -226,7 +226,7 @@ namespace NorreRio.Events
         private void SaveBookingCustomFieldValues()
         {
             //Get all the custom field values
-            var userFieldsValues = ((IMScreenCustomizationServices)Screen).Customization_GetFieldValues();
+            var userFieldsValues = Screen.Customization_GetFieldValues();
 
             //No custom field values => return without doing anything
             if (userFieldsValues == null)
