@@ -125,8 +125,7 @@ namespace NorreRio
 
             using (var MW = new MWService())
             {
-                var adminInfo = MW.Instance.GetAdminInfo(BLRequestCtx);
-                this.AdminInfo = adminInfo;
+                this.AdminInfo = MW.Instance.GetAdminInfo(BLRequestCtx);
                 this.ServerVersion = new Version(this.AdminInfo.ServerVersionMajor, this.AdminInfo.ServerVersionMinor, this.AdminInfo.ServerVersionBuild, this.AdminInfo.ServerVersionRevision);
                 if (this.ClientVersion.Major != this.ServerVersion.Major || this.ClientVersion.Minor != this.ServerVersion.Minor)
                 {
@@ -193,12 +192,10 @@ namespace NorreRio
 
         UserQueryResults ICustomServiceFunctions.ExecuteUserQuery(UserQueryRequest uqparams)
         {
-            UserQueryResults uqr = null;
             using (var MW = new MWService())
             {
-                uqr = MW.Instance.Customization_ExecuteUserQuery(this.BLRequestCtx, uqparams);
+                return MW.Instance.Customization_ExecuteUserQuery(this.BLRequestCtx, uqparams);
             }
-            return uqr;
         }
         #endregion
     }

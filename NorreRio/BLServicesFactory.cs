@@ -34,9 +34,7 @@ namespace NorreRio
 
         public static BLRequestContext GetRequestContext(BLServerConfiguration serverConfig)
         {
-            BLRequestContext req = new BLRequestContext();
-
-            return req;
+            return new BLRequestContext();
         }
 
         public static void Reset()

@@ -124,10 +124,8 @@ namespace NorreRio.Events
 			{
 				if (!string.IsNullOrEmpty(resourceID))
 				{
-					int index = -1;
 					foreach (BradeRex.ProductionOrderResource res in AL.RunningJobsResources)
 					{
-						index++;
 						if (res.ID == resourceID)
 						{
 							Screen.SelectResource(res);

@@ -32,8 +32,7 @@ namespace NorreRio.Events
                 if (AL.CurrentJob == null)
                     AL.CurrentJob = new Job();
 
-                var bookingMode = AL.CurrentJobBookingMode;
-                switch (bookingMode)
+                switch (AL.CurrentJobBookingMode)
                 {
                     case BookingMode.Partial:
                         if (AL.SelectedResource.LastJobType == JobTypes.PartialSetup || AL.SelectedResource.LastJobType == JobTypes.StartSetup)
