@@ -493,7 +493,7 @@ namespace NorreRio.Events
 		{
 			try
 			{
-				UI.NewResourcePickerScreen(Screen, ScannedResource == null ? null : ScannedResource, "");
+				UI.NewResourcePickerScreen(Screen, ScannedResource, "");
 			}
 			catch (Exception ex)
 			{
