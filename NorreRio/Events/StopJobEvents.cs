@@ -239,7 +239,7 @@ namespace NorreRio.Events
                 if (key.StartsWith("U_"))
                 {
                     AL.CurrentJob.UserFields.Names.Add(key);
-                    ((List<object>)AL.CurrentJob.UserFields.Values).Add(userFieldsValues[key]);
+                    AL.CurrentJob.UserFields.Values.Add(userFieldsValues[key]);
                 }
             }
         }
