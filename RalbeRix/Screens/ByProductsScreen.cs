@@ -1,7 +1,7 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
-using Android.Text.InputFilters;
+using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;

@@ -1,4 +1,4 @@
-// Stands in for the Android platform's Android.Text, Android.Text.Method and Android.Text.InputFilters.
+// Stands in for the Android platform's Android.Text and Android.Text.Method.
 using System;
 
 namespace Android.Text
@@ -30,9 +30,4 @@ namespace Android.Text.Method
 	{
 		public static DigitsKeyListener GetInstance(string accepted) { return new DigitsKeyListener(); }
 	}
-}
-
-namespace Android.Text.InputFilters
-{
-	public class InputFilterNamespace { }
 }
